@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Activates the listed objects once on Start.
+/// </summary>
+public class ActiveObject : MonoBehaviour
+{
+	public GameObject[] objects;
+	
+	private void Start()
+	{
+		for (int i = 0; i < objects.Length; i++)
+		{
+            objects[i].SetActive(true);
+		}
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaves exactly like LovlySue.
+/// </summary>
+public class InspectedSue : LovlySue 
+{
+	
+}

@@ -1,0 +1,168 @@
+using System;
+using System.Collections.Generic;
+
+using UnityEngine;
+
+/// <summary>
+/// Weapon box spawner: it offers only weapons the player owns, and each owned weapon from 101003
+/// upward in order shortens the respawn window.
+/// </summary>
+public class SpawnWeaponItem : MonoBehaviour
+{
+    public float respawnTimeMin = 1.0f;
+    public float respawnTimeMax = 10.0f;
+    public float respawnTimeReduce = 0.1f;
+    public string itemGuide;
+    public float initTime;
+    public SpawnItem[] items;
+
+    private float _elapsedTime;
+    private float _spawnTime;
+    private int _range;
+    private List<SpawnItem> _spawnItems = new List<SpawnItem>();
+
+    private StageWaveRoot _root;
+    private float _viewSize;
+    private bool _isPlaySound;
+
+    private void OnEnable()
+    {
+        Messenger<float>.AddListener("ResetViewSize", ResetViewSize);
+        Messenger.AddListener("RelayEnd", RelayEnd);
+    }
+
+    private void OnDisable()
+    {
+        Messenger<float>.RemoveListener("ResetViewSize", ResetViewSize);
+        Messenger.RemoveListener("RelayEnd", RelayEnd);
+    }
+
+    /// <summary>
+    /// Rebuilt on every relay end, because the owned weapon list can change.
+    /// </summary>
+    private void _resetList()
+    {
+        _spawnItems.Clear();
+
+        _root = transform.parent.GetComponent<StageWaveRoot>();
+        _range = 0;
+        int usedRandom = ZombieServer.instance.usedRandomConsumable;
+        for (int i = 0; i < items.Length; ++i)
+        {
+            var item = items[i];
+            WaveItemBox root = _root.GetItemBoxInfo(item.key);
+            if (root != null)
+            {
+                // Only boxes whose "101" + typeCode code is in weaponList take part in the roll.
+                int resultCode = int.Parse(string.Concat("101", root.typeCode));
+                if (ZombieServer.instance.weaponList.ContainsKey(resultCode))
+                {
+                    var ratio = item.ratio;
+                    // Consumables 400001 and 400002 add weight to "Minigun" and "Lasergun"
+                    // respectively.
+                    if (usedRandom == 400001 && item.key == "Minigun")
+                    {
+                        ratio += GameData.constantInts[usedRandom.ToString()];
+                    }
+                    else if (usedRandom == 400002 && item.key == "Lasergun")
+                    {
+                        ratio += GameData.constantInts[usedRandom.ToString()];
+                    }
+
+                    _range += ratio;
+                    // Writes the running total back into the shared SpawnItem, so a later rebuild
+                    // adds it to the previous total rather than to the asset weight.
+                    item.ratio = _range;
+                    _spawnItems.Add(item);
+                }
+            }
+        }
+
+        // Counts consecutive owned codes 101003 to 101009; for example, owning 003, 004 and 005
+        // reduces both bounds by 3 * respawnTimeReduce.
+        for (int i = 3; i < 10; ++i)
+        {
+            int resultCode = int.Parse(string.Concat("101", string.Format("{0:000}", i)));
+            if (ZombieServer.instance.weaponList.ContainsKey(resultCode))
+            {
+                // The reduction is applied to the fields themselves and repeats on every rebuild,
+                // with no lower bound.
+                respawnTimeMin -= respawnTimeReduce;
+                respawnTimeMax -= respawnTimeReduce;
+            }
+            else
+            {
+                break;
+            }
+        }
+
+        // Each rebuild also restarts the timer, delaying the next drop.
+        _elapsedTime = initTime;
+        _spawnTime = UnityEngine.Random.Range(respawnTimeMin, respawnTimeMax);
+    }
+
+    private void Start()
+    {
+        _resetList();
+    }
+
+    // Update is called once per frame
+    private void Update()
+    {
+        _elapsedTime += Time.deltaTime;
+
+        if (_isPlaySound == false && _elapsedTime >= _spawnTime - 2.0f)
+        {
+            GameObject obj = Resources.Load("Audio/AudioHelicopter") as GameObject;
+            PoolManager.Pools["Audio"].Spawn(obj.transform, transform.position, transform.rotation);
+
+            _isPlaySound = true;
+        }
+
+        if (_elapsedTime >= _spawnTime)
+        {
+            // An empty list leaves _range 0, and the loop then picks nothing.
+            int ratio = UnityEngine.Random.Range(1, _range + 1);
+
+            for (int i = 0; i < _spawnItems.Count; ++i)
+            {
+            	if (ratio <= _spawnItems[i].ratio)
+            	{
+                    WaveItemBox item = _root.GetItemBoxInfo(_spawnItems[i].key);
+                    if (item != null)
+                    {
+                        GameObject gameObject = Resources.Load(item.prefab) as GameObject;
+                        Transform spawnedObject = PoolManager.Pools["ItemBox"].Spawn(gameObject.transform);
+                        if (spawnedObject != null)
+                        {
+                            float xPos = UnityEngine.Random.Range(_root.StageWaveCenter - (_viewSize + 6.0f), _root.StageWaveCenter + (_viewSize + 6.0f));
+
+                            GameObject guide = Resources.Load(itemGuide) as GameObject;
+                            Transform guideObject = PoolManager.Pools["GUI"].Spawn(guide.transform);
+                            guideObject.GetComponent<UIItemGuide>().xPos = xPos;
+
+                            spawnedObject.transform.position = new Vector3(xPos, 6.0f, -1.0f);
+                            spawnedObject.transform.rotation = gameObject.transform.rotation;
+                            spawnedObject.GetComponent<ItemBox>().itemGuide = guideObject.gameObject;
+                        }
+                    }
+                    break;
+            	}
+            }
+
+            _elapsedTime = 0.0f;
+            _spawnTime = UnityEngine.Random.Range(respawnTimeMin, respawnTimeMax);
+            _isPlaySound = false;
+        }
+    }
+
+    private void ResetViewSize(float viewSize)
+    {
+        _viewSize = viewSize;
+    }
+
+    private void RelayEnd()
+    {
+        _resetList();
+    }
+}
