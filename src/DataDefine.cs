@@ -1,5 +1,4 @@
 using UnityEngine;
-using UI;
 
 
 public enum FireType
@@ -165,15 +164,6 @@ public enum RevivalFlag
     Relay 			= 1 << 1,
 }
 
-public enum RetryType
-{
-    HideInfinity = 0,
-    ShowInfinity,
-    ShowManual,
-    ShowOnce,
-    ExternalInfinity,
-}
-
 public enum EventFlag {
     None				= 0,
     LastWeekRanking		= 1,
@@ -203,4 +193,45 @@ public enum SaleFlag {
     Ballerina			= 1 << 9,
     KillerZap			= 1 << 10,
     WakeupEvent			= 1 << 11,
+}
+
+public enum KakaoStatus
+{
+    UNREGISTERD_USER = -1,
+    DEACTIVATED_USER = -2,
+    NOT_FOUND = -3,
+    INVITE_MESSAGE_BLOCKED = -4,
+    EXCEED_INVITE_CHAT_LIMIT = -5,
+}
+
+// GameData.xml's DailyMission MissionType: 1-3 MODE_TYPE (Stage.AddStageScore), 11-16 weapon index % 100 + 10 (Zombie.cs), 21-23 MissionType (ItemBox*).
+public enum MODE_TYPE
+{
+    SCORE = 1,
+    KILL = 2,
+    COMBO = 3,
+}
+
+public enum CHAR_MISSION_MODE
+{
+    JOE = 11,
+    SUE = 12,
+    BOO = 13,
+    KING = 14,
+    NA = 15,
+    CLAIRE = 16,
+}
+
+public enum MissionType
+{
+    MT_CollectItemGold = 21,
+    MT_CollectItemShock = 22,
+    MT_CollectItemStun = 23,
+}
+
+public enum ASSIST_MISSION_MODE
+{
+    MONEY = 21,
+    POWER = 22,
+    STUN = 23,
 }

@@ -13,7 +13,7 @@ public static class Extensions {
 		return null;
 	}
 
-	public static string ReplacePrintSize(UILabel label, string text, float size) {
+	public static string ReplacePrintSize(this UILabel label, string text, float size) {
 		float realsize = size / label.transform.localScale.x;
 		UIFont font = label.font;
 

@@ -32,10 +32,10 @@ public class ItemBoxWeapon : ItemBox
         switch (ZombieServer.instance.selectedCharacter)
         {
             // Weapons 102 to 106 use a per-character prefix; 107 to 109 share the "com_" sprites.
-            case (int)CharacterCode.CC_Sue:
+            case 102:
                 header = "sue_";
                 break;
-            case (int)CharacterCode.CC_Boo:
+            case 103:
                 header = "boo_";
                 break;
             default:

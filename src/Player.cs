@@ -197,7 +197,7 @@ public class Player : Character {
 	public override void Update () {	
 		base.Update();
                 
-		if(direction != MoveDirection.None) {
+		if(direction != MoveDirection.none) {
 			_moveTime += Time.deltaTime;
 		}
 		

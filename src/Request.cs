@@ -9,6 +9,7 @@ using System.Collections.Generic;
 /// </summary>
 public enum RetryType {
 	None,
+	HideInfinity = None,
 	ShowManual,
 	ShowInfinity,
 	ShowOnce,

@@ -1,7 +1,5 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening;
 
 /// <summary>
 /// Turret that idles, searches once per second for the nearest tagged enemy on the x axis, turns to

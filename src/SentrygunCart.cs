@@ -1,5 +1,4 @@
 using UnityEngine;
-using DG.Tweening;
 
 /// <summary>
 /// Keeps the cart at most 3 units behind or ahead of the player on x, then slows it to a stop when

@@ -4,17 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// One weighted entry; the spawners replace ratio with a running total, so the asset values are
-/// changed at runtime.
-/// </summary>
-[Serializable]
-public class SpawnItem
-{
-    public string key;
-    public int ratio;
-}
-
-/// <summary>
 /// Spawns a random item box above the visible area every respawnTimeMin to respawnTimeMax seconds,
 /// chosen by weighted odds.
 /// </summary>

@@ -58,7 +58,7 @@ public class SpawnInfection : MonoBehaviour {
             go = Instantiate ( Resources.Load ("Character/ZombieSue"), position, Quaternion.identity) as GameObject;
             break;	
         case 103:
-            go = Instantiate ( Resources.Load("Character/DiejoBoo"), position, Quaternion.identity) as GameObject;			
+            go = Instantiate ( Resources.Load("Character/ZombieBoo"), position, Quaternion.identity) as GameObject;			
             break;
         default:				
             return;

@@ -25,10 +25,7 @@ public class UIInfectionList : MonoBehaviour {
 	}
 
 	private void Start() {
-		_appPlayers = ZombieServer.instance.appPlayers;
-
-		// This removes the local user from the shared server list itself, so later reads of
-		// appPlayers also skip that user.
+		_appPlayers = new List<PlayerInfo>(ZombieServer.instance.appPlayers);
 		_appPlayers.Remove(ZombieServer.instance.localUser);
 
 		RefreshInfectionList();
@@ -40,13 +37,11 @@ public class UIInfectionList : MonoBehaviour {
 		PoolManager.Pools["InfectionItem"].DespawnAll();
 		_itemList.Clear();
 
-		// Counting appPlayers here gives the same result as _appPlayers, since both name the same
-		// list.
-		int totalCount = ZombieServer.instance.appPlayers.Count;
+		int totalCount = _appPlayers.Count;
 		for (int i = 0; i < _limit && i < totalCount; i++) {
 			Transform item = PoolManager.Pools["InfectionItem"].Spawn(prefab.transform, Vector3.zero, Quaternion.identity);
 			if (item != null) {
-				item.GetComponent<UIInfectionItem>().UpdateUI(ZombieServer.instance.appPlayers[i]);
+				item.GetComponent<UIInfectionItem>().UpdateUI(_appPlayers[i]);
 				item.localPosition = new Vector3(0f, i * -ITEM_HEIGHT, -1f);
 				_itemList.Add(item);
 				_itemRangeMax++;
@@ -73,7 +68,7 @@ public class UIInfectionList : MonoBehaviour {
 				PoolManager.Pools["InfectionItem"].Despawn(item);
 
 				item = PoolManager.Pools["InfectionItem"].Spawn(prefab.transform, Vector3.zero, Quaternion.identity);
-				item.GetComponent<UIInfectionItem>().UpdateUI(ZombieServer.instance.appPlayers[_itemRangeMin]);
+				item.GetComponent<UIInfectionItem>().UpdateUI(_appPlayers[_itemRangeMin]);
 				item.localPosition = new Vector3(0f, _itemRangeMin * -ITEM_HEIGHT, -1f);
 			} else {
 				break;
@@ -89,14 +84,14 @@ public class UIInfectionList : MonoBehaviour {
 		for (int i = 0; i < 10; i++) {
 			// The window advances only while a player exists below it; for 35 players it stops at
 			// 15..34.
-			if (_itemRangeMax < ZombieServer.instance.appPlayers.Count - 1) {
+			if (_itemRangeMax < _appPlayers.Count - 1) {
 				_itemRangeMin++;
 				_itemRangeMax++;
 				Transform item = _itemList.GetForward();
 				PoolManager.Pools["InfectionItem"].Despawn(item);
 
 				item = PoolManager.Pools["InfectionItem"].Spawn(prefab.transform, Vector3.zero, Quaternion.identity);
-				item.GetComponent<UIInfectionItem>().UpdateUI(ZombieServer.instance.appPlayers[_itemRangeMax]);
+				item.GetComponent<UIInfectionItem>().UpdateUI(_appPlayers[_itemRangeMax]);
 				item.localPosition = new Vector3(0f, _itemRangeMax * -ITEM_HEIGHT, -1f);
 			} else {
 				break;

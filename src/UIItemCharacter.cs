@@ -24,12 +24,12 @@ public class UIItemCharacter : MonoBehaviour
 
     void OnEnable()
     {
-        Messenger.AddListener("UpdateShopCharacterItem", UpdateUI);
+        Messenger.AddListener("UpdateShopCharacter", UpdateUI);
     }
 
     void OnDisable()
     {
-        Messenger.RemoveListener("UpdateShopCharacterItem", UpdateUI);
+        Messenger.RemoveListener("UpdateShopCharacter", UpdateUI);
     }
 
     public string GetItemIcon()

@@ -51,7 +51,7 @@ public class UIResultDailyMission : MonoBehaviour
 			{
 				complete.SetActive(true);
 				ZombieServer.instance.cleardDailyMission = clearMission;
-				ZombieServer.instance.eventFlag = ZombieServer.instance.eventFlag | (int)EVNET.DAILY;
+				ZombieServer.instance.eventFlag = ZombieServer.instance.eventFlag | (int)EventFlag.ClearDailyMission;
 			}
 			else
 			{

@@ -12,10 +12,10 @@ public class UIStageButtonEMP : MonoBehaviour
 	void Start ()
 	{
 		//티켓은 1회용이므로 하나만 취급한다.
-		if(ZombieServer.instance.usedRandomConsumable == (int)TicketType.EMP)
+		if(ZombieServer.instance.usedRandomConsumable == (int)RandomConsumableKey.EMP)
 			_empCount++;
 
-		OwnedConsumable emp = ZombieServer.instance.GetOwnedConsumable((int)RewardType.Type_EMP);
+		OwnedConsumable emp = ZombieServer.instance.GetOwnedConsumable((int)ConsumableKey.EMP);
 		if(emp != null && emp.count > 0)
 			_empCount++;
 

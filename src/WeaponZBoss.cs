@@ -104,7 +104,7 @@ public class WeaponZBoss : Weapon
 		if(target == null)
 			return MoveDirection.none;
 		// Compares only x. An equal x counts as backward.
-		return (target.transform.position.x - origin.x) > 0f ? MoveDirection.forward : MoveDirection.backward;
+		return (target.transform.position.x - origin.x) > 0f ? MoveDirection.forward : MoveDirection.back;
 	}
 	
 	public virtual float DistanceForTarget(Vector3 origin)

@@ -20,7 +20,7 @@ public class WeaponZBossBackward : WeaponZBossCamera
 	
 	public override MoveDirection DirectionForTarget (Vector3 origin)
 	{
-		return (targetPosition.x - origin.x) > 0f ? MoveDirection.forward : MoveDirection.backward;
+		return (targetPosition.x - origin.x) > 0f ? MoveDirection.forward : MoveDirection.back;
 	}
 	
 	public override float DistanceForTarget (Vector3 origin)

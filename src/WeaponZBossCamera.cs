@@ -117,12 +117,12 @@ public class WeaponZBossCamera : WeaponZBoss
 	
 	public override MoveDirection DirectionForTarget (Vector3 origin)
 	{
-		return (transform.position.x - origin.x) > 0f ? MoveDirection.forward : MoveDirection.backward;
+		return (target.transform.position.x - origin.x) > 0f ? MoveDirection.forward : MoveDirection.back;
 	}
 	
 	public override float DistanceForTarget (Vector3 origin)
 	{
-		return Mathf.Abs(transform.position.x - origin.x);
+		return Mathf.Abs(target.transform.position.x - origin.x);
 	}
 	
 	public override void ReleaseWeapon(type next)

@@ -24,8 +24,8 @@ public class WeaponZBossScenario : WeaponZBossCamera
 
     public override MoveDirection DirectionForTarget(Vector3 origin)
     {
-        // A zero difference counts as right.
-        return (targetPosition.x - origin.x >= 0.0f) ? MoveDirection.right : MoveDirection.left;
+        // A zero difference counts as forward.
+        return (targetPosition.x - origin.x >= 0.0f) ? MoveDirection.forward : MoveDirection.back;
     }
 
     public override float DistanceForTarget(Vector3 origin)

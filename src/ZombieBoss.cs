@@ -133,7 +133,7 @@ public class ZombieBoss : Zombie {
 		}
 
 		// Remembers the weapon that was about to be equipped so StopStun can restore it.
-		if (reserveZWeaponType != WeaponZBoss.type.WeaponZBossNone){
+		if (reserveZWeaponType == WeaponZBoss.type.WeaponZBossNone){
 			if (curZWeaponType != this.nextZWeaponType){
 				this.reserveZWeaponType = this.nextZWeaponType;
 			}

@@ -519,16 +519,16 @@ public class ZombieServer : MonoBehaviour
 		KakaoStatus kakaoStatus = (KakaoStatus)status;
 		switch (kakaoStatus) {
 		case KakaoStatus.UNREGISTERD_USER:
-			UINotice.instance.onClickOK = LoadPatchScene;	
 			UINotice.instance.Show(Localization.instance.Get("Announcement"), Localization.instance.Get("UNREGISTERD_USER"), UINotice.Mode.OK);
+			UINotice.instance.onClickOK = LoadPatchScene;
 			break;
 		case KakaoStatus.DEACTIVATED_USER:
-			UINotice.instance.onClickOK = LoadPatchScene;	
 			UINotice.instance.Show(Localization.instance.Get("Announcement"), Localization.instance.Get("DEACTIVATED_USER"), UINotice.Mode.OK);
+			UINotice.instance.onClickOK = LoadPatchScene;
 			break;
 		case KakaoStatus.NOT_FOUND:
-			UINotice.instance.onClickOK = LoadPatchScene;	
 			UINotice.instance.Show(Localization.instance.Get("Announcement"), Localization.instance.Get("NOT_FOUND"), UINotice.Mode.OK);
+			UINotice.instance.onClickOK = LoadPatchScene;
 			break;
 		}
 	}
@@ -1176,9 +1176,9 @@ public class ZombieServer : MonoBehaviour
 					if (rows5.Count > 0) {
 						for (int i = 0; i < rows5.Count; i++) {
 							JsonData row = rows5[i];
-							string recvId = (string)row["recv_gameid"];
-							if (allPlayers.ContainsKey(recvId)) {
-								allPlayers[recvId].recv_time = (string)row["send_datetime"];
+							string recvId2 = (string)row["recv_gameid"];
+							if (allPlayers.ContainsKey(recvId2)) {
+								allPlayers[recvId2].recv_time = (string)row["send_datetime"];
 							}
 						}
 					}
@@ -1266,10 +1266,10 @@ public class ZombieServer : MonoBehaviour
 					JsonData rows11 = jsonData["rows"];
 					for (int i = 0; i < rows11.Count; i++) {
 						JsonData row = rows11[i];
-						int id = int.Parse((string)row["id"]);
-						int sentryIndex = int.Parse((string)row["index"]);
-						int sentryLevel = int.Parse((string)row["level"]);
-						sentrygunList.Add(new OwnedSentrygun(id, sentryIndex, sentryLevel));
+						int id2 = int.Parse((string)row["id"]);
+						int sentryIndex2 = int.Parse((string)row["index"]);
+						int sentryLevel2 = int.Parse((string)row["level"]);
+						sentrygunList.Add(new OwnedSentrygun(id2, sentryIndex2, sentryLevel2));
 					}
 					IncreaseRequestCount();
 					break;
@@ -2011,8 +2011,8 @@ public class ZombieServer : MonoBehaviour
 					if (infectionId > 0) {
 						string sendGameId = (string)jsonData["send_game_id"];
 						string message = (string)jsonData["message"];
-						int characterIndex = int.Parse((string)jsonData["character_index"]);
-						Messenger<string, string, int>.Broadcast("SpawnZombiePlayer", sendGameId, message, characterIndex, MessengerMode.DONT_REQUIRE_LISTENER);
+						int characterIndex2 = int.Parse((string)jsonData["character_index"]);
+						Messenger<string, string, int>.Broadcast("SpawnZombiePlayer", sendGameId, message, characterIndex2, MessengerMode.DONT_REQUIRE_LISTENER);
 					}
 					else {
 						Messenger.Broadcast("DisableInfection", MessengerMode.DONT_REQUIRE_LISTENER);
@@ -2064,9 +2064,9 @@ public class ZombieServer : MonoBehaviour
 							string[] split = data.Split(',');
 							int mailConsumableIndex = int.Parse(split[0]);
 							int mailConsumableCount = int.Parse(split[1]);
-							OwnedConsumable ownedConsumable = GetOwnedConsumable(mailConsumableIndex);
-							if (ownedConsumable != null) {
-								ownedConsumable.count += mailConsumableCount;
+							OwnedConsumable ownedConsumable2 = GetOwnedConsumable(mailConsumableIndex);
+							if (ownedConsumable2 != null) {
+								ownedConsumable2.count += mailConsumableCount;
 							} else {
 								consumableList.Add(mailConsumableIndex, new OwnedConsumable(mailConsumableIndex, mailConsumableCount));
 							}

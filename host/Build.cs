@@ -1,0 +1,95 @@
+// Helpers with which the host builds scenes and prefabs: the plainest objects the scripts look up or bind.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Host
+{
+	// What NGUI's UIButtonMessage does in a scene: a click on this object calls functionName on target.
+	public class ButtonMessage : MonoBehaviour
+	{
+		public GameObject target;
+		public string functionName;
+
+		void OnClick()
+		{
+			target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		}
+	}
+
+	public static class Build
+	{
+		static readonly List<GameObject> _roots = new List<GameObject>();
+
+		// A scene root: built inactive, so Awake and OnEnable run once its fields are set (End).
+		public static GameObject Root(string name)
+		{
+			GameObject go = new GameObject(name);
+			go.SetActive(false);
+			_roots.Add(go);
+			return go;
+		}
+
+		// Activates the roots made since the last End, in order, as a scene load does.
+		public static void End()
+		{
+			List<GameObject> roots = new List<GameObject>(_roots);
+			_roots.Clear();
+			foreach (GameObject go in roots)
+			{
+				go.SetActive(true);
+			}
+		}
+
+		public static GameObject Prefab(string name)
+		{
+			return Engine.NewPrefab(name);
+		}
+
+		public static GameObject Child(GameObject parent, string name, bool active = true)
+		{
+			GameObject go = new GameObject(name);
+			go.transform.parent = parent.transform;
+			go.SetActive(active);
+			return go;
+		}
+
+		public static T Add<T>(GameObject go) where T : Component
+		{
+			return go.AddComponent<T>();
+		}
+
+		public static UILabel Label(GameObject parent, string name, bool active = true)
+		{
+			return Child(parent, name, active).AddComponent<UILabel>();
+		}
+
+		// A button object: a click calls functionName on target.
+		public static GameObject Button(GameObject parent, string name, GameObject target, string functionName, bool active = true)
+		{
+			GameObject go = Child(parent, name, active);
+			go.AddComponent<BoxCollider>();
+			ButtonMessage message = go.AddComponent<ButtonMessage>();
+			message.target = target;
+			message.functionName = functionName;
+			return go;
+		}
+
+		// A button that broadcasts a Messenger event, as the scenes' UIButtonBroadcastMessage buttons do.
+		public static GameObject Broadcast(GameObject parent, string name, string message, bool active = true)
+		{
+			GameObject go = Child(parent, name, active);
+			go.AddComponent<BoxCollider>();
+			go.AddComponent<UIButtonBroadcastMessage>().message = message;
+			return go;
+		}
+
+		public static AudioSource Audio(GameObject go, float length)
+		{
+			AudioSource source = go.AddComponent<AudioSource>();
+			source.clip = new AudioClip();
+			source.clip.length = length;
+			return source;
+		}
+	}
+}
