@@ -9,28 +9,28 @@ namespace Host
 	public static class Assets
 	{
 		static readonly Dictionary<string, UnityEngine.Object> _made = new Dictionary<string, UnityEngine.Object>();
+		// Builders of the prefabs and bundle assets by path ("bundle:<file>" for a bundle's main asset); each part of
+		// the host adds its own (boot here, LobbyScene and StageScene theirs).
+		public static readonly Dictionary<string, Func<UnityEngine.Object>> Builders = new Dictionary<string, Func<UnityEngine.Object>>();
+
+		static Assets()
+		{
+			Builders["GUI/UI Connecting"] = () => Prefab("UI Connecting");
+			Builders["GUI/UI Notice"] = Notice;
+			LobbyScene.Register();
+			StageScene.Register();
+		}
 
 		public static UnityEngine.Object Load(string path, Type type)
 		{
 			UnityEngine.Object asset;
 			if (!_made.TryGetValue(path, out asset))
 			{
-				asset = Make(path);
+				Func<UnityEngine.Object> build;
+				asset = Builders.TryGetValue(path, out build) ? build() : null;
 				_made[path] = asset;
 			}
 			return asset;
-		}
-
-		static UnityEngine.Object Make(string path)
-		{
-			switch (path)
-			{
-			case "GUI/UI Connecting":
-				return Prefab("UI Connecting");
-			case "GUI/UI Notice":
-				return Notice();
-			}
-			return null;
 		}
 
 		static GameObject Notice()

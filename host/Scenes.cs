@@ -7,9 +7,6 @@ namespace Host
 {
 	public static class Scenes
 	{
-		// The stage scene's name: the code never names it; the Loading scene's LoadLevel.levelName does.
-		public const string StageScene = "Stage";
-
 		public static void Load(string name)
 		{
 			Console.WriteLine("scene " + name);
@@ -25,7 +22,15 @@ namespace Host
 				Login();
 				break;
 			case "Loading":
-				Add<LoadLevel>(Root("LoadLevel")).levelName = StageScene;
+				Add<LoadLevel>(Root("LoadLevel")).levelName = StageScene.Name;
+				break;
+			case "Lobby":
+			case "Tutorial":
+			case "Credit":
+				LobbyScene.Build(name);
+				break;
+			case StageScene.Name:
+				StageScene.Build();
 				break;
 			default:
 				Console.WriteLine("scene " + name + " is not built by the host");

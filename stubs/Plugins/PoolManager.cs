@@ -15,8 +15,8 @@ public class SpawnPoolsDict
 	{
 		get
 		{
-			SpawnPool pool;
-			if (!mPools.TryGetValue(key, out pool) || pool == null) throw new KeyNotFoundException("No SpawnPool named " + key);
+			SpawnPool pool = Find(key);
+			if (pool == null) throw new KeyNotFoundException("No SpawnPool named " + key);
 			return pool;
 		}
 		set { mPools[key] = value; }
@@ -24,8 +24,19 @@ public class SpawnPoolsDict
 
 	public bool ContainsKey(string poolName)
 	{
+		return Find(poolName) != null;
+	}
+
+	// A pool whose poolName was set after its Awake is found among the active pools.
+	SpawnPool Find(string key)
+	{
 		SpawnPool pool;
-		return mPools.TryGetValue(poolName, out pool) && pool != null;
+		if (mPools.TryGetValue(key, out pool) && pool != null) return pool;
+		foreach (Object o in Object.FindObjectsOfType(typeof(SpawnPool)))
+		{
+			if (((SpawnPool)o).poolName == key) return mPools[key] = (SpawnPool)o;
+		}
+		return null;
 	}
 
 	internal void Remove(SpawnPool pool)
