@@ -5,18 +5,6 @@ using UnityEngine;
 
 namespace Host
 {
-	// What NGUI's UIButtonMessage does in a scene: a click on this object calls functionName on target.
-	public class ButtonMessage : MonoBehaviour
-	{
-		public GameObject target;
-		public string functionName;
-
-		void OnClick()
-		{
-			target.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
-	}
-
 	public static class Build
 	{
 		static readonly List<GameObject> _roots = new List<GameObject>();
@@ -69,7 +57,7 @@ namespace Host
 		{
 			GameObject go = Child(parent, name, active);
 			go.AddComponent<BoxCollider>();
-			ButtonMessage message = go.AddComponent<ButtonMessage>();
+			UIButtonMessage message = go.AddComponent<UIButtonMessage>();
 			message.target = target;
 			message.functionName = functionName;
 			return go;

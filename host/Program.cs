@@ -121,7 +121,16 @@ namespace Host
 				Wait(rest, seconds);
 				break;
 			case "tap":
-				Active(words[1]).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				GameObject target = Active(words[1]);
+				Collider touch = target.GetComponent<Collider>();
+				if (touch != null && !touch.enabled)
+				{
+					Console.WriteLine("tap: " + words[1] + " takes no touch");
+				}
+				else
+				{
+					target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+				}
 				Frames(1);
 				break;
 			case "send":

@@ -24,7 +24,6 @@ public class UIButton : MonoBehaviour
 
 public class UIButtonSound : MonoBehaviour
 {
-	public AudioClip audioClip;
 	public float volume = 1f;
 }
 

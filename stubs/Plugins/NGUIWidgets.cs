@@ -5,7 +5,6 @@ using UnityEngine;
 public class UIWidget : MonoBehaviour
 {
 	[SerializeField] protected Color mColor = Color.white;
-	public int depth;
 
 	public Color color { get { return mColor; } set { mColor = value; } }
 	public float alpha { get { return mColor.a; } set { mColor.a = value; } }
@@ -40,7 +39,6 @@ public class UILabel : UIWidget
 	[SerializeField] UIFont mFont;
 	public bool supportEncoding = true;
 	public UIFont.SymbolStyle symbolStyle = UIFont.SymbolStyle.Uncolored;
-	public int lineWidth;
 
 	public string text { get { return mText; } set { mText = value ?? ""; } }
 
@@ -81,7 +79,6 @@ public class UIAtlas : MonoBehaviour
 	public class Sprite
 	{
 		public string name = "";
-		public Rect outer = new Rect(0f, 0f, 1f, 1f);
 		public Rect inner = new Rect(0f, 0f, 1f, 1f);
 	}
 
@@ -100,7 +97,6 @@ public class UISprite : UIWidget
 
 	public UIAtlas atlas;
 	[SerializeField] string mSpriteName = "";
-	public float fillAmount = 1f;
 
 	public virtual Type type { get { return Type.Simple; } }
 	public string spriteName { get { return mSpriteName; } set { mSpriteName = value ?? ""; } }
