@@ -1171,7 +1171,6 @@ public class ZombieServer : MonoBehaviour
 					break;
 				// 오늘 보낸 디스크 리스트
 				case "getDiskSendInfos":
-					todayInviteCount = 0;
 					JsonData rows5 = jsonData["rows"];
 					if (rows5.Count > 0) {
 						for (int i = 0; i < rows5.Count; i++) {

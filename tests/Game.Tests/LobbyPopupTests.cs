@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class LobbyPopupTests
+	{
+		static readonly string[] Login = { "wait scene Login 60", "wait WebViewObject.SetVisibility", "tap checkLeft", "tap checkRight", "tap Confirm", "frames 600", "tap KakaoLogin", "wait Android: showBanner", "frames 700", "tap UITitle" };
+
+		// Runs before (hooks on the fresh run's server and activity), signs in, reaches the Lobby once the ranking has
+		// loaded, then runs the script.
+		static Play Lobby(Play play, Action<Play> before, params object[] script)
+		{
+			List<object> all = new List<object>();
+			all.Add((Action)(() => before?.Invoke(play)));
+			all.AddRange(Login);
+			all.Add("wait scene Lobby 30");
+			all.Add("wait getPlayerLoginTimes 20");
+			all.Add("frames 3");
+			all.AddRange(script);
+			return play.Run(all.ToArray());
+		}
+
+		static dynamic Me(Play play)
+		{
+			return play.Server.Player("1000");
+		}
+
+		static dynamic Game(Play play)
+		{
+			return play.GameType("ZombieServer").GetProperty("instance").GetValue(null);
+		}
+
+		static object Prefs(Play play, string method, string key)
+		{
+			return play.GameType("UnityEngine.PlayerPrefs").GetMethod(method, new Type[] { typeof(string) }).Invoke(null, new object[] { key });
+		}
+
+		static int Count(string text, string part)
+		{
+			return text.Split(part).Length - 1;
+		}
+
+		[Fact]
+		public void L10_GoldAndDisksForCrystals_CrystalsThroughTheStore()
+		{
+			Play play = new Play();
+			Lobby(play, null,
+				"broadcast ShowPurchaseDiskUI", "frames 2", "tap Disk1", "tap Yes", "wait \"api\":\"buyDisk\"", "frames 2", "tap OK",
+				"tap GoldTab", "tap Gold1", "tap Yes", "wait \"api\":\"purchaseGold\"", "frames 2", "tap OK",
+				"tap Gold3", "show UI Notice(Clone)", "tap Yes", "frames 2",
+				"tap Crystal1", "tap Yes", "wait \"api\":\"purchaseCancel\"", "frames 2", "show UI Notice(Clone)", "tap OK",
+				(Action)(() => play.Activity.Paid = true),
+				"tap Crystal1", "tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 2", "show UI Notice(Clone)");
+			play.Passed();
+			play.Has("text: Not enough crystals");
+			play.Has("text: Purchase canceled.");
+			play.Has("Android: consumeItems");
+			play.Has("text: Purchase complete.");
+			Assert.Equal(10, (int)Me(play).Disks);
+			Assert.Equal(21000, (int)Me(play).Gold);
+			Assert.Equal(50 - 5 - 10 + 10, (int)Me(play).Cash);
+		}
+
+		[Fact]
+		public void L10_EventPackAndAPendingPurchaseRecoveredAtLogin()
+		{
+			Play play = new Play();
+			Lobby(play, p =>
+			{
+				Me(p).EventFlag = 64;
+				Me(p).SaleFlag = 8;
+				dynamic pending = Activator.CreateInstance(((object)p.Activity).GetType().Assembly.GetType("Android.Purchase"));
+				pending.ItemId = "crystal_30";
+				pending.OrderId = "777";
+				pending.PurchaseToken = "t";
+				pending.PurchaseDate = "2026-01-01 00:00:00";
+				p.Activity.Pending.Add(pending);
+			},
+				"tap EventPack1", "show UI Notice(Clone)",
+				(Action)(() => play.Activity.Paid = true),
+				"tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 5");
+			play.Passed();
+			play.Has("text: Special offer: buy 40 crystals?");
+			play.Has("is_purchase=1&sale_type=0");
+			play.Has("sale_type=1");
+			Assert.Equal(50 + 30 + 40, (int)Me(play).Cash);
+			Assert.Equal(0, (int)play.Activity.Pending.Count);
+			play.Lacks("show: no object");
+		}
+
+		[Fact]
+		public void L11_InviteSendsKakaoThenServer_DailyCapStopsIt()
+		{
+			Play play = Lobby(new Play(), null, "broadcast ShowInviteUI", "wait \"api\":\"getInviteInfos\"", "frames 2", "tap Invite", "tap Yes",
+				"wait \"api\":\"sendInvite\"", "frames 2", "show InviteCount");
+			play.Passed();
+			Assert.True(play.Output.IndexOf("Android: sendMessage 2001") < play.Output.IndexOf("apitype=sendInvite"));
+			Assert.Equal(1, (int)Me(play).InviteCount);
+			Assert.Equal(6, (int)Me(play).Disks);
+			Play capped = Lobby(new Play(), p =>
+			{
+				for (int i = 0; i < 20; i++)
+				{
+					Me(p).Invites["x" + i] = DateTime.Now;
+				}
+			}, "broadcast ShowInviteUI", "wait \"api\":\"getInviteInfos\"", "frames 2", "tap Invite", "show UI Notice(Clone)");
+			capped.Passed();
+			capped.Lacks("Android: sendMessage");
+			Assert.Equal(0, Count(capped.Output, "tap Yes"));
+		}
+
+		[Fact]
+		public void L12_MailBadgeListClaimOneAndAll()
+		{
+			Play play = new Play();
+			bool badge = false;
+			Lobby(play, p =>
+			{
+				Me(p).AddMail("1001", 0, 0, "1", "");
+				Me(p).AddMail("", 1, 2, "200001,2", "");
+				Me(p).AddMail("", 1, 4, "500", "");
+				Me(p).AddMail("", 1, 5, "7", "");
+				Me(p).AddMail("", 1, 7, "3", "");
+				Me(p).AddMail("", 1, 3, "1", "");
+			},
+				(Action)(() => badge = Badge(play)),
+				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageList", "tap Claim", "wait \"api\":\"confirmMail\"",
+				"frames 2", "tap ClaimAll", "wait \"api\":\"confirmMail\"", "frames 2");
+			play.Passed();
+			Assert.True(badge);
+			play.Has("Alice");
+			dynamic me = Me(play);
+			Assert.Equal(0, (int)me.Mail.Count);
+			Assert.Equal(6, (int)me.Disks);
+			Assert.Equal(2, (int)me.Consumables[200001]);
+			Assert.Equal(20500, (int)me.Gold);
+			Assert.Equal(57, (int)me.Cash);
+			Assert.Equal(33, (int)me.Parts);
+			Assert.Equal(1, (int)me.Sentryguns.Count);
+		}
+
+		static bool Badge(Play play)
+		{
+			Type t = play.GameType("UINewMessage");
+			dynamic badge = play.GameType("UnityEngine.Object").GetMethod("FindObjectOfType", new Type[] { typeof(Type) }).Invoke(null, new object[] { t });
+			return badge.sprite.activeSelf;
+		}
+
+		[Fact]
+		public void L13_DailyMissionsRewardNoticeAndWorldMission()
+		{
+			Play play = new Play();
+			Lobby(play, null, "broadcast ShowDailyMissionUI", "wait \"api\":\"recvWorldMission\"", "frames 40", "show Mission1", "show WorldMission", "tap WorldMission");
+			play.Passed();
+			play.Has("labelMission: Score");
+			play.Has("remainTime: ");
+			Play reward = Lobby(new Play(), p =>
+			{
+				Me(p).EventFlag = 32;
+				Game(p).cleardDailyMission = 1;
+			}, "frames 5", "show UI Notice(Clone)", "tap OK");
+			reward.Passed();
+			reward.Has("text: Daily mission cleared! You got 500 gold.");
+		}
+
+		[Fact]
+		public void L14_EventChainAfterTheRanking_SaleBadgesAndTargetedSale()
+		{
+			Play play = new Play();
+			object targeting = null;
+			Lobby(play, p =>
+			{
+				dynamic text = Activator.CreateInstance(((object)p.Server).GetType().Assembly.GetType("GameServer.Notice"));
+				text.Type = 1;
+				text.Text = "Maintenance on Monday";
+				dynamic image = Activator.CreateInstance(((object)p.Server).GetType().Assembly.GetType("GameServer.Notice"));
+				image.Type = 2;
+				image.Text = "http://cdn.example/notice.png";
+				p.Server.Notices.Add(text);
+				p.Server.Notices.Add(image);
+				dynamic me = Me(p);
+				me.DailyCash = 10;
+				me.EventFlag = 1 | 4 | 64;
+				me.ReturnUserReward = 1;
+				me.LastRankingReward = 1;
+				me.SaleFlag = 4 | 8;
+			},
+				"frames 10", "show UIMainNotice(Clone)", "tap NoticeClose", "frames 10", "tap NoticeClose", "frames 30",
+				"show UI Notice(Clone)", "tap OK", "show UI Notice(Clone)", "tap OK", "frames 2", "show LastRankingList", "tap LastRankingClose", "frames 2",
+				"show UI Notice(Clone)", "tap OK", "frames 2", "show EventPack1", "tap EventClose", "frames 2", "show UI Notice(Clone)", "tap OK", "frames 2",
+				"show NotifyEvent", "show EVent giant king sale", "show SaleCash",
+				(Action)(() => targeting = Prefs(play, "GetInt", "TargetingPopup0011000")));
+			play.Passed();
+			play.Has("labelText: Maintenance on Monday");
+			foreach (string text in new string[] { "DailyCash", "Write a review", "LastRankingReward", "WakeupReward" })
+			{
+				play.Has("text: " + text);
+			}
+			play.Has("EventPack1 (active)");
+			play.Has("show: no object NotifyEvent");
+			play.Has("EVent giant king sale (active)");
+			play.Has("SaleCash (inactive)");
+			Assert.Equal(8, targeting);
+			Assert.Equal(60, (int)Me(play).Cash);
+		}
+
+		[Fact]
+		public void L15_Options()
+		{
+			Play play = new Play();
+			object[] prefs = null;
+			Lobby(play, null, "broadcast ShowOptionUI", "frames 2", "tap BGM", "tap FX", "tap Spec", "tap Push", "tap StatsTab", "show StatsPage",
+				"tap Manage", "tap Contact",
+				(Action)(() => prefs = new object[] { Prefs(play, "GetFloat", "volume_bgm"), Prefs(play, "GetFloat", "volume_effect"), Prefs(play, "GetInt", "specification"), Prefs(play, "GetInt", "isEnablePush") }),
+				"tap DeveloperTab", "wait scene Credit", "wait scene Lobby");
+			play.Passed();
+			Assert.Equal(new object[] { 0f, 0f, 1, 0 }, prefs);
+			Assert.Contains("changeAlarmPush False", (List<string>)play.Activity.Calls);
+			play.Has("GameID: 1000");
+			play.Has("OpenURL http://manage.example/");
+			play.Has("OpenURL http://contact.example/");
+		}
+
+		[Fact]
+		public void L16_EachModeStartsAGame_TooFewDisksOpensTheDiskShop()
+		{
+			foreach (string mode in new string[] { "Normal", "Gold", "Hard", "Survival" })
+			{
+				Play play = Lobby(new Play(), null, "broadcast ShowSelectModeUI", "tap " + mode, "wait \"api\":\"gameToken\"", "wait scene Loading", "wait scene Stage");
+				play.Has("scene Stage");
+			}
+			Play poor = Lobby(new Play(), p => Me(p).Disks = 1, "broadcast ShowSelectModeUI", "tap Gold", "show UI Notice(Clone)", "tap Yes", "frames 2", "show Disk1");
+			poor.Passed();
+			poor.Has("Not enough disks");
+			poor.Has("Disk1 (active)");
+			poor.Lacks("apitype=gameToken");
+		}
+
+		[Fact]
+		public void L17_TutorialRunsItsStepsAndReturnsToTheLobby()
+		{
+			List<object> script = new List<object>();
+			Play play = new Play();
+			script.Add((Action)(() => play.Server.NewPlayerTutorialCompleted = false));
+			script.AddRange(Login);
+			script.AddRange(new object[] { "wait scene Tutorial 30", "wait \"api\":\"completedTutorial\"", "show TutorialText", "tap SequenceRoot", "show TutorialText", "tap SequenceRoot",
+				"frames 40", "tap SequenceRoot", "tap Step4End", "wait scene Lobby" });
+			play.Run(script.ToArray());
+			play.Passed();
+			play.Has("label: Tutorial01");
+			play.Has("label: Tutorial02");
+			Assert.True((bool)play.Server.Player("1000").TutorialCompleted);
+		}
+
+		// The result screen's rank-up: GUI/UI Rank Up set up with the player and the friend just passed, as UIResult does.
+		[Fact]
+		public void L18_RankUpBoast()
+		{
+			Play play = new Play();
+			Lobby(play, null, (Action)(() =>
+			{
+				object prefab = play.GameType("UnityEngine.Resources").GetMethod("Load", new Type[] { typeof(string) }).Invoke(null, new object[] { "GUI/UI Rank Up" });
+				Type obj = play.GameType("UnityEngine.Object");
+				dynamic go = obj.GetMethod("Instantiate", new Type[] { obj }).Invoke(null, new object[] { prefab });
+				dynamic game = Game(play);
+				dynamic rankUp = go.GetComponent(play.GameType("UIRankUp"));
+				rankUp.Setup(1, game.localUser, game.appPlayers[1]);
+			}), "frames 2", "show UI Rank Up(Clone)", "tap Boast", "show UI Notice(Clone)", "tap Yes", "frames 2", "tap Boast", "tap RankUpClose", "frames 2", "show UI Rank Up(Clone)");
+			play.Passed();
+			Assert.Equal(1, Count(play.Output, "Android: sendMessage"));
+			play.Has("tap: Boast takes no touch");
+			play.Has("show: no object UI Rank Up(Clone)");
+		}
+	}
+}
