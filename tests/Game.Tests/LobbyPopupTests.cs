@@ -97,6 +97,7 @@ namespace Game.Tests
 			Play play = Lobby(new Play(), null, "broadcast ShowInviteUI", "wait \"api\":\"getInviteInfos\"", "frames 2", "tap Invite", "tap Yes",
 				"wait \"api\":\"sendInvite\"", "frames 2", "show InviteCount");
 			play.Passed();
+			play.Has("InviteCount: Friends invited: 1");
 			Assert.True(play.Output.IndexOf("Android: sendMessage 2001") < play.Output.IndexOf("apitype=sendInvite"));
 			Assert.Equal(1, (int)Me(play).InviteCount);
 			Assert.Equal(6, (int)Me(play).Disks);
@@ -109,7 +110,7 @@ namespace Game.Tests
 			}, "broadcast ShowInviteUI", "wait \"api\":\"getInviteInfos\"", "frames 2", "tap Invite", "show UI Notice(Clone)");
 			capped.Passed();
 			capped.Lacks("Android: sendMessage");
-			Assert.Equal(0, Count(capped.Output, "tap Yes"));
+			capped.Has("text: You cannot invite Dave any more today.");
 		}
 
 		[Fact]
@@ -231,6 +232,8 @@ namespace Game.Tests
 			{
 				Play play = Lobby(new Play(), null, "broadcast ShowSelectModeUI", "tap " + mode, "wait \"api\":\"gameToken\"", "wait scene Loading", "wait scene Stage");
 				play.Has("scene Stage");
+				Assert.DoesNotContain("Exception:", play.Output.Substring(0, play.Output.IndexOf("scene Stage")));
+				play.Has("gamemode=" + Array.IndexOf(new string[] { "Normal", "Gold", "Hard", "Survival" }, mode));
 			}
 			Play poor = Lobby(new Play(), p => Me(p).Disks = 1, "broadcast ShowSelectModeUI", "tap Gold", "show UI Notice(Clone)", "tap Yes", "frames 2", "show Disk1");
 			poor.Passed();
@@ -255,9 +258,10 @@ namespace Game.Tests
 			Assert.True((bool)play.Server.Player("1000").TutorialCompleted);
 		}
 
-		// The result screen's rank-up: GUI/UI Rank Up set up with the player and the friend just passed, as UIResult does.
+		// The result screen's parts, called as UIResult calls them: GUI/UI Rank Up set up with the player and the friend
+		// just passed; the review reward (OnGoReview's request).
 		[Fact]
-		public void L18_RankUpBoast()
+		public void L18_RankUpBoastAndReviewReward()
 		{
 			Play play = new Play();
 			Lobby(play, null, (Action)(() =>
@@ -268,11 +272,14 @@ namespace Game.Tests
 				dynamic game = Game(play);
 				dynamic rankUp = go.GetComponent(play.GameType("UIRankUp"));
 				rankUp.Setup(1, game.localUser, game.appPlayers[1]);
-			}), "frames 2", "show UI Rank Up(Clone)", "tap Boast", "show UI Notice(Clone)", "tap Yes", "frames 2", "tap Boast", "tap RankUpClose", "frames 2", "show UI Rank Up(Clone)");
+			}), "frames 2", "show UI Rank Up(Clone)", "tap Boast", "show UI Notice(Clone)", "tap Yes", "frames 2", "tap Boast", "tap RankUpClose", "frames 2", "show UI Rank Up(Clone)",
+				(Action)(() => Game(play).RequesGameReward(1)), "wait \"api\":\"gameReward\"", "frames 2", "show UI Notice(Clone)");
 			play.Passed();
 			Assert.Equal(1, Count(play.Output, "Android: sendMessage"));
 			play.Has("tap: Boast takes no touch");
 			play.Has("show: no object UI Rank Up(Clone)");
+			play.Has("text: You got 5 crystals for your review.");
+			Assert.Equal(55, (int)Me(play).Cash);
 		}
 	}
 }
