@@ -227,6 +227,8 @@ namespace Host
 				Add<BoxCollider>(row);
 				rows[i] = Add<UIItemWeapon>(row);
 				rows[i].code = "00" + (i + 1);
+				rows[i].state = Add<UISprite>(Child(row, "state"));
+				Add<TweenScale>(rows[i].state.gameObject).enabled = false;
 				Fill(rows[i]);
 			}
 			GameObject info = tabs.tabButtons[0].GetComponent<UIShopTabButton>().info;
@@ -348,7 +350,11 @@ namespace Host
 				Add<TweenScale>(Child(row, "outline")).enabled = false;
 				item.outline = row.transform.Find("outline").gameObject;
 				Fill(item);
-				Fill(Add<UIItemCharacter>(row)).index = index;
+				UIItemCharacter legacy = Add<UIItemCharacter>(row);
+				legacy.index = index;
+				legacy.locked = Child(row, "Locked" + index);
+				legacy.equipped = Child(row, "Equipped" + index, false);
+				Fill(legacy);
 			}
 			UIInfoCharacter info = Add<UIInfoCharacter>(Child(go, "UIInfoCharacter"));
 			info.buttonLevelUp = Add<UIButton>(Button(info.gameObject, "LevelUp", info.gameObject, "OnLevelUp"));
