@@ -49,18 +49,16 @@ namespace UnityEngine
 		public bool playOnAwake = true;
 		float t;
 		bool playing;
-		int seen = int.MinValue;
+		bool wasLive;
 
-		public bool isPlaying { get { Wake(); return playing; } }
-		public float time { get { Wake(); return t; } set { t = value; } }
+		public bool isPlaying { get { return playing; } }
+		public float time { get { return t; } set { t = value; } }
 
-		void Wake()
+		internal override void EngineLive(bool live)
 		{
-			if (!gameObject.activeInHierarchy)
-				return;
-			if (seen < Time.frameCount - 1 && playOnAwake)
+			if (live && !wasLive && playOnAwake)
 				Begin();
-			seen = Time.frameCount;
+			wasLive = live;
 		}
 
 		void Begin()
@@ -77,7 +75,6 @@ namespace UnityEngine
 
 		public void Play(bool withChildren)
 		{
-			seen = Time.frameCount;
 			Begin();
 			if (withChildren)
 				foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
@@ -99,7 +96,6 @@ namespace UnityEngine
 
 		internal override void EngineUpdate(float deltaTime)
 		{
-			Wake();
 			if (!playing)
 				return;
 			t += deltaTime;

@@ -198,6 +198,8 @@ namespace UnityEngine
 		internal static void Refresh(GameObject go)
 		{
 			Apply(new List<MonoBehaviour>(go.GetComponentsInChildren<MonoBehaviour>(true)));
+			foreach (Component c in go.GetComponentsInChildren<Component>(true))
+				c.EngineLive(c.gameObject.Live);
 		}
 
 		// Awake for every newly live behaviour first, then OnEnable/OnDisable where the state changed.

@@ -74,6 +74,7 @@ namespace UnityEngine
 					AddComponent(r.type);
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.Attach(this);
+			c.EngineLive(Live);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 				Engine.Apply(new List<MonoBehaviour> { mb });
@@ -245,6 +246,11 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, SendMessageOptions options) { go.SendMessage(methodName, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
+
+		// Told whenever the object's activation may have changed (live: active in a scene).
+		internal virtual void EngineLive(bool live)
+		{
+		}
 
 		internal virtual void EngineUpdate(float deltaTime)
 		{
