@@ -342,7 +342,6 @@ namespace Host
 			for (int index = 101; index <= 109; index++)
 			{
 				GameObject row = Button(go, "Character" + index, null, "OnButtonSubmit");
-				row.GetComponent<ButtonMessage>().target = row;
 				UICharacterItem item = Add<UICharacterItem>(row);
 				item.index = index;
 				Fill(Add<UICharacterPrice>(Child(row, "itemPrice")));
