@@ -166,7 +166,7 @@ namespace Host
 		static GameObject Ranking(GameObject lobby)
 		{
 			GameObject panel = Panel(lobby, "ranking");
-			GameObject row = Prefab("RankItem");
+			GameObject row = Prefab("RankRow");
 			UIRankItem item = Add<UIRankItem>(row);
 			Add<RowName>(row).prefix = "Rank";
 			item.buttonSubmit = Add<UIButton>(Button(row, "Send", row, "OnButtonSend"));
@@ -318,7 +318,7 @@ namespace Host
 		// A rank tab: its button, its frame and the list of rows spawned from the pool "<name>Item".
 		static UISurvivalRankButton Ranks<F, I>(GameObject panel, string name, SurvivalRank type) where F : UISurvivalRankFrame where I : UISurvivalItem
 		{
-			GameObject row = Prefab(name + "Item");
+			GameObject row = Prefab(name + "Row");
 			Add<RowName>(row).prefix = name;
 			Button(row, "UserInfo", row, "ShowUserInfo");
 			I item = Add<I>(row);
@@ -367,6 +367,21 @@ namespace Host
 				info.stats[i] = stat.gameObject;
 			}
 			Fill(info);
+			return go;
+		}
+
+		// The result screen's list of friends to infect (rows from the scene's pool "InfectionItem"), under parent.
+		public static GameObject InfectionList(GameObject parent)
+		{
+			GameObject row = Prefab("InfectionRow");
+			Add<RowName>(row).prefix = "Infection";
+			UIInfectionItem item = Add<UIInfectionItem>(row);
+			item.buttonSend = Add<UIButton>(Button(row, "Send", row, "OnButtonClick"));
+			Fill(item);
+			GameObject go = Child(parent, "InfectionList", false);
+			Add<UIDraggablePanel>(go);
+			Add<UIInfectionList>(go).prefab = row;
+			go.SetActive(true);
 			return go;
 		}
 

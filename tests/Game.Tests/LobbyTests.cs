@@ -109,6 +109,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RankingKeepsTheLocalUserAfterTheInfectionListOpens()
+		{
+			Play play = new Play();
+			Lobby(play, s => { }, (Action)(() =>
+			{
+				object lobby = play.GameType("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { "Lobby" });
+				play.GameType("Host.LobbyScene").GetMethod("InfectionList").Invoke(null, new object[] { lobby });
+			}), "frames 2", "show Infection1", "show Infection3", "show Infection4", "broadcast RefreshRankingList", "show Rank4");
+			play.Has("Rank4 (active) [Transform, UIRankItem, RowName]\n  labelRank: 4\n  labelNickname: Me");
+			play.Has("> show Infection3\nInfection3 (active) [Transform, RowName, UIInfectionItem]\n  labelNickname: Infected by Carol");
+			play.Has("> show Infection4\nshow: no object");
+		}
+
+		[Fact]
 		public void SurvivalPanelListsLeagueAndTotalAndOpensTheInfo()
 		{
 			Play play = Lobby(s =>
