@@ -8,7 +8,7 @@ namespace Game.Tests
 	{
 		// Login as a user does it (agreement, Kakao login, the title tap), then the lobby's first requests.
 		static readonly object[] Enter = { "wait scene Login 30", "wait OnCompleteSetTokens()", "tap checkLeft", "tap checkRight", "tap Confirm",
-			"broadcast KakaoLogin", "wait Android: showBanner", "frames 600", "tap UITitle", "wait scene Lobby", "wait recvDailyMission", "frames 30" };
+			"frames 500", "tap KakaoLogin", "wait Android: showBanner", "frames 600", "tap UITitle", "wait scene Lobby", "wait recvDailyMission", "frames 30" };
 
 		// A run that reaches the Lobby: setup (the server's state before the start), then the commands.
 		static Play Lobby(Action<dynamic> setup, params object[] script)
