@@ -280,6 +280,7 @@ public class Lobby : MonoBehaviour
 		{
 		shop.SetActive (false);
 		ready.SetActive (false);		
+		survivalMission.SetActive (false);
 
 		ranking.SetActive (true);
 		PlayTweenGroup (ranking, string.Empty, true);	

@@ -52,15 +52,16 @@ namespace Game.Tests
 		public void EachOpenEventSwitchesPanelThroughTheTweens()
 		{
 			Play play = Lobby(s => { }, "tap OpenWeaponShop", "frames 10", "show shop", "show Weapon001", "tap OpenReadyUI", "frames 10", "show ready",
-				"tap OpenSurvivalMissionUI", "frames 10", "show survivalMission", "show ready", "tap OpenSentrygunShop", "frames 10", "show Slot1",
-				"tap OpenRankingUI", "frames 10", "show ranking", "show shop");
+				"tap OpenSurvivalMissionUI", "frames 10", "show survivalMission", "show ready", "tap OpenRankingUI", "frames 10", "show ranking", "show survivalMission",
+				"tap OpenSentrygunShop", "frames 10", "show Slot1", "broadcast OpenRankingUI", "frames 10", "show shop");
 			play.Has("shop (active)");
 			play.Has("Weapon001 (active)");
 			play.Has("ready (active)");
 			play.Has("survivalMission (active)");
 			play.Has("ready (inactive)");
-			play.Has("Slot1 (active)");
 			play.Has("ranking (active)");
+			play.Has("> show survivalMission\nsurvivalMission (inactive)");
+			play.Has("Slot1 (active)");
 			play.Has("> show shop\nshop (inactive)");
 		}
 
