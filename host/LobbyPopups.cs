@@ -11,7 +11,6 @@ namespace Host
 	{
 		public static void Register()
 		{
-			Assets.Builders["GUI/UI Rank Up"] = RankUp;
 		}
 
 		// Sets the Lobby's pop-up prefab fields, and builds the event chain and the sale badges under the Lobby.
@@ -125,6 +124,7 @@ namespace Host
 		{
 			TweenScale tween = Add<TweenScale>(go);
 			tween.duration = 0.2f;
+			tween.ignoreTimeScale = false;
 			tween.enabled = false;
 			return tween;
 		}
@@ -161,7 +161,7 @@ namespace Host
 			return root.tabButtons;
 		}
 
-		// Disk, gold and crystal tabs (0, 1, 2) with one row per Product.xml item: Disk1.., Gold1.., Crystal1...
+		// Disk, gold and crystal tabs (0, 1, 2) with one row per Product.xml item: BuyDisk1.., BuyGold1.., BuyCrystal1...
 		static GameObject Purchase()
 		{
 			GameObject go = Popup("UIPurchase", "PurchaseClose");
@@ -170,17 +170,17 @@ namespace Host
 			GameObject[] pages = { tabs[0].GetComponent<UITabButton>().tab, tabs[1].GetComponent<UITabButton>().tab, tabs[2].GetComponent<UITabButton>().tab };
 			foreach (int i in GameData.itemDisks.Keys)
 			{
-				Auto(Add<UIPurchaseDiskItem>(Clickable(pages[0], "Disk" + i))).index = i;
+				Auto(Add<UIPurchaseDiskItem>(Clickable(pages[0], "BuyDisk" + i))).index = i;
 			}
 			foreach (int i in GameData.itemGolds.Keys)
 			{
-				Auto(Add<UIPurchaseGoldItem>(Clickable(pages[1], "Gold" + i))).index = i;
+				Auto(Add<UIPurchaseGoldItem>(Clickable(pages[1], "BuyGold" + i))).index = i;
 			}
 			foreach (int i in GameData.itemCristals.Keys)
 			{
 				if (!GameData.itemCristals[i].storeId.Contains("event"))
 				{
-					Auto(Add<UIPurchaseCrystalItem>(Clickable(pages[2], "Crystal" + i))).index = i;
+					Auto(Add<UIPurchaseCrystalItem>(Clickable(pages[2], "BuyCrystal" + i))).index = i;
 				}
 			}
 			return go;
@@ -270,14 +270,14 @@ namespace Host
 			return box;
 		}
 
-		// Buttons Normal, Gold, Hard, Survival.
+		// Buttons ModeNormal, ModeGold, ModeHard, ModeSurvival.
 		static GameObject GameMode()
 		{
 			GameObject go = Popup("UIGameMode", "GameModeClose");
 			UIGameMode mode = Add<UIGameMode>(go);
 			foreach (string m in new string[] { "Normal", "Gold", "Hard", "Survival" })
 			{
-				Button(go, m, go, "GameStart" + m);
+				Button(go, "Mode" + m, go, "GameStart" + m);
 			}
 			Auto(mode);
 			return go;
@@ -356,17 +356,6 @@ namespace Host
 			DeactiveSaleFlag badge = Add<DeactiveSaleFlag>(holder);
 			badge.flag = flag;
 			badge.target = target;
-		}
-
-		// The rank-up boast: Boast, RankUpClose.
-		static GameObject RankUp()
-		{
-			GameObject go = Prefab("UI Rank Up");
-			UIRankUp rankUp = Add<UIRankUp>(go);
-			rankUp.buttonBoast = Add<UIButton>(Button(go, "Boast", go, "OnButtonBoast"));
-			Button(go, "RankUpClose", go, "OnButtonClose");
-			Auto(rankUp);
-			return go;
 		}
 
 		// Steps Step1 (texts, a tap on SequenceRoot each), Step2 (a second), Step3 (a text), then Step4End: a tap

@@ -17,7 +17,7 @@ namespace Game.Tests
 			all.Add((Action)(() => before?.Invoke(play)));
 			all.AddRange(Login);
 			all.Add("wait scene Lobby 30");
-			all.Add("wait getPlayerLoginTimes 20");
+			all.Add("wait \"api\":\"getPlayerLoginTimes\" 20");
 			all.Add("frames 3");
 			all.AddRange(script);
 			return play.Run(all.ToArray());
@@ -48,12 +48,12 @@ namespace Game.Tests
 		{
 			Play play = new Play();
 			Lobby(play, null,
-				"broadcast ShowPurchaseDiskUI", "frames 2", "tap Disk1", "tap Yes", "wait \"api\":\"buyDisk\"", "frames 2", "tap OK",
-				"tap GoldTab", "tap Gold1", "tap Yes", "wait \"api\":\"purchaseGold\"", "frames 2", "tap OK",
-				"tap Gold3", "show UI Notice(Clone)", "tap Yes", "frames 2",
-				"tap Crystal1", "tap Yes", "wait \"api\":\"purchaseCancel\"", "frames 2", "show UI Notice(Clone)", "tap OK",
+				"broadcast ShowPurchaseDiskUI", "frames 2", "tap BuyDisk1", "tap Yes", "wait \"api\":\"buyDisk\"", "frames 2", "tap OK",
+				"tap GoldTab", "tap BuyGold1", "tap Yes", "wait \"api\":\"purchaseGold\"", "frames 2", "tap OK",
+				"tap BuyGold3", "show UI Notice(Clone)", "tap Yes", "frames 2",
+				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseCancel\"", "frames 2", "show UI Notice(Clone)", "tap OK",
 				(Action)(() => play.Activity.Paid = true),
-				"tap Crystal1", "tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 2", "show UI Notice(Clone)");
+				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 2", "show UI Notice(Clone)");
 			play.Passed();
 			play.Has("text: Not enough crystals");
 			play.Has("text: Purchase canceled.");
@@ -189,7 +189,7 @@ namespace Game.Tests
 				me.LastRankingReward = 1;
 				me.SaleFlag = 4 | 8;
 			},
-				"frames 10", "show UIMainNotice(Clone)", "tap NoticeClose", "frames 10", "tap NoticeClose", "frames 30",
+				"frames 10", "show UIMainNotice(Clone)", "tap NoticeClose", "frames 300", "tap NoticeClose", "frames 30",
 				"show UI Notice(Clone)", "tap OK", "show UI Notice(Clone)", "tap OK", "frames 2", "show LastRankingList", "tap LastRankingClose", "frames 2",
 				"show UI Notice(Clone)", "tap OK", "frames 2", "show EventPack1", "tap EventClose", "frames 2", "show UI Notice(Clone)", "tap OK", "frames 2",
 				"show NotifyEvent", "show EVent giant king sale", "show SaleCash",
@@ -230,15 +230,15 @@ namespace Game.Tests
 		{
 			foreach (string mode in new string[] { "Normal", "Gold", "Hard", "Survival" })
 			{
-				Play play = Lobby(new Play(), null, "broadcast ShowSelectModeUI", "tap " + mode, "wait \"api\":\"gameToken\"", "wait scene Loading", "wait scene Stage");
+				Play play = Lobby(new Play(), null, "broadcast ShowSelectModeUI", "tap Mode" + mode, "wait \"api\":\"gameToken\"", "wait scene Loading", "wait scene Stage");
 				play.Has("scene Stage");
 				Assert.DoesNotContain("Exception:", play.Output.Substring(0, play.Output.IndexOf("scene Stage")));
 				play.Has("gamemode=" + Array.IndexOf(new string[] { "Normal", "Gold", "Hard", "Survival" }, mode));
 			}
-			Play poor = Lobby(new Play(), p => Me(p).Disks = 1, "broadcast ShowSelectModeUI", "tap Gold", "show UI Notice(Clone)", "tap Yes", "frames 2", "show Disk1");
+			Play poor = Lobby(new Play(), p => Me(p).Disks = 1, "broadcast ShowSelectModeUI", "tap ModeGold", "show UI Notice(Clone)", "tap Yes", "frames 2", "show BuyDisk1");
 			poor.Passed();
 			poor.Has("Not enough disks");
-			poor.Has("Disk1 (active)");
+			poor.Has("BuyDisk1 (active)");
 			poor.Lacks("apitype=gameToken");
 		}
 
@@ -272,7 +272,7 @@ namespace Game.Tests
 				dynamic game = Game(play);
 				dynamic rankUp = go.GetComponent(play.GameType("UIRankUp"));
 				rankUp.Setup(1, game.localUser, game.appPlayers[1]);
-			}), "frames 2", "show UI Rank Up(Clone)", "tap Boast", "show UI Notice(Clone)", "tap Yes", "frames 2", "tap Boast", "tap RankUpClose", "frames 2", "show UI Rank Up(Clone)",
+			}), "frames 2", "show UI Rank Up(Clone)", "tap Boast", "show UI Notice(Clone)", "tap Yes", "frames 2", "tap Boast", "tap CloseRankUp", "frames 2", "show UI Rank Up(Clone)",
 				(Action)(() => Game(play).RequesGameReward(1)), "wait \"api\":\"gameReward\"", "frames 2", "show UI Notice(Clone)");
 			play.Passed();
 			Assert.Equal(1, Count(play.Output, "Android: sendMessage"));
