@@ -17,7 +17,6 @@ namespace Host
 		public static void Fill(Lobby lobby)
 		{
 			GameObject root = lobby.gameObject;
-			Stand(lobby);
 			lobby.purchase = Purchase();
 			lobby.invite = Invite();
 			lobby.message = Message();
@@ -44,45 +43,6 @@ namespace Host
 				Credit();
 				break;
 			}
-		}
-
-		// Stand-ins for the Lobby scene parts these pop-ups rest on (panels, ranking list, pools, mail button), made
-		// only while the Lobby scene build lacks them.
-		static void Stand(Lobby lobby)
-		{
-			GameObject root = lobby.gameObject;
-			if (lobby.ranking == null)
-			{
-				lobby.ranking = Panel(root, "ranking");
-				lobby.shop = Panel(root, "shop");
-				lobby.ready = Panel(root, "ready");
-				lobby.survivalMission = Panel(root, "survivalMission");
-				GameObject row = Prefab("RankItem");
-				Auto(Add<UIRankItem>(row));
-				UIRankingList list = Add<UIRankingList>(Child(lobby.ranking, "RankingList"));
-				Add<UIDraggablePanel>(list.gameObject);
-				list.prefab = row;
-			}
-			foreach (string pool in new string[] { "RankItem", "InviteItem", "MessageItem", "LastRankItem" })
-			{
-				if (root.transform.Find(pool) == null)
-				{
-					Add<SpawnPool>(Child(root, pool));
-				}
-			}
-			if (root.transform.Find("ButtonMail") == null)
-			{
-				GameObject mail = Broadcast(root, "ButtonMail", "ShowMessageUI");
-				Auto(Add<UINewMessage>(mail)).sprite.SetActive(false);
-				Add<UIButtonMail>(mail);
-			}
-		}
-
-		static GameObject Panel(GameObject parent, string name)
-		{
-			GameObject panel = Child(parent, name, false);
-			Add<UITweenGroup>(panel).tweenGroups = new UITweener[] { Tween(panel) };
-			return panel;
 		}
 
 		// Gives each unset widget, tween or object field of c a blank child named after it (game scripts in turn).
