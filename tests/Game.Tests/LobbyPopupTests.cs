@@ -126,13 +126,18 @@ namespace Game.Tests
 				Me(p).AddMail("", 1, 5, "7", "");
 				Me(p).AddMail("", 1, 7, "3", "");
 				Me(p).AddMail("", 1, 3, "1", "");
+				Me(p).AddMail("", 1, 1, "102", "");
+				Me(p).AddMail("", 1, 6, "101002", "");
 			},
 				(Action)(() => badge = Badge(play)),
-				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageList", "tap Claim", "wait \"api\":\"confirmMail\"",
+				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageItem", "tap Claim", "wait \"api\":\"confirmMail\"",
 				"frames 2", "tap ClaimAll", "wait \"api\":\"confirmMail\"", "frames 2");
 			play.Passed();
 			Assert.True(badge);
-			play.Has("Alice");
+			foreach (string label in new string[] { "labelTop: From...", "labelBottom: A disk", "x2", "labelBottom: 500 gold", "labelBottom: 7 crystals", "labelBottom: 3 sentry gun parts" })
+			{
+				play.Has(label);
+			}
 			dynamic me = Me(play);
 			Assert.Equal(0, (int)me.Mail.Count);
 			Assert.Equal(6, (int)me.Disks);
@@ -141,6 +146,9 @@ namespace Game.Tests
 			Assert.Equal(57, (int)me.Cash);
 			Assert.Equal(33, (int)me.Parts);
 			Assert.Equal(1, (int)me.Sentryguns.Count);
+			Assert.True((bool)me.Characters.ContainsKey(102) && (bool)me.Weapons.ContainsKey(101002));
+			dynamic game = Game(play);
+			Assert.Equal(new int[] { 20500, 57, 33, 6 }, new int[] { game.gold, game.crystal, game.sentrygunParts, game.diskCount });
 		}
 
 		static bool Badge(Play play)
