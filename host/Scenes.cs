@@ -7,6 +7,11 @@ namespace Host
 {
 	public static class Scenes
 	{
+		static Scenes()
+		{
+			Assets.Builders["GUI/UI AlertNotice"] = AlertNotice;
+		}
+
 		public static void Load(string name)
 		{
 			Console.WriteLine("scene " + name);
@@ -101,6 +106,7 @@ namespace Host
 			GameObject image = Child(title, "TitleImage", false);
 			TweenAlpha fade = Add<TweenAlpha>(image);
 			fade.duration = 0.5f;
+			fade.ignoreTimeScale = false;
 			fade.eventReceiver = title;
 			fade.callWhenFinished = "ActiveCollider";
 			uiTitle.activeObjects = new GameObject[] { image };
@@ -114,6 +120,21 @@ namespace Host
 			viewer.sourceCamera = Add<Camera>(Root("UI Camera"));
 			viewer.leftTop = Child(viewer.gameObject, "leftTop").transform;
 			viewer.rightBottom = Child(viewer.gameObject, "rightBottom").transform;
+		}
+
+		static GameObject AlertNotice()
+		{
+			GameObject go = Prefab("UI AlertNotice");
+			UIAlertNotice alert = Add<UIAlertNotice>(go);
+			alert.labelTitle = Label(go, "title");
+			alert.labelText = Label(go, "text");
+			alert.buttonOne = Button(go, "OneButton", go, "OnClickOneButton");
+			alert.buttonTwo1 = Button(go, "TwoButton1", go, "OnClickTwoButton1");
+			alert.buttonTwo2 = Button(go, "TwoButton2", go, "OnClickTwoButton2");
+			Label(alert.buttonOne, "caption");
+			Label(alert.buttonTwo1, "caption");
+			Label(alert.buttonTwo2, "caption");
+			return go;
 		}
 
 		static UICheckbox Checkbox(GameObject parent, string name)

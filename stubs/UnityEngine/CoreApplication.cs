@@ -26,7 +26,11 @@ namespace UnityEngine
 		public static void Quit()
 		{
 			Debug.Log("Application.Quit");
-			Engine.QuitRequested = true;
+			if (!Engine.QuitRequested)
+			{
+				Engine.QuitRequested = true;
+				Engine.Quit();
+			}
 		}
 
 		public static void OpenURL(string url)

@@ -1,9 +1,99 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
 using Xunit;
 
 namespace Game.Tests
 {
 	public class BootTests
 	{
+		const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		// From a start without tokens to the title screen: agreement, Kakao login, banner.
+		static object[] Title(Play play)
+		{
+			return S("wait scene Login 30", "wait OnCompleteSetTokens()", "tap checkLeft", "tap checkRight", "tap Confirm", Settle(play), "tap KakaoLogin", "wait Android: showBanner");
+		}
+
+		// UIButtonBroadcastMessage takes no click within 0.5 s of wall time from the clock's start; frames here run
+		// faster than the game time they count, so a scripted run can get there sooner than a player could.
+		static Action Settle(Play play)
+		{
+			return () =>
+			{
+				PropertyInfo now = play.GameType("UnityEngine.Time").GetProperty("realtimeSinceStartup");
+				while ((float)now.GetValue(null) < 0.6f)
+				{
+					Thread.Sleep(10);
+				}
+			};
+		}
+		static readonly object[] Enter = { "frames 20", "tap UITitle", "wait scene Lobby" };
+		static readonly object[] Notice = { "frames 1", "show UI Notice(Clone)" };
+
+		static object[] S(params object[] parts)
+		{
+			List<object> all = new List<object>();
+			foreach (object part in parts)
+			{
+				if (part is object[])
+				{
+					all.AddRange(S((object[])part));
+				}
+				else
+				{
+					all.Add(part);
+				}
+			}
+			return all.ToArray();
+		}
+
+		static object Zs(Play play)
+		{
+			return play.GameType("ZombieServer").GetProperty("instance").GetValue(null);
+		}
+
+		static object Get(object o, string name)
+		{
+			FieldInfo f = o.GetType().GetField(name, Any);
+			return f != null ? f.GetValue(o) : o.GetType().GetProperty(name, Any).GetValue(o);
+		}
+
+		// Makes the request in flight time out at the next frame (Requestor timeouts use wall time).
+		static Action Expire(Play play)
+		{
+			return () =>
+			{
+				object requestor = Get(Zs(play), "_requestor");
+				requestor.GetType().GetField("_currentRequestTime", Any).SetValue(requestor, -1000f);
+			};
+		}
+
+		static int Count(Play play, string api)
+		{
+			return ((List<string>)play.Server.Received).FindAll(a => a == api).Count;
+		}
+
+		// Whether the log server got the entry (its posts are fire-and-forget, so this waits up to two seconds).
+		static bool Logged(Play play, int id, int detail)
+		{
+			string entry = "\"I_LogId\":" + id + ",\"I_LogDetailId\":" + detail + ",";
+			for (int i = 0; i < 200; i++)
+			{
+				lock (play.Server.Logs)
+				{
+					if (((List<string>)play.Server.Logs).Exists(l => l.Contains(entry)))
+					{
+						return true;
+					}
+				}
+				Thread.Sleep(10);
+			}
+			return false;
+		}
+
 		[Fact]
 		public void LogoAnimatesThenLoadsPatch()
 		{
@@ -11,6 +101,283 @@ namespace Game.Tests
 			play.Passed();
 			play.Has("scene Logo");
 			play.Has("scene Patch");
+		}
+
+		[Fact]
+		public void ServerStatusConnectsOrShowsMaintenanceThatQuits()
+		{
+			Play open = new Play().Run("wait apitype=gameConnectInfo 10");
+			open.Passed();
+			Play closed = new Play();
+			closed.Run((Action)(() => closed.Server.MaintenanceNotice = "Down for maintenance\\nBack at noon"), "wait scene Patch 10", "frames 20", "show UI Notice(Clone)", "tap OK", "frames 10");
+			closed.Passed();
+			closed.Has("title: Urgent notice");
+			closed.Has("text: Down for maintenance\nBack at noon");
+			closed.Has("Application.Quit");
+			closed.Lacks("gameConnectInfo");
+		}
+
+		[Fact]
+		public void PatchDownloadsMissingOrChangedBundlesAndTheXmls()
+		{
+			Play first = new Play().Run("wait scene Login 30");
+			first.Passed();
+			first.Has("not found file=StageWaveBoss.unity3d");
+			first.Has("downloadList.count=7");
+			first.Has("GameData.Load()");
+			foreach (string file in new string[] { "StageWave.unity3d", "StageWaveGold.unity3d", "StageWaveHard.unity3d", "StageWaveBoss.unity3d", "Product.xml", "GameData.xml", "Boss.xml" })
+			{
+				Assert.True(File.Exists(Path.Combine(first.DataFolder, file)), file);
+			}
+			Play second = new Play(first.DataFolder);
+			second.Run((Action)(() => second.Server.CrcOverride["StageWaveBoss.unity3d"] = "0123456789abcdef0123456789abcdef"), "wait scene Login 30");
+			second.Passed();
+			second.Has("match MD5=StageWave.unity3d");
+			second.Has("unmatch MD5=StageWaveBoss.unity3d");
+			second.Has("downloadList.count=4");
+		}
+
+		[Fact]
+		public void StoredTokensGoStraightToTheTitle()
+		{
+			Play first = new Play();
+			first.Run(Title(first));
+			first.Passed();
+			Play second = new Play(first.DataFolder).Run("wait scene Login 30", "wait Android: showBanner", "show TitleImage", "show agreementUI");
+			second.Passed();
+			second.Has("StartKakao() hasToken");
+			second.Has("TitleImage (active)");
+			second.Has("agreementUI (inactive)");
+			second.Lacks("Android: login");
+		}
+
+		[Fact]
+		public void FirstKakaoLoginNeedsBothBoxesAndStoresTheTokens()
+		{
+			Play play = new Play();
+			play.Run("wait scene Login 30", "wait OnCompleteSetTokens()", "tap Confirm", "tap checkLeft", "tap Confirm", "tap checkRight", "tap Confirm", "show agreementUI", "show TitleImage", Settle(play), "tap KakaoLogin", "show TitleImage", "show loginUI");
+			play.Passed();
+			play.Has("tap: Confirm takes no touch\n> tap checkLeft\n> tap Confirm\ntap: Confirm takes no touch\n> tap checkRight\n> tap Confirm\nLogin Show Banner()");
+			play.Has("agreementUI (inactive)");
+			play.Has("TitleImage (inactive)");
+			play.Has("Android: login");
+			play.Has("Android: showBanner\n> show TitleImage\nTitleImage (active)");
+			play.Has("loginUI (inactive)");
+			Assert.True((bool)Get(Zs(play), "hasTokens"));
+		}
+
+		[Fact]
+		public void TitleTapEntersTheLobbyWithTheServersValuesOrTheTutorial()
+		{
+			Play play = new Play();
+			play.Run(S(Title(play), (Action)(() =>
+			{
+				play.Server.Player("1000").Gold = 1234;
+				play.Server.Player("1000").Cash = 56;
+			}), "tap UITitle", Enter));
+			play.Passed();
+			play.Has("tap: UITitle takes no touch");
+			play.Has("Android: localUser");
+			play.Has("Android: friends");
+			foreach (string api in new string[] { "gameOpen", "recvNotice", "getPropertyWeapon", "getPropertyConsumable", "getPropertyCharacter", "getPropertySentrygun", "getPropertyRandomConsumable", "getCurrentEquipment", "getPropertyGold", "getSurviveInfos", "getSurviveFriends" })
+			{
+				Assert.Equal(1, Count(play, api));
+			}
+			object zs = Zs(play);
+			Assert.Equal(1234, (int)Get(zs, "gold"));
+			Assert.Equal(56, (int)Get(zs, "crystal"));
+			Assert.Equal(7, ((ICollection)Get(zs, "allPlayers")).Count);
+			Assert.Equal(1, ((ICollection)Get(zs, "weaponList")).Count);
+			Play tutorial = new Play();
+			tutorial.Run(S((Action)(() => tutorial.Server.NewPlayerTutorialCompleted = false), Title(tutorial), "frames 20", "tap UITitle", "wait scene Tutorial"));
+			tutorial.Passed();
+			tutorial.Lacks("scene Lobby");
+		}
+
+		static Play Outcome(int patchType, int blockDays, int withdraw, params object[] script)
+		{
+			Play play = new Play();
+			play.Run(S((Action)(() => play.Server.GameOpenOutcome(patchType, blockDays, withdraw)), Title(play), "frames 20", "tap UITitle", "wait response={\"api\":\"gameOpen\"", "frames 1", script));
+			play.Passed();
+			return play;
+		}
+
+		[Fact]
+		public void GameOpenUpdateOutcomes()
+		{
+			Play yes = Outcome(1, 0, 0, Notice, "tap Yes", "frames 2");
+			yes.Has("text: An update is available. Update now?");
+			yes.Has("OpenURL http://store.example/app\nApplication.Quit");
+			Play no = Outcome(1, 0, 0, "tap No", "wait scene Lobby");
+			no.Has("apitype=getSurviveFriends");
+			Play force = Outcome(2, 0, 0, Notice, "show Yes", "tap OK", "frames 2");
+			force.Has("text: A required update is available. Please update the game.");
+			force.Has("Yes (inactive)");
+			force.Has("OpenURL http://store.example/app\nApplication.Quit");
+			force.Lacks("apitype=recvNotice");
+		}
+
+		[Fact]
+		public void GameOpenAccountBlockShowsTheAlert()
+		{
+			Play limited = Outcome(0, 5, 0, "show UI AlertNotice(Clone)", "tap TwoButton2", "frames 2");
+			limited.Has("text: Your account is blocked for 5 days.");
+			limited.Has("caption: OK");
+			limited.Has("caption: Contact");
+			limited.Has("OpenURL http://support.example/m/faq/faq.asp?gameCode=zomnight\nApplication.Quit");
+			Play unlimited = Outcome(0, 40, 0, "show UI AlertNotice(Clone)", "tap TwoButton1", "frames 2");
+			unlimited.Has("text: Your account is blocked.");
+			unlimited.Has("Application.Quit");
+			unlimited.Lacks("OpenURL");
+			unlimited.Lacks("apitype=recvNotice");
+		}
+
+		[Fact]
+		public void GameOpenPendingWithdrawalCancelsOrUnregisters()
+		{
+			Play cancel = Outcome(0, 0, 1, Notice, "tap Yes", "wait scene Lobby");
+			cancel.Has("text: Your account is deleted.");
+			cancel.Has("apitype=gameSignOutCancel");
+			Assert.Equal(0, (int)cancel.Server.Player("1000").Withdraw);
+			Play unregister = Outcome(0, 0, 1, "tap No", "wait scene Patch", "wait scene Login 30");
+			unregister.Has("Android: unregister");
+			unregister.Lacks("apitype=gameSignOutCancel");
+			Assert.False((bool)Get(Zs(unregister), "hasTokens"));
+			Play later = Outcome(1, 0, 1, "tap No", "frames 1", "show UI Notice(Clone)");
+			later.Has("text: Your account is deleted.");
+		}
+
+		[Fact]
+		public void GuestLoginGoesToTheStageWithoutASession()
+		{
+			Play play = new Play();
+			play.Run("wait scene Login 30", "wait OnCompleteSetTokens()", Settle(play), "tap KakaoGuestLogin", "wait scene Loading", "wait scene Stage");
+			play.Passed();
+			Assert.Equal(0, Count(play, "gameOpen"));
+			object zs = Zs(play);
+			Assert.True((bool)Get(zs, "isGuestLogin"));
+			Assert.Equal("", (string)Get(zs, "_sessionId"));
+		}
+
+		[Fact]
+		public void LogoutReturnsToPatchWithTheTokensCleared()
+		{
+			Play play = new Play();
+			play.Run(S(Title(play), Enter, "send ZombieServer RequestLogout", "wait OnCompleteLogout()", Notice, "tap OK", "wait scene Patch", "wait scene Login 30", "show agreementUI"));
+			play.Passed();
+			play.Has("text: You are logged out.");
+			play.Has("agreementUI (active)");
+			Assert.False((bool)Get(Zs(play), "hasTokens"));
+			play.Has("Android: logout");
+		}
+
+		[Fact]
+		public void UnregisterSignsOutAndReturnsToPatch()
+		{
+			Play play = new Play();
+			play.Run(S(Title(play), Enter, "send ZombieServer RequestUnregisterAll", "wait response={\"api\":\"gameSignOut\"", Notice, "tap OK", "wait scene Patch", "wait scene Login 30"));
+			play.Passed();
+			play.Has("Android: unregister");
+			play.Has("text: Your account will be deleted.");
+			Assert.False((bool)Get(Zs(play), "hasTokens"));
+			Assert.Equal(1, (int)play.Server.Player("1000").Withdraw);
+		}
+
+		[Fact]
+		public void UnansweredRequestsAreResentThenAskedAbout()
+		{
+			Play play = new Play();
+			play.Run(S(Title(play), "frames 20", (Action)(() => play.Server.DropNext("gameOpen", 2)), "tap UITitle", "wait apitype=gameOpen", Expire(play), "frames 1", "wait apitype=gameOpen", Expire(play), "frames 1", Notice, "tap OK", "wait scene Lobby",
+				"frames 30", (Action)(() => play.Server.DropNext("buyRandomConsumable", 2)), "send ZombieServer RequestBuyRandomConsumable", "wait apitype=buyRandomConsumable", Expire(play), "frames 1", "wait apitype=buyRandomConsumable", Expire(play), "frames 1", Notice, "tap OK", "wait Remove()", "frames 10"));
+			play.Passed();
+			Assert.Equal(3, Count(play, "gameOpen"));
+			play.Has("text: Connection lost. Retrying...");
+			play.Has("NOTICE REMOVE = apitype=buyRandomConsumable");
+			play.Has("text: Connection lost. Try again later.");
+			Assert.Equal(2, Count(play, "buyRandomConsumable"));
+			Assert.Equal(0, (int)play.Server.Player("1000").RandomConsumable);
+		}
+
+		// An error answer to the next request; toPatch: OK goes to Patch, and the player logs in again (stored tokens).
+		static object[] Error(Action trigger, bool toPatch)
+		{
+			object[] again = { "wait scene Patch", "wait Android: showBanner 30", "frames 20", "tap UITitle", "wait scene Lobby" };
+			return S(trigger, "send ZombieServer RequestGetRecord", "wait error_msg=", Notice, "tap OK", "frames 2", toPatch ? again : new object[0]);
+		}
+
+		[Fact]
+		public void ServerErrorsShowTheirNoticeAndReturnToPatch()
+		{
+			Play play = new Play();
+			play.Run(S(Title(play), Enter,
+				Error(() => play.Server.NextError("getRecord", "invalid session"), true),
+				Error(() => play.Server.ExpireSessions(), true),
+				Error(() => play.Server.NextError("getRecord", "database down"), true),
+				Error(() => play.GameType("SynchronizedRemoteAPI").GetField("sequence").SetValue(null, 1), true),
+				Error(() => play.Server.NextError("getRecord", "GetDDRInfos Error"), false),
+				Error(() => play.Server.Players.Remove("1000"), false)));
+			play.Passed();
+			foreach (string text in new string[] { "Invalid session. Please log in again.", "Your session expired. Please log in again.", "An error occurred. Please try again." })
+			{
+				play.Has("text: " + text);
+			}
+			play.Has("error_msg=invalid sequence");
+			Assert.Equal(4, play.Output.Split("\nscene Patch").Length - 2);
+			Assert.Equal(2, play.Output.Split("text: User info not found.").Length - 1);
+		}
+
+		[Fact]
+		public void StaleSequenceEchoIsDroppedSilently()
+		{
+			Play play = new Play();
+			play.Run(S(Title(play), Enter, (Action)(() => play.Server.NextError("getRecord", "invalid sequence")), "send ZombieServer RequestGetRecord", "wait error_msg=", "frames 2", "show UI Notice(Clone)", "send ZombieServer RequestGold", "wait apitype=getPropertyGold"));
+			play.Passed();
+			play.Lacks("UI Notice(Clone) (active)");
+			play.Has("response={\"api\":\"getPropertyGold\"");
+		}
+
+		[Fact]
+		public void EscapeAsksToQuitAndQuitDeletesTheCertificate()
+		{
+			Play play = new Play();
+			string cert = Path.Combine(play.DataFolder, "alviria.crt");
+			bool before = false;
+			play.Run("wait scene Login 30", "key Escape", "show UI Notice(Clone)", "tap No", (Action)(() => before = File.Exists(cert)), "quit");
+			play.Passed();
+			play.Has("text: Quit the game?");
+			Assert.True(before);
+			Assert.False(File.Exists(cert));
+			Play yes = new Play();
+			yes.Run(S(Title(yes), Enter, "frames 10", "key Escape", "show UI Notice(Clone)", "tap Yes", "frames 2"));
+			yes.Passed();
+			yes.Has("text: Quit the game?");
+			yes.Has("Application.Quit");
+			yes.Has("parameters=destination=fenreto.mobile.gameLog&gamecode=zomnight&body={\"I_GameCode\":\"zomnight\",\"I_LogId\":1,\"I_LogDetailId\":2,");
+		}
+
+		[Fact]
+		public void LogServerReceivesLoginAndLogout()
+		{
+			Play play = new Play();
+			bool login = false, logout = true;
+			play.Run(S(Title(play), Enter, (Action)(() => login = Logged(play, 1, 1)), (Action)(() => logout = Logged(play, 1, 2)), "send ZombieServer RequestLogout", "wait OnCompleteLogout()", "frames 1", "tap OK", "wait scene Patch"));
+			play.Passed();
+			Assert.True(login);
+			Assert.False(logout);
+			Assert.True(Logged(play, 1, 2));
+			Assert.Contains("\"I_ChannelUserId\":\"1000\"", ((List<string>)play.Server.Logs)[0]);
+		}
+
+		[Fact]
+		public void KakaoErrorsShowTheirNoticeAndOkReturnsToPatch()
+		{
+			Play play = new Play();
+			play.Run(S("wait scene Login 30", "wait OnCompleteSetTokens()", "tap checkLeft", "tap checkRight", "tap Confirm", (Action)(() => play.Activity.NextStatus = -1), Settle(play), "tap KakaoLogin", Notice, "tap OK", "wait scene Patch",
+				(Action)(() => Thread.Sleep(600)), Title(play), "frames 20", (Action)(() => play.Activity.NextStatus = -2), "tap UITitle", Notice, "tap OK", "wait scene Patch", "wait scene Login 30"));
+			play.Passed();
+			play.Has("text: This Kakao account is not registered.");
+			play.Has("text: This Kakao account is deactivated.");
+			Assert.Equal(0, Count(play, "gameOpen"));
 		}
 	}
 }
