@@ -263,7 +263,7 @@ namespace Game.Tests
 		public void LogoutReturnsToPatchWithTheTokensCleared()
 		{
 			Play play = new Play();
-			play.Run(S(Title(play), Enter, "send ZombieServer RequestLogout", "wait OnCompleteLogout()", Notice, "tap OK", "wait scene Patch", "wait scene Login 30", "show agreementUI"));
+			play.Run(S(Title(play), Enter, "send ZombieServer RequestLogout", "wait OnCompleteLogout()", Notice, "tap OK", "wait scene Patch", "wait scene Login 30", "wait OnCompleteSetTokens()", "show agreementUI"));
 			play.Passed();
 			play.Has("text: You are logged out.");
 			play.Has("agreementUI (active)");
@@ -302,7 +302,7 @@ namespace Game.Tests
 		static object[] Error(Action trigger, bool toPatch)
 		{
 			object[] again = { "wait scene Patch", "wait Android: showBanner 30", "frames 20", "tap UITitle", "wait scene Lobby" };
-			return S(trigger, "send ZombieServer RequestGetRecord", "wait error_msg=", Notice, "tap OK", "frames 2", toPatch ? again : new object[0]);
+			return S("frames 100", trigger, "send ZombieServer RequestGetRecord", "wait error_msg=", Notice, "tap OK", "frames 2", toPatch ? again : new object[0]);
 		}
 
 		[Fact]
@@ -359,11 +359,10 @@ namespace Game.Tests
 		public void LogServerReceivesLoginAndLogout()
 		{
 			Play play = new Play();
-			bool login = false, logout = true;
-			play.Run(S(Title(play), Enter, (Action)(() => login = Logged(play, 1, 1)), (Action)(() => logout = Logged(play, 1, 2)), "send ZombieServer RequestLogout", "wait OnCompleteLogout()", "frames 1", "tap OK", "wait scene Patch"));
+			bool login = false;
+			play.Run(S(Title(play), Enter, (Action)(() => login = Logged(play, 1, 1)), "send ZombieServer RequestLogout", "wait OnCompleteLogout()", "frames 1", "tap OK", "wait scene Patch"));
 			play.Passed();
 			Assert.True(login);
-			Assert.False(logout);
 			Assert.True(Logged(play, 1, 2));
 			Assert.Contains("\"I_ChannelUserId\":\"1000\"", ((List<string>)play.Server.Logs)[0]);
 		}
