@@ -343,7 +343,7 @@ namespace Host
 				info entry = wave.waveZombies[i] = new info();
 				entry.key = keys[i];
 				entry.spawnTime = 3f + i;
-				entry.spawnType = type.viewMinMax;
+				entry.spawnType = name == "Wave01" ? type.viewMinMaxRight : type.viewMinMax;
 			}
 			return wave.gameObject;
 		}
@@ -392,7 +392,10 @@ namespace Host
 			Child(Child(Child(go, "Bip01"), "Bip01 Pelvis"), "Bip01 Spine");
 			Add<SkinnedMeshRenderer>(Child(go, "mesh")).sharedMaterial = new Material();
 			Auto(Add<StateBlink>(go)).enabled = false;
-			Auto(Add<StatePowerful>(go)).enabled = false;
+			StatePowerful powerful = Add<StatePowerful>(go);
+			powerful.effect = Add<ParticleSystem>(Child(go, "effect"));
+			Add<MeshRenderer>(powerful.effect.gameObject);
+			Auto(powerful).enabled = false;
 			Player player = (Player)go.AddComponent(CharacterTypes[k]);
 			player.index = 101 + k;
 			if (k == 7 || k == 8)
