@@ -220,7 +220,12 @@ namespace Host
 			GameObject hud = Child(parent, "stageUI", false);
 			UIStage stage = Add<UIStage>(hud);
 			stage.buttonPause = Add<UIButton>(Broadcast(hud, "ButtonPause", "ShowPauseUI"));
-			stage.comboPanel = Auto(Add<UIStageCombo>(Child(hud, "UIStageCombo"))).gameObject;
+			UIStageCombo combo = Add<UIStageCombo>(Child(hud, "UIStageCombo"));
+			TweenAlpha fade = Add<TweenAlpha>(Child(combo.gameObject, "panel"));
+			fade.ignoreTimeScale = false;
+			fade.duration = 0.2f;
+			combo.tweens = new UITweener[] { fade };
+			stage.comboPanel = Auto(combo).gameObject;
 			Auto(Add<UIStageScore>(Child(hud, "UIStageScore")));
 			Auto(Add<UIStageGold>(Child(hud, "UIStageGold")));
 			Auto(Add<UIStagePlayerInfo>(Child(hud, "UIStagePlayerInfo")));
@@ -508,8 +513,8 @@ namespace Host
 			sphere.radius = 0.2f;
 			Projectile p = Add<Projectile>(go);
 			p.index = 600001;
-			p.min = new PowerSample { distance = 1f, angle = 20f, power = 150f };
-			p.max = new PowerSample { distance = 6f, angle = 45f, power = 300f };
+			p.min = new PowerSample { distance = 1f, angle = 45f, power = 94f };
+			p.max = new PowerSample { distance = 6f, angle = 45f, power = 230f };
 			Auto(p);
 			return go;
 		}
