@@ -34,7 +34,6 @@ namespace Host
 			Assets.Builders["Sentrygun/cart"] = Cart;
 			Assets.Builders["Projectile/MiniCar"] = MiniCar;
 			Assets.Builders["Particle/PS_MiniCar"] = () => Blast("PS_MiniCar", 600004);
-			Assets.Builders["Particle/PS_AssistBomb"] = () => Blast("PS_AssistBomb", 600003);
 			Assets.Builders["ItemBox/SpecialGold"] = () => Special<ItemBoxSpecialGold>("SpecialGold");
 			Assets.Builders["ItemBox/SpecialParts"] = () => Special<ItemBoxSpecialParts>("SpecialParts");
 			Assets.Builders["ItemBox/SpecialShield"] = () => Special<ItemBoxSpecialShield>("SpecialShield");
@@ -73,18 +72,11 @@ namespace Host
 			{
 				stage.gmodePrefab[3].spawnplayer = stage.gmodePrefab[0].spawnplayer;
 			}
-			Add<SpawnSentrygun>(Root("SpawnSentrygun"));
-			SpawnAssist assist = Add<SpawnAssist>(Root("SpawnAssist"));
-			assist.level1 = Assist(assist.gameObject, "level1", 1);
-			assist.level2 = Assist(assist.gameObject, "level2", 2);
-			assist.level3 = Assist(assist.gameObject, "level3", 3);
-			assist.level1_jap = Assist(assist.gameObject, "level1_jap", 1);
-			assist.level2_jap = Assist(assist.gameObject, "level2_jap", 2);
-			assist.level3_jap = Assist(assist.gameObject, "level3_jap", 3);
-			Add<StageCharacterItem>(Root("StageCharacterItem"));
+			// Infected friends' name plates go on a GUI panel under a camera of their own.
 			GameObject infectionUI = Root("UI Infection");
 			Add<Camera>(infectionUI).enabled = false;
-			Add<SpawnInfection>(Root("SpawnInfection")).uiPanel = Child(infectionUI, "Panel").transform;
+			GameObject spawner = Engine.FindAny("SpawnInfection") ?? Root("SpawnInfection");
+			(spawner.GetComponent<SpawnInfection>() ?? Add<SpawnInfection>(spawner)).uiPanel = Child(infectionUI, "Panel").transform;
 		}
 
 		// An animation clip with events given as time, function name pairs.
@@ -147,7 +139,8 @@ namespace Host
 			go.tag = "SentryGun";
 			Add<CharacterController>(go);
 			Animation animation = Add<Animation>(go);
-			Type type = Type.GetType(name + ", Game");
+			// The plain turret fires bullets: its class is the projectile one.
+			Type type = Type.GetType((name == "Sentrygun" ? "SentrygunProjectile" : name) + ", Game");
 			SentrygunElement unit = (SentrygunElement)go.AddComponent(type);
 			unit.index = index;
 			SentryGunUI ui = Add<SentryGunUI>(Child(go, "UI"));
@@ -158,9 +151,10 @@ namespace Host
 			global::Sentrygun gun = unit as global::Sentrygun;
 			if (gun != null)
 			{
+				// The turret turns along z; its direction children point along x, where HitDecision looks.
 				GameObject move = Child(Child(go, "Point01"), "move");
-				Child(move, "direction");
-				Child(move, "directionR");
+				Child(move, "direction").transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+				Child(move, "directionR").transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
 				gun.spawnPoint = Child(move, "spawnPoint").transform;
 				gun.spawnPoint.localPosition = new Vector3(0f, 1f, 0.5f);
 				gun.effectFire = Particle(Child(move, "effectFire"), 0.2f);
@@ -247,22 +241,6 @@ namespace Host
 			Add<CharacterController>(go).radius = 0.3f;
 			Add<SphereCollider>(go).isTrigger = true;
 			Add<global::MiniCar>(go).speed = 6f;
-			return go;
-		}
-
-		// An assist level: an inactive spawner of bombs along the player's front.
-		static GameObject Assist(GameObject parent, string name, int level)
-		{
-			GameObject go = Child(parent, name, false);
-			AssistSpawner spawner = Add<AssistSpawner>(go);
-			spawner.prefab = "Particle/PS_AssistBomb";
-			spawner.elements = new AssistElement[level];
-			for (int i = 0; i < level; i++)
-			{
-				spawner.elements[i] = new AssistElement();
-				spawner.elements[i].spawnTime = 0.3f * i;
-				spawner.elements[i].offset = new Vector3(0f, 0f, 2f + 3f * i);
-			}
 			return go;
 		}
 
