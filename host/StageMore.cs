@@ -586,7 +586,9 @@ namespace Host
 				sector.model = Child(map, "Sector" + i);
 				sector.model.transform.position = new Vector3(i * 20f, 0f, 0f);
 				Add<MeshRenderer>(sector.model).localBounds = new Bounds(Vector3.zero, new Vector3(20f, 4f, 4f));
-				GameObject trigger = Child(sector.model, "Trigger" + i);
+				// The trigger stays visible while its sector's model is hidden.
+				GameObject trigger = Child(map, "Trigger" + i);
+				trigger.transform.position = sector.model.transform.position;
 				StageTrigger stageTrigger = Add<StageTrigger>(trigger);
 				stageTrigger.message = "OnStageTriggerEnter";
 				BoxCollider box = Add<BoxCollider>(trigger);
