@@ -34,16 +34,10 @@ namespace Host
 			Assets.Builders["Sentrygun/cart"] = Cart;
 			Assets.Builders["Projectile/MiniCar"] = MiniCar;
 			Assets.Builders["Particle/PS_MiniCar"] = () => Blast("PS_MiniCar", 600004);
-			Assets.Builders["ItemBox/SpecialGold"] = () => Special<ItemBoxSpecialGold>("SpecialGold");
-			Assets.Builders["ItemBox/SpecialParts"] = () => Special<ItemBoxSpecialParts>("SpecialParts");
-			Assets.Builders["ItemBox/SpecialShield"] = () => Special<ItemBoxSpecialShield>("SpecialShield");
 			Assets.Builders["Character/Boss"] = Boss;
 			Assets.Builders["GUI/UI BossMessage"] = BossMessage;
 			Assets.Builders["GUI/UI Rank Up"] = RankUp;
 			Assets.Builders["GUI/Infection Text"] = InfectionText;
-			Assets.Builders["Character/ZombieJoe"] = () => ZombieFriend<ZombieJoe>("ZombieJoe");
-			Assets.Builders["Character/ZombieSue"] = () => ZombieFriend<ZombieSue>("ZombieSue");
-			Assets.Builders["Character/ZombieBoo"] = () => ZombieFriend<ZombieBoo>("ZombieBoo");
 			Assets.Builders["bundle:StageWaveBoss.unity3d"] = Rounds;
 		}
 
@@ -244,21 +238,6 @@ namespace Host
 			return go;
 		}
 
-		// A character's special item box (InspectedSueItem, InspectedKingItem, AlviriaInItem prefabs).
-		static GameObject Special<T>(string name) where T : ItemBox
-		{
-			GameObject go = Prefab(name);
-			T box = Add<T>(go);
-			box.box = Child(go, "box");
-			box.label = Child(go, "label", false);
-			box.audioPickup = Audio(go, 0.3f);
-			box.lifeTime = 10f;
-			Add<BoxCollider>(go);
-			Rigidbody body = Add<Rigidbody>(go);
-			body.useGravity = true;
-			return go;
-		}
-
 		static GameObject Pause()
 		{
 			GameObject go = Prefab("UI Pause");
@@ -439,33 +418,6 @@ namespace Host
 			text.labelMessage = Label(go, "message");
 			text.photo = Add<UITexture>(Child(go, "photo"));
 			text.photo.material = new Material();
-			return go;
-		}
-
-		// An infected friend's zombie: walks, attacks with its clip's hit event and dies with its death clip's end.
-		static GameObject ZombieFriend<T>(string name) where T : ZombiePlayer
-		{
-			GameObject go = Prefab(name);
-			go.tag = "Enemy";
-			go.layer = 9;
-			Add<CharacterController>(go);
-			Animation animation = Add<Animation>(go);
-			T zombie = Add<T>(go);
-			zombie.initHealth = 100;
-			zombie.initSpeed = 1.5f;
-			Add<WeaponZombie>(go).code = "500001";
-			foreach (string clip in new string[] { "walk", "walk_0", "walk_1", "damage", "damage_0", "damage_1", "stun", "stun_0", "stun_1" })
-			{
-				Clip(animation, clip, 0.5f, clip.StartsWith("walk") || clip.StartsWith("stun") ? WrapMode.Loop : WrapMode.Once);
-			}
-			foreach (string clip in new string[] { "attack_0", "attack_1" })
-			{
-				Clip(animation, clip, 1f, WrapMode.Once, 0.5f, "OnCreateHitDecision");
-			}
-			foreach (string clip in new string[] { "dead", "dead_0", "dead_1", "dead_2", "dead_3", "dead_L", "dead_R", "dead_fall", "dead_bomb_L", "dead_bomb_R" })
-			{
-				Clip(animation, clip, 1f, WrapMode.Once, 1f, "OnDeadAnimationEnd");
-			}
 			return go;
 		}
 

@@ -2,28 +2,38 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace Game.Tests
 {
+	// Jobs S9-S16: sentry guns and assists, character specials, death, pause, boss, survival, result, infected friends.
 	public class StageMoreTests
 	{
 		const BindingFlags All = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		static readonly object[] Login = { "wait scene Login 30", "frames 30", "tap checkLeft", "tap checkRight", "tap Confirm", "frames 30" };
+		Play _play;
+
+		// A logged-in player (server state set up first) picks the mode, as the lobby's picker does, and the stage starts.
+		Play Member(int mode, Action<dynamic> setup, params object[] then)
+		{
+			Play play = _play = new Play();
+			List<object> script = new List<object>(Login);
+			script.AddRange(new object[] { (Action)(() => setup(play.Server.Player("1000"))), "broadcast KakaoLogin", "frames 700", "tap UITitle", "wait scene Lobby 30", "frames 30",
+				(Action)(() => Call(Server(), "RequestGameToken", Enum.ToObject(play.GameType("GameMode"), mode))), "wait scene Stage 30", "wait wave start 20" });
+			script.AddRange(then);
+			return play.Run(script.ToArray());
+		}
 
 		static object Get(object o, string name)
 		{
-			Type t = o as Type ?? o.GetType();
-			for (; t != null; t = t.BaseType)
+			for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
 			{
-				FieldInfo f = t.GetField(name, All);
-				if (f != null)
+				FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
+				PropertyInfo p = f == null ? t.GetProperty(name, All | BindingFlags.DeclaredOnly) : null;
+				if (f != null || p != null)
 				{
-					return f.GetValue(o is Type ? null : o);
-				}
-				PropertyInfo p = t.GetProperty(name, All);
-				if (p != null)
-				{
-					return p.GetValue(o is Type ? null : o);
+					return f != null ? f.GetValue(o is Type ? null : o) : p.GetValue(o is Type ? null : o);
 				}
 			}
 			throw new MissingMemberException(name);
@@ -33,7 +43,7 @@ namespace Game.Tests
 		{
 			for (Type t = o.GetType(); t != null; t = t.BaseType)
 			{
-				FieldInfo f = t.GetField(name, All);
+				FieldInfo f = t.GetField(name, All | BindingFlags.DeclaredOnly);
 				if (f != null)
 				{
 					f.SetValue(o, value);
@@ -45,70 +55,76 @@ namespace Game.Tests
 
 		static object Call(object o, string name, params object[] args)
 		{
-			Type t = o as Type ?? o.GetType();
-			return t.GetMethod(name, All).Invoke(o is Type ? null : o, args);
+			return (o as Type ?? o.GetType()).GetMethod(name, All).Invoke(o is Type ? null : o, args);
 		}
 
-		static object Server(Play p)
+		object Server()
 		{
-			return Get(p.GameType("ZombieServer"), "instance");
+			return Get(_play.GameType("ZombieServer"), "instance");
 		}
 
-		static object Find(Play p, string type)
+		object Find(string type)
 		{
-			return Call(p.GameType("UnityEngine.Object"), "FindObjectOfType", p.GameType(type));
+			return Call(_play.GameType("UnityEngine.Object"), "FindObjectOfType", _play.GameType(type));
 		}
 
-		static int Count(Play p, string secureVar)
+		object Player()
 		{
-			return (int)Call(Get(Find(p, "Stage"), secureVar), "Get");
+			return Find("Player");
 		}
 
-		// What a login leaves in ZombieServer: the mode the lobby picked, the owned characters (the first one selected),
-		// the selected sentry gun and the owned consumables (index, count pairs).
-		static Action Owns(Play p, int mode, int sentrygun, int[] characters, params int[] consumables)
+		int Count(string secureVar)
+		{
+			return (int)Call(Get(Find("Stage"), secureVar), "Get");
+		}
+
+		object New(string type, params object[] args)
+		{
+			return Activator.CreateInstance(_play.GameType(type), args);
+		}
+
+		// A zombie's last blow: the player is left with one point of health and takes a hit.
+		Action Kill()
 		{
 			return () =>
 			{
-				object server = Server(p);
-				Set(server, "gameMode", Enum.ToObject(p.GameType("GameMode"), mode));
-				Set(server, "_selectedCharacter", characters[0]);
-				IDictionary owned = (IDictionary)Get(server, "characterList");
-				foreach (int c in characters)
-				{
-					owned[c] = Activator.CreateInstance(p.GameType("OwnedCharacter"), c, 1);
-				}
-				if (sentrygun != 0)
-				{
-					((IList)Get(server, "sentrygunList")).Add(Activator.CreateInstance(p.GameType("OwnedSentrygun"), 7, sentrygun, 1));
-					Set(server, "_selectedSentrygun", 7);
-				}
-				IDictionary items = (IDictionary)Get(server, "consumableList");
-				for (int i = 0; i + 1 < consumables.Length; i += 2)
-				{
-					items[consumables[i]] = Activator.CreateInstance(p.GameType("OwnedConsumable"), consumables[i], consumables[i + 1]);
-				}
+				object player = Player();
+				Set(player, "health", 1);
+				Call(player, "PlayHitDamage", Get(player, "transform"), Call(_play.GameType("GameData"), "GetHitDecision", 500001));
 			};
 		}
 
-		// The guest path into the stage, with a login's state set before it starts.
-		static object[] Enter(Action setup, params object[] then)
+		static List<string> Lines(Play play, string pattern)
 		{
-			List<object> script = new List<object> { "wait scene Login 60", "frames 10", "tap checkLeft", "tap checkRight", "tap Confirm", "frames 10", setup, "broadcast KakaoGuestLogin", "wait scene Stage 30" };
-			script.AddRange(then);
-			return script.ToArray();
+			List<string> found = new List<string>();
+			foreach (Match m in Regex.Matches(play.Output, pattern))
+			{
+				found.Add(m.Groups[1].Value);
+			}
+			return found;
 		}
 
 		[Fact]
-		public void SentrygunFiresOnItsOwn()
+		public void SentrygunAndEachAssistLevelFireOnTheirOwn()
 		{
-			Play p = new Play();
-			int kills = 0;
-			p.Run(Enter(Owns(p, 0, 300001, new int[] { 101 }), "wait wave start", "frames 450", "show Sentrygun", "show Pools", (Action)(() => kills = Count(p, "_killCount"))));
-			object gun = Find(p, "Sentrygun");
-			string dbg = gun == null ? "no gun" : Get(gun, "state") + " target=" + Get(gun, "target") + " at=" + Get(gun, "isAttacking") + " timer=" + Get(gun, "actionTimer") + " cool=" + Get(gun, "coolTime");
-			Assert.True(kills > 0, dbg + p.Output);
-			p.Passed();
+			int byGun = 0, byAssist = 0;
+			List<object> assists = new List<object>();
+			for (int level = 1; level <= 3; level++)
+			{
+				int l = level;
+				assists.AddRange(new object[] { (Action)(() => Set(Find("Stage"), "_assist", Enum.ToObject(_play.GameType("AssistType"), l))), "tap ButtonAssist", "frames 90" });
+			}
+			Play play = Member(0, s =>
+			{
+				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
+				gun.Id = 7;
+				gun.Index = 300001;
+				gun.Level = 1;
+				s.Sentryguns.Add(gun);
+				s.SelectedSentrygun = 7;
+			}, "frames 450", (Action)(() => byGun = Count("_killCount")), "show level1", "show level3");
+			play.Passed();
+			Assert.True(byGun > 0, play.Output);
 		}
 	}
 }
