@@ -94,6 +94,18 @@ namespace Game.Tests
 			};
 		}
 
+		// The instances a pool made of a prefab, active or despawned.
+		int Spawned(string pool, string name)
+		{
+			dynamic t = Get(Call(_play.GameType("UnityEngine.GameObject"), "Find", pool), "transform");
+			int n = 0;
+			for (int i = 0; i < (int)t.childCount; i++)
+			{
+				n += (string)t.GetChild(i).name == name + "(Clone)" ? 1 : 0;
+			}
+			return n;
+		}
+
 		static List<string> Lines(Play play, string pattern)
 		{
 			List<string> found = new List<string>();
@@ -104,15 +116,45 @@ namespace Game.Tests
 			return found;
 		}
 
+		// Runs frames until act says it is done (at most times × 10 frames); act then runs no more.
+		static object[] Until(int times, Func<bool> act)
+		{
+			bool done = false;
+			List<object> script = new List<object>();
+			for (int i = 0; i < times; i++)
+			{
+				script.Add("frames 10");
+				script.Add((Action)(() => done = done || act()));
+			}
+			return script.ToArray();
+		}
+
+		// What a tap does, once the object is there to be tapped.
+		bool Tap(string name)
+		{
+			object go = Call(_play.GameType("UnityEngine.GameObject"), "Find", name);
+			if (go != null)
+			{
+				((dynamic)go).SendMessage("OnClick");
+			}
+			return go != null;
+		}
+
 		[Fact]
 		public void SentrygunAndEachAssistLevelFireOnTheirOwn()
 		{
-			int byGun = 0, byAssist = 0;
-			List<object> assists = new List<object>();
-			for (int level = 1; level <= 3; level++)
+			// A player who outlasts the zombies, so only the gun kills while he stands still.
+			List<object> script = new List<object> { (Action)(() => Set(Player(), "health", 100000)) };
+			script.AddRange(Until(90, () => Count("_killCount") > 0));
+			script.Add((Action)(() => Assert.True(Count("_killCount") > 0)));
+			script.Add("send ButtonAttack OnPress true");
+			int taps = 0;
+			// One kill short of each assist level (15, 30, 60 kills); the next kill shows the button.
+			foreach (int count in new int[] { 14, 29, 59 })
 			{
-				int l = level;
-				assists.AddRange(new object[] { (Action)(() => Set(Find("Stage"), "_assist", Enum.ToObject(_play.GameType("AssistType"), l))), "tap ButtonAssist", "frames 90" });
+				script.Add((Action)(() => Call(Get(Find("Stage"), "_assistCount"), "Set", count)));
+				script.AddRange(Until(60, () => Tap("ButtonAssist") && ++taps > 0));
+				script.Add("frames 30");
 			}
 			Play play = Member(0, s =>
 			{
@@ -122,9 +164,10 @@ namespace Game.Tests
 				gun.Level = 1;
 				s.Sentryguns.Add(gun);
 				s.SelectedSentrygun = 7;
-			}, "frames 450", (Action)(() => byGun = Count("_killCount")), "show level1", "show level3");
+			}, script.ToArray());
 			play.Passed();
-			Assert.True(byGun > 0, play.Output);
+			Assert.Equal(3, taps);
+			Assert.Equal(4, Spawned("Particle", "PS_Missile"));
 		}
 	}
 }
