@@ -251,14 +251,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void L17_TutorialRunsItsStepsAndReturnsToTheLobby()
+		public void L17_TutorialRunsItsStepsAndReturnsToTheLobby_OptionsStartItAgain()
 		{
 			List<object> script = new List<object>();
 			Play play = new Play();
 			script.Add((Action)(() => play.Server.NewPlayerTutorialCompleted = false));
 			script.AddRange(Login);
 			script.AddRange(new object[] { "wait scene Tutorial 30", "wait \"api\":\"completedTutorial\"", "show TutorialText", "tap SequenceRoot", "show TutorialText", "tap SequenceRoot",
-				"frames 40", "tap SequenceRoot", "tap Step4End", "wait scene Lobby" });
+				"frames 40", "tap SequenceRoot", "tap Step4End", "wait scene Lobby",
+				"wait \"api\":\"getPlayerLoginTimes\"", "broadcast ShowOptionUI", "frames 2", "tap TutorialButton", "tap Yes", "wait scene Tutorial" });
 			play.Run(script.ToArray());
 			play.Passed();
 			play.Has("label: Tutorial01");
