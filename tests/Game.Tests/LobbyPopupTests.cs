@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
 
 namespace Game.Tests
@@ -81,14 +80,14 @@ namespace Game.Tests
 			},
 				"tap EventPack1", "show UI Notice(Clone)",
 				(Action)(() => play.Activity.Paid = true),
-				"tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 5");
+				"tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 5", "show UIPurchaseEvent(Clone)");
 			play.Passed();
 			play.Has("text: Special offer: buy 40 crystals?");
 			play.Has("is_purchase=1&sale_type=0");
 			play.Has("sale_type=1");
 			Assert.Equal(50 + 30 + 40, (int)Me(play).Cash);
 			Assert.Equal(0, (int)play.Activity.Pending.Count);
-			play.Lacks("show: no object");
+			play.Has("show: no object UIPurchaseEvent(Clone)");
 		}
 
 		[Fact]
