@@ -55,9 +55,9 @@ namespace Host
 		public static void Register()
 		{
 			Dictionary<string, Func<UnityEngine.Object>> b = Assets.Builders;
-			b["bundle:StageWave.unity3d"] = () => WaveRoot(20);
-			b["bundle:StageWaveGold.unity3d"] = () => WaveRoot(20);
-			b["bundle:StageWaveHard.unity3d"] = () => WaveRoot(40);
+			b["bundle:StageWave.unity3d"] = () => WaveRoot(20, 10);
+			b["bundle:StageWaveGold.unity3d"] = () => WaveRoot(20, 20);
+			b["bundle:StageWaveHard.unity3d"] = () => WaveRoot(40, 15);
 			for (int i = 0; i < Characters.Length; i++)
 			{
 				int k = i;
@@ -234,7 +234,7 @@ namespace Host
 		}
 
 		// The main asset of a StageWave bundle: wave root, zombie kinds, item boxes, waves Wave01..Wave05, item spawners.
-		static GameObject WaveRoot(int health)
+		static GameObject WaveRoot(int health, int point)
 		{
 			GameObject go = Prefab("StageWave");
 			StageWaveRoot root = Add<StageWaveRoot>(go);
@@ -248,7 +248,7 @@ namespace Host
 				z.health = health;
 				z.speed = 3f;
 				z.damage = 5;
-				z.point = 10;
+				z.point = point;
 			}
 			root.itemboxes = new WaveItemBox[BoxKeys.Length];
 			for (int i = 0; i < BoxKeys.Length; i++)
