@@ -34,17 +34,10 @@ namespace Host
 			Assets.Builders["Sentrygun/cart"] = Cart;
 			Assets.Builders["Projectile/MiniCar"] = MiniCar;
 			Assets.Builders["Particle/PS_MiniCar"] = () => Blast("PS_MiniCar", 600004);
-			Assets.Builders["Particle/PS_AssistBomb"] = () => Blast("PS_AssistBomb", 600003);
-			Assets.Builders["ItemBox/SpecialGold"] = () => Special<ItemBoxSpecialGold>("SpecialGold");
-			Assets.Builders["ItemBox/SpecialParts"] = () => Special<ItemBoxSpecialParts>("SpecialParts");
-			Assets.Builders["ItemBox/SpecialShield"] = () => Special<ItemBoxSpecialShield>("SpecialShield");
 			Assets.Builders["Character/Boss"] = Boss;
 			Assets.Builders["GUI/UI BossMessage"] = BossMessage;
 			Assets.Builders["GUI/UI Rank Up"] = RankUp;
 			Assets.Builders["GUI/Infection Text"] = InfectionText;
-			Assets.Builders["Character/ZombieJoe"] = () => ZombieFriend<ZombieJoe>("ZombieJoe");
-			Assets.Builders["Character/ZombieSue"] = () => ZombieFriend<ZombieSue>("ZombieSue");
-			Assets.Builders["Character/ZombieBoo"] = () => ZombieFriend<ZombieBoo>("ZombieBoo");
 			Assets.Builders["bundle:StageWaveBoss.unity3d"] = Rounds;
 		}
 
@@ -73,18 +66,11 @@ namespace Host
 			{
 				stage.gmodePrefab[3].spawnplayer = stage.gmodePrefab[0].spawnplayer;
 			}
-			Add<SpawnSentrygun>(Root("SpawnSentrygun"));
-			SpawnAssist assist = Add<SpawnAssist>(Root("SpawnAssist"));
-			assist.level1 = Assist(assist.gameObject, "level1", 1);
-			assist.level2 = Assist(assist.gameObject, "level2", 2);
-			assist.level3 = Assist(assist.gameObject, "level3", 3);
-			assist.level1_jap = Assist(assist.gameObject, "level1_jap", 1);
-			assist.level2_jap = Assist(assist.gameObject, "level2_jap", 2);
-			assist.level3_jap = Assist(assist.gameObject, "level3_jap", 3);
-			Add<StageCharacterItem>(Root("StageCharacterItem"));
+			// Infected friends' name plates go on a GUI panel under a camera of their own.
 			GameObject infectionUI = Root("UI Infection");
 			Add<Camera>(infectionUI).enabled = false;
-			Add<SpawnInfection>(Root("SpawnInfection")).uiPanel = Child(infectionUI, "Panel").transform;
+			GameObject spawner = Engine.FindAny("SpawnInfection") ?? Root("SpawnInfection");
+			(spawner.GetComponent<SpawnInfection>() ?? Add<SpawnInfection>(spawner)).uiPanel = Child(infectionUI, "Panel").transform;
 		}
 
 		// An animation clip with events given as time, function name pairs.
@@ -147,7 +133,8 @@ namespace Host
 			go.tag = "SentryGun";
 			Add<CharacterController>(go);
 			Animation animation = Add<Animation>(go);
-			Type type = Type.GetType(name + ", Game");
+			// The plain turret fires bullets: its class is the projectile one.
+			Type type = Type.GetType((name == "Sentrygun" ? "SentrygunProjectile" : name) + ", Game");
 			SentrygunElement unit = (SentrygunElement)go.AddComponent(type);
 			unit.index = index;
 			SentryGunUI ui = Add<SentryGunUI>(Child(go, "UI"));
@@ -158,9 +145,10 @@ namespace Host
 			global::Sentrygun gun = unit as global::Sentrygun;
 			if (gun != null)
 			{
+				// The turret turns along z; its direction children point along x, where HitDecision looks.
 				GameObject move = Child(Child(go, "Point01"), "move");
-				Child(move, "direction");
-				Child(move, "directionR");
+				Child(move, "direction").transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
+				Child(move, "directionR").transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
 				gun.spawnPoint = Child(move, "spawnPoint").transform;
 				gun.spawnPoint.localPosition = new Vector3(0f, 1f, 0.5f);
 				gun.effectFire = Particle(Child(move, "effectFire"), 0.2f);
@@ -247,37 +235,6 @@ namespace Host
 			Add<CharacterController>(go).radius = 0.3f;
 			Add<SphereCollider>(go).isTrigger = true;
 			Add<global::MiniCar>(go).speed = 6f;
-			return go;
-		}
-
-		// An assist level: an inactive spawner of bombs along the player's front.
-		static GameObject Assist(GameObject parent, string name, int level)
-		{
-			GameObject go = Child(parent, name, false);
-			AssistSpawner spawner = Add<AssistSpawner>(go);
-			spawner.prefab = "Particle/PS_AssistBomb";
-			spawner.elements = new AssistElement[level];
-			for (int i = 0; i < level; i++)
-			{
-				spawner.elements[i] = new AssistElement();
-				spawner.elements[i].spawnTime = 0.3f * i;
-				spawner.elements[i].offset = new Vector3(0f, 0f, 2f + 3f * i);
-			}
-			return go;
-		}
-
-		// A character's special item box (InspectedSueItem, InspectedKingItem, AlviriaInItem prefabs).
-		static GameObject Special<T>(string name) where T : ItemBox
-		{
-			GameObject go = Prefab(name);
-			T box = Add<T>(go);
-			box.box = Child(go, "box");
-			box.label = Child(go, "label", false);
-			box.audioPickup = Audio(go, 0.3f);
-			box.lifeTime = 10f;
-			Add<BoxCollider>(go);
-			Rigidbody body = Add<Rigidbody>(go);
-			body.useGravity = true;
 			return go;
 		}
 
@@ -464,33 +421,6 @@ namespace Host
 			return go;
 		}
 
-		// An infected friend's zombie: walks, attacks with its clip's hit event and dies with its death clip's end.
-		static GameObject ZombieFriend<T>(string name) where T : ZombiePlayer
-		{
-			GameObject go = Prefab(name);
-			go.tag = "Enemy";
-			go.layer = 9;
-			Add<CharacterController>(go);
-			Animation animation = Add<Animation>(go);
-			T zombie = Add<T>(go);
-			zombie.initHealth = 100;
-			zombie.initSpeed = 1.5f;
-			Add<WeaponZombie>(go).code = "500001";
-			foreach (string clip in new string[] { "walk", "walk_0", "walk_1", "damage", "damage_0", "damage_1", "stun", "stun_0", "stun_1" })
-			{
-				Clip(animation, clip, 0.5f, clip.StartsWith("walk") || clip.StartsWith("stun") ? WrapMode.Loop : WrapMode.Once);
-			}
-			foreach (string clip in new string[] { "attack_0", "attack_1" })
-			{
-				Clip(animation, clip, 1f, WrapMode.Once, 0.5f, "OnCreateHitDecision");
-			}
-			foreach (string clip in new string[] { "dead", "dead_0", "dead_1", "dead_2", "dead_3", "dead_L", "dead_R", "dead_fall", "dead_bomb_L", "dead_bomb_R" })
-			{
-				Clip(animation, clip, 1f, WrapMode.Once, 1f, "OnDeadAnimationEnd");
-			}
-			return go;
-		}
-
 		// A boss part driven by ZBossAnimControl: its clip (under anim_name) with the given events.
 		static ZBossAnimControl Part(GameObject parent, string name, WrapMode wrap, params object[] events)
 		{
@@ -608,7 +538,9 @@ namespace Host
 				sector.model = Child(map, "Sector" + i);
 				sector.model.transform.position = new Vector3(i * 20f, 0f, 0f);
 				Add<MeshRenderer>(sector.model).localBounds = new Bounds(Vector3.zero, new Vector3(20f, 4f, 4f));
-				GameObject trigger = Child(sector.model, "Trigger" + i);
+				// The trigger stays visible while its sector's model is hidden.
+				GameObject trigger = Child(map, "Trigger" + i);
+				trigger.transform.position = sector.model.transform.position;
 				StageTrigger stageTrigger = Add<StageTrigger>(trigger);
 				stageTrigger.message = "OnStageTriggerEnter";
 				BoxCollider box = Add<BoxCollider>(trigger);
