@@ -68,11 +68,17 @@ namespace Host
 			b["Character/ZombieKids"] = () => ZombiePrefab("ZombieKids", typeof(ZombieKids), typeof(WeaponZombieKids), "500006");
 			b["Character/ZombieBigGreen"] = () => ZombiePrefab("ZombieBigGreen", typeof(ZombieGreen), typeof(WeaponZombie), "500007");
 			b["Character/ZombieRed"] = () => ZombiePrefab("ZombieRed", typeof(ZombieRed), typeof(WeaponZombieRed), "500008");
+			b["Character/ZombieJoe"] = () => ZombiePrefab("ZombieJoe", typeof(ZombieJoe), typeof(WeaponZombie), "500001");
+			b["Character/ZombieSue"] = () => ZombiePrefab("ZombieSue", typeof(ZombieSue), typeof(WeaponZombie), "500002");
+			b["Character/ZombieBoo"] = () => ZombiePrefab("ZombieBoo", typeof(ZombieBoo), typeof(WeaponZombie), "500003");
 			b["Particle/PS_Spawn"] = SpawnEffect;
 			b["ItemBox/Gold"] = () => Box<ItemBoxGold>("Gold").gameObject;
 			b["ItemBox/Health"] = () => Box<ItemBoxHealth>("Health").gameObject;
 			b["ItemBox/Power"] = () => Box<ItemBoxPower>("Power").gameObject;
 			b["ItemBox/Stun"] = () => Box<ItemBoxStun>("Stun").gameObject;
+			b["ItemBox/SpecialGold"] = () => Box<ItemBoxSpecialGold>("SpecialGold").gameObject;
+			b["ItemBox/SpecialParts"] = () => Box<ItemBoxSpecialParts>("SpecialParts").gameObject;
+			b["ItemBox/SpecialShield"] = () => Box<ItemBoxSpecialShield>("SpecialShield").gameObject;
 			for (int i = 0; i < BoxWeapons.Length; i++)
 			{
 				int k = i;
@@ -83,6 +89,7 @@ namespace Host
 			b["Particle/PS_EMP"] = Emp;
 			b["Particle/PS_Shield"] = Shield;
 			b["Particle/PS_Revival"] = () => Add<FollowTarget>(Prefab("PS_Revival")).gameObject;
+			b["Particle/PS_Missile"] = Missile;
 			StageMore.Register();
 		}
 
@@ -144,15 +151,22 @@ namespace Host
 			StageMore.Fill(script);
 		}
 
-		// Scene singletons that listen on the Messenger (StageMore adds the sentry gun, assist, character item and infection ones).
+		// Scene singletons that listen on the Messenger.
 		static void Listeners()
 		{
+			Add<SpawnSentrygun>(Root("SpawnSentrygun"));
+			SpawnAssist assist = Add<SpawnAssist>(Root("SpawnAssist"));
+			assist.level1 = assist.level1_jap = Assist(assist.gameObject, "level1", 1);
+			assist.level2 = assist.level2_jap = Assist(assist.gameObject, "level2", 2);
+			assist.level3 = assist.level3_jap = Assist(assist.gameObject, "level3", 4);
 			Add<EventBomb>(Root("EventBomb")).zombies = ZombiePaths;
 			Auto(Add<StageGuide>(Root("StageGuide")));
 			ComboEffect combo = Auto(Add<ComboEffect>(Root("ComboEffect")));
 			Tween(combo.mirrorball, "Down", -1f, combo.gameObject, "OnShow");
 			Tween(combo.mirrorball, "Up", 1f, combo.gameObject, "OnHide");
 			Auto(Add<PostEffectHit>(Root("PostEffectHit")));
+			Add<StageCharacterItem>(Root("StageCharacterItem"));
+			Auto(Add<SpawnInfection>(Root("SpawnInfection")));
 		}
 
 		static void Tween(GameObject go, string name, float dy, GameObject receiver, string onComplete)
@@ -164,6 +178,32 @@ namespace Host
 			e.time = 0.5f;
 			e.onComplete = onComplete;
 			e.onCompleteTarget = receiver;
+		}
+
+		// An assist level: missiles (HitTimer bombs) dropped one after another around the player.
+		static GameObject Assist(GameObject parent, string name, int count)
+		{
+			AssistSpawner spawner = Add<AssistSpawner>(Child(parent, name, false));
+			spawner.prefab = "Particle/PS_Missile";
+			spawner.elements = new AssistElement[count];
+			for (int i = 0; i < count; i++)
+			{
+				spawner.elements[i] = new AssistElement();
+				spawner.elements[i].spawnTime = 0.2f;
+				spawner.elements[i].offset = new Vector3(i * 2f - count, 0f, 0f);
+			}
+			return spawner.gameObject;
+		}
+
+		static GameObject Missile()
+		{
+			GameObject go = Prefab("PS_Missile");
+			Add<HitTimer>(go).index = 600003;
+			go.GetComponent<HitTimer>().time = 0.3f;
+			AutoDespawnTime despawn = Add<AutoDespawnTime>(go);
+			despawn.poolName = "Particle";
+			despawn.time = 1f;
+			return go;
 		}
 
 		static void Pool(GameObject parent, string name)
@@ -311,7 +351,8 @@ namespace Host
 				info entry = wave.waveZombies[i] = new info();
 				entry.key = keys[i];
 				entry.spawnTime = 3f + i;
-				entry.spawnType = name == "Wave01" ? type.viewMinMaxRight : type.viewMinMax;
+				// The first wave sends one line from each side; the others come from either side.
+				entry.spawnType = type.viewMinMax;
 			}
 			return wave.gameObject;
 		}
