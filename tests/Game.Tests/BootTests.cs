@@ -32,6 +32,8 @@ namespace Game.Tests
 		}
 		static readonly object[] Enter = { "frames 20", "tap UITitle", "wait scene Lobby" };
 		static readonly object[] Notice = { "frames 1", "show UI Notice(Clone)" };
+		// From the lobby: options, Logout, Yes, then OK on "logged out".
+		static readonly object[] Logout = { "frames 100", "tap ShowOptionUI", "frames 2", "tap Logout", "frames 1", "show UI Notice(Clone)", "tap Yes", "wait OnCompleteLogout()", "frames 1", "show UI Notice(Clone)", "tap OK", "wait scene Patch" };
 
 		static object[] S(params object[] parts)
 		{
@@ -251,20 +253,28 @@ namespace Game.Tests
 		public void GuestLoginGoesToTheStageWithoutASession()
 		{
 			Play play = new Play();
-			play.Run("wait scene Login 30", "wait OnCompleteSetTokens()", Settle(play), "tap KakaoGuestLogin", "wait scene Loading", "wait scene Stage");
+			bool guest = false;
+			string session = null;
+			play.Run(S("wait scene Login 30", "wait OnCompleteSetTokens()", Settle(play), "tap KakaoGuestLogin", "wait scene Loading", "wait scene Stage", "frames 30", (Action)(() =>
+			{
+				guest = (bool)Get(Zs(play), "isGuestLogin");
+				session = (string)Get(Zs(play), "_sessionId");
+			}), "broadcast LoadRanking", Notice, "tap OK", "wait scene Patch"));
 			play.Passed();
 			Assert.Equal(0, Count(play, "gameOpen"));
-			object zs = Zs(play);
-			Assert.True((bool)Get(zs, "isGuestLogin"));
-			Assert.Equal("", (string)Get(zs, "_sessionId"));
+			Assert.True(guest);
+			Assert.Equal("", session);
+			play.Has("text: Return to the login screen?");
+			play.Lacks("scene Lobby");
 		}
 
 		[Fact]
 		public void LogoutReturnsToPatchWithTheTokensCleared()
 		{
 			Play play = new Play();
-			play.Run(S(Title(play), Enter, "send ZombieServer RequestLogout", "wait OnCompleteLogout()", Notice, "tap OK", "wait scene Patch", "wait scene Login 30", "wait OnCompleteSetTokens()", "show agreementUI"));
+			play.Run(S(Title(play), Enter, Logout, "wait scene Login 30", "wait OnCompleteSetTokens()", "show agreementUI"));
 			play.Passed();
+			play.Has("text: Log out?");
 			play.Has("text: You are logged out.");
 			play.Has("agreementUI (active)");
 			Assert.False((bool)Get(Zs(play), "hasTokens"));
@@ -275,8 +285,9 @@ namespace Game.Tests
 		public void UnregisterSignsOutAndReturnsToPatch()
 		{
 			Play play = new Play();
-			play.Run(S(Title(play), Enter, "send ZombieServer RequestUnregisterAll", "wait response={\"api\":\"gameSignOut\"", Notice, "tap OK", "wait scene Patch", "wait scene Login 30"));
+			play.Run(S(Title(play), Enter, "frames 100", "tap ShowOptionUI", "frames 2", "tap Unregister", Notice, "tap Yes", "wait response={\"api\":\"gameSignOut\"", Notice, "tap OK", "wait scene Patch", "wait scene Login 30"));
 			play.Passed();
+			play.Has("text: Delete your account?");
 			play.Has("Android: unregister");
 			play.Has("text: Your account will be deleted.");
 			Assert.False((bool)Get(Zs(play), "hasTokens"));
@@ -360,7 +371,7 @@ namespace Game.Tests
 		{
 			Play play = new Play();
 			bool login = false;
-			play.Run(S(Title(play), Enter, (Action)(() => login = Logged(play, 1, 1)), "send ZombieServer RequestLogout", "wait OnCompleteLogout()", "frames 1", "tap OK", "wait scene Patch"));
+			play.Run(S(Title(play), Enter, (Action)(() => login = Logged(play, 1, 1)), Logout));
 			play.Passed();
 			Assert.True(login);
 			Assert.True(Logged(play, 1, 2));
