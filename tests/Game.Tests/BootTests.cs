@@ -382,7 +382,8 @@ namespace Game.Tests
 		public void KakaoErrorsShowTheirNoticeAndOkReturnsToPatch()
 		{
 			Play play = new Play();
-			play.Run(S("wait scene Login 30", "wait OnCompleteSetTokens()", "tap checkLeft", "tap checkRight", "tap Confirm", (Action)(() => play.Activity.NextStatus = -1), Settle(play), "tap KakaoLogin", Notice, "tap OK", "wait scene Patch",
+			// A notice shown before (here the quit question) is reused, and its OnEnable clears callbacks set before Show.
+			play.Run(S("wait scene Login 30", "wait OnCompleteSetTokens()", "key Escape", "tap No", "tap checkLeft", "tap checkRight", "tap Confirm", (Action)(() => play.Activity.NextStatus = -1), Settle(play), "tap KakaoLogin", Notice, "tap OK", "wait scene Patch",
 				(Action)(() => Thread.Sleep(600)), Title(play), "frames 20", (Action)(() => play.Activity.NextStatus = -2), "tap UITitle", Notice, "tap OK", "wait scene Patch", "wait scene Login 30"));
 			play.Passed();
 			play.Has("text: This Kakao account is not registered.");
