@@ -30,6 +30,7 @@ namespace Game.Tests
 				}
 			};
 		}
+
 		static readonly object[] Enter = { "frames 20", "tap UITitle", "wait scene Lobby" };
 		static readonly object[] Notice = { "frames 1", "show UI Notice(Clone)" };
 		// From the lobby: options, Logout, Yes, then OK on "logged out".
