@@ -65,6 +65,8 @@ namespace Host
 					_failed = true;
 				}
 			}
+			// The game's last posts (the logout log on quit) are sent on their own threads: give them time to land.
+			Thread.Sleep(500);
 			Server.Stop();
 			Console.Out.Flush();
 			Console.SetOut(output);
