@@ -66,11 +66,25 @@ namespace Host
 			{
 				stage.gmodePrefab[3].spawnplayer = stage.gmodePrefab[0].spawnplayer;
 			}
+			// The survival timer's label flashes for its last ten seconds; banners warn at one minute and at ten seconds.
+			UIStageTimer timer = stage.stageUI.GetComponentsInChildren<UIStageTimer>(true)[0];
+			Add<TweenColor>(timer.label.gameObject).enabled = false;
+			timer.array = new TimerMessage[] { Warning(60f, "60"), Warning(10f, "10") };
 			// Infected friends' name plates go on a GUI panel under a camera of their own.
 			GameObject infectionUI = Root("UI Infection");
 			Add<Camera>(infectionUI).enabled = false;
 			GameObject spawner = Engine.FindAny("SpawnInfection") ?? Root("SpawnInfection");
 			(spawner.GetComponent<SpawnInfection>() ?? Add<SpawnInfection>(spawner)).uiPanel = Child(infectionUI, "Panel").transform;
+		}
+
+		static TimerMessage Warning(float time, string seconds)
+		{
+			TimerMessage message = new TimerMessage();
+			message.type = TimerMessage.kind_of.fall_back_time;
+			message.time = time;
+			message.delay = 2f;
+			message.message = seconds;
+			return message;
 		}
 
 		// An animation clip with events given as time, function name pairs.
@@ -556,8 +570,8 @@ namespace Host
 			return spawner;
 		}
 
-		// StageWaveBoss.unity3d's main asset: a round per sector, each a wave root with one wave that ends by time;
-		// the last round's wave brings the boss.
+		// StageWaveBoss.unity3d's main asset: a round per sector, each a wave root with one wave of zombies that ends
+		// after two kills (or its time); the last round's wave brings the boss.
 		static UnityEngine.Object Rounds()
 		{
 			GameObject go = Prefab("StageModeBoss");
@@ -567,26 +581,39 @@ namespace Host
 			{
 				GameObject round = Child(go, "Round" + i);
 				StageWaveRoot root = Add<StageWaveRoot>(round);
-				root.zombies = new WaveZombie[0];
+				WaveZombie zombie = new WaveZombie();
+				zombie.key = "Blue";
+				zombie.prefabs = new string[] { "Character/ZombieBlue_00" };
+				zombie.spawnEffectPath = "Particle/PS_Spawn";
+				zombie.health = 10;
+				zombie.speed = 3f;
+				zombie.damage = 5;
+				zombie.point = 10;
+				root.zombies = new WaveZombie[] { zombie };
 				root.itemboxes = new WaveItemBox[0];
 				GameObject wave = Child(round, "Wave00");
 				StageWave stageWave = Add<StageWave>(wave);
 				stageWave.viewSize = 10f;
-				stageWave.waveCount = 1000;
-				stageWave.waveTime = 3f;
+				stageWave.waveCount = 2;
+				stageWave.waveTime = 30f;
 				stageWave.waveTimeBonus = 10;
-				stageWave.waveZombies = new stage.zombie.spawn.info[0];
+				stageWave.turboLimit = 2;
+				stage.zombie.spawn.info spawn = new stage.zombie.spawn.info();
+				spawn.key = "Blue";
+				spawn.spawnTime = 1f;
+				stageWave.waveZombies = new stage.zombie.spawn.info[] { spawn };
 				stageWave.boss = new global::Boss[0];
 				if (i == mode.Rounds.Length - 1)
 				{
 					global::Boss boss = new global::Boss();
 					boss.spawnTime = 1f;
 					boss.modelPath = "Character/Boss";
-					boss.speed = 2f;
-					boss.health = 1000;
+					boss.speed = 3f;
+					boss.health = 200;
 					boss.point = 1000;
 					boss.maxDamaged = 500;
 					stageWave.boss = new global::Boss[] { boss };
+					stageWave.waveZombies = new stage.zombie.spawn.info[0];
 					stageWave.waveTime = 600f;
 				}
 				root.levels = new GameObject[] { wave };

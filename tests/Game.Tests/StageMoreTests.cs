@@ -116,17 +116,16 @@ namespace Game.Tests
 			return found;
 		}
 
-		// Runs frames until act says it is done (at most times × 10 frames); act then runs no more.
-		static object[] Until(int times, Func<bool> act)
+		// Runs frames (as the host does) until act says it is done, at most the given number.
+		Action Until(int frames, Func<bool> act)
 		{
-			bool done = false;
-			List<object> script = new List<object>();
-			for (int i = 0; i < times; i++)
+			return () =>
 			{
-				script.Add("frames 10");
-				script.Add((Action)(() => done = done || act()));
-			}
-			return script.ToArray();
+				for (int i = 0; i < frames && !act(); i++)
+				{
+					Call(_play.GameType("UnityEngine.Engine"), "Frame");
+				}
+			};
 		}
 
 		// What a tap does, once the object is there to be tapped.
@@ -145,7 +144,7 @@ namespace Game.Tests
 		{
 			// A player who outlasts the zombies, so only the gun kills while he stands still.
 			List<object> script = new List<object> { (Action)(() => Set(Player(), "health", 100000)) };
-			script.AddRange(Until(90, () => Count("_killCount") > 0));
+			script.Add(Until(900, () => Count("_killCount") > 0));
 			script.Add((Action)(() => Assert.True(Count("_killCount") > 0)));
 			script.Add("send ButtonAttack OnPress true");
 			int taps = 0;
@@ -153,7 +152,7 @@ namespace Game.Tests
 			foreach (int count in new int[] { 14, 29, 59 })
 			{
 				script.Add((Action)(() => Call(Get(Find("Stage"), "_assistCount"), "Set", count)));
-				script.AddRange(Until(60, () => Tap("ButtonAssist") && ++taps > 0));
+				script.Add(Until(600, () => Tap("ButtonAssist") && ++taps > 0));
 				script.Add("frames 30");
 			}
 			Play play = Member(0, s =>
@@ -168,6 +167,103 @@ namespace Game.Tests
 			play.Passed();
 			Assert.Equal(3, taps);
 			Assert.Equal(4, Spawned("Particle", "PS_Missile"));
+		}
+
+		// Through the survival sectors: the player fights each round's zombies and walks into the next sector's trigger.
+		static readonly object[] ToBossRound = { "send ButtonAttack OnPress true", "send JoystickRight OnPress true", "wait index = 1 30", "wait index = 2 30", "send JoystickRight OnPress false", "send ButtonAttack OnPress false" };
+
+		object Boss()
+		{
+			return Find("ZombieBoss");
+		}
+
+		string Weapon(string field)
+		{
+			return Get(Boss(), field).ToString();
+		}
+
+		[Fact]
+		public void SurvivalSectorsRoundsTimerAndTimeBonus()
+		{
+			string timer = null;
+			List<object> script = new List<object> { "frames 30", (Action)(() => timer = (string)((dynamic)Find("UIStageTimer")).label.text) };
+			script.AddRange(ToBossRound);
+			// Two seconds before the limit: the timer runs out.
+			script.AddRange(new object[] { "show UIStageTimeBonus", (Action)(() => Set(Find("Stage"), "playTime", 178f)), "wait GameComplete 10", "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultBoss(Clone)" });
+			Play play = Member(3, s => { }, script.ToArray());
+			play.Passed();
+			Assert.StartsWith("02:5", timer);
+			int bonus = int.Parse(Lines(play, "labelBonus: (\\d+)")[0]);
+			Assert.True(bonus > 0 && int.Parse(Lines(play, "gameRecord&.*&score=(\\d+)")[0]) >= bonus, play.Output);
+			play.Has("GameComplete !!! = False");
+			play.Has("gamemode=3");
+			play.Has("UIResultBoss(Clone) (active)");
+		}
+
+		float X(object component)
+		{
+			return (float)((dynamic)component).transform.position.x;
+		}
+
+		[Fact]
+		public void BossRunsItsWeaponStatesIsStunnedTakesDamageAndDies()
+		{
+			float reach = -1f;
+			string reserved = null;
+			List<float> hp = new List<float>();
+			List<object> script = new List<object>(ToBossRound) { (Action)(() => Set(Player(), "health", 100000)), "wait spawn boss 20" };
+			// The camera state drives the boss up to the camera before it picks the next pattern.
+			script.Add(Until(900, () =>
+			{
+				object weapon = Get(Boss(), "curzBossWeapon");
+				if (weapon == null || weapon.GetType().Name != "WeaponZBossCamera" || Get(weapon, "state").ToString() != "release")
+				{
+					return false;
+				}
+				reach = Math.Abs(X(Boss()) - X(Get(_play.GameType("UnityEngine.Camera"), "main")));
+				return true;
+			}));
+			// A stun while the boss hands over from one weapon to the next: it comes back to that next weapon.
+			script.Add(Until(900, () =>
+			{
+				string now = Weapon("curZWeaponType"), next = Weapon("nextZWeaponType");
+				if (now == next || now.EndsWith("Forward") || now.EndsWith("Backward") || Math.Abs(X(Boss()) - X(Player())) > 9f)
+				{
+					return false;
+				}
+				reserved = next;
+				((dynamic)Player()).SendMessage("PlayStunSelf");
+				return true;
+			}));
+			script.Add("wait boss stop stun 10");
+			// EMP blasts take the boss down a quarter each; below 40 % it reaches its last state's flame and laser.
+			foreach (int n in new int[] { 1, 2, 3, 4 })
+			{
+				script.Add("broadcast UseEMP");
+				script.Add("frames 5");
+				script.Add((Action)(() => hp.Add((float)((dynamic)Get(Find("UIStageBossHp"), "hp")).sliderValue)));
+				script.Add("frames " + (n == 2 ? 600 : 30));
+				if (n == 3)
+				{
+					script.Add(Until(1800, () => Weapon("curZWeaponType").EndsWith("Flame") || Weapon("curZWeaponType").EndsWith("Laser")));
+					script.Add((Action)(() => Assert.Matches("Flame|Laser", Weapon("curZWeaponType"))));
+				}
+			}
+			script.AddRange(new object[] { "wait GameComplete 20", "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultBoss(Clone)" });
+			Play play = Member(3, s => s.Consumables[200005] = 4, script.ToArray());
+			play.Passed();
+			Assert.InRange(reach, 0f, 6.5f);
+			Assert.NotNull(reserved);
+			play.Has("reserveZWeaponType = " + reserved);
+			Assert.Equal(new float[] { 0.75f, 0.5f, 0.25f, 0f }, hp.ToArray());
+			// In Boss.xml's order: state 0 picks none/forward/cannon; multiple and backward only from state 1 (below 70 %),
+			// flame and laser only from state 2 (below 40 %).
+			string before = play.Output.Substring(0, play.Output.IndexOf("broadcast UseEMP"));
+			Assert.DoesNotMatch("next = WeaponZBoss(Multiple|Backward|Flame|Laser)", before);
+			string beforeThird = play.Output.Substring(0, play.Output.IndexOf("frames 600"));
+			Assert.DoesNotMatch("next = WeaponZBoss(Flame|Laser)", beforeThird);
+			play.Has("GameComplete !!! = True");
+			Assert.Matches("timeBonus: \\+[1-9]", play.Output);
 		}
 	}
 }
