@@ -34,6 +34,13 @@ namespace Host
 			Assets.Builders["Sentrygun/cart"] = Cart;
 			Assets.Builders["Projectile/MiniCar"] = MiniCar;
 			Assets.Builders["Particle/PS_MiniCar"] = () => Blast("PS_MiniCar", 600004);
+			Assets.Builders["Particle/PS_Missile"] = () => Blast("PS_Missile", 600003);
+			Assets.Builders["ItemBox/SpecialGold"] = () => Special<ItemBoxSpecialGold>("SpecialGold");
+			Assets.Builders["ItemBox/SpecialParts"] = () => Special<ItemBoxSpecialParts>("SpecialParts");
+			Assets.Builders["ItemBox/SpecialShield"] = () => Special<ItemBoxSpecialShield>("SpecialShield");
+			Assets.Builders["Character/ZombieJoe"] = () => ZombieFriend<ZombieJoe>("ZombieJoe");
+			Assets.Builders["Character/ZombieSue"] = () => ZombieFriend<ZombieSue>("ZombieSue");
+			Assets.Builders["Character/ZombieBoo"] = () => ZombieFriend<ZombieBoo>("ZombieBoo");
 			Assets.Builders["Character/Boss"] = Boss;
 			Assets.Builders["GUI/UI BossMessage"] = BossMessage;
 			Assets.Builders["GUI/UI Rank Up"] = RankUp;
@@ -70,11 +77,31 @@ namespace Host
 			UIStageTimer timer = stage.stageUI.GetComponentsInChildren<UIStageTimer>(true)[0];
 			Add<TweenColor>(timer.label.gameObject).enabled = false;
 			timer.array = new TimerMessage[] { Warning(60f, "60"), Warning(10f, "10") };
+			Add<SpawnSentrygun>(Root("SpawnSentrygun"));
+			SpawnAssist assist = Add<SpawnAssist>(Root("SpawnAssist"));
+			assist.level1 = assist.level1_jap = Assist(assist.gameObject, "level1", 1);
+			assist.level2 = assist.level2_jap = Assist(assist.gameObject, "level2", 2);
+			assist.level3 = assist.level3_jap = Assist(assist.gameObject, "level3", 4);
+			Add<StageCharacterItem>(Root("StageCharacterItem"));
 			// Infected friends' name plates go on a GUI panel under a camera of their own.
 			GameObject infectionUI = Root("UI Infection");
 			Add<Camera>(infectionUI).enabled = false;
-			GameObject spawner = Engine.FindAny("SpawnInfection") ?? Root("SpawnInfection");
-			(spawner.GetComponent<SpawnInfection>() ?? Add<SpawnInfection>(spawner)).uiPanel = Child(infectionUI, "Panel").transform;
+			Add<SpawnInfection>(Root("SpawnInfection")).uiPanel = Child(infectionUI, "Panel").transform;
+		}
+
+		// An assist level: bombs dropped one after another in front of the player.
+		static GameObject Assist(GameObject parent, string name, int count)
+		{
+			AssistSpawner spawner = Add<AssistSpawner>(Child(parent, name, false));
+			spawner.prefab = "Particle/PS_Missile";
+			spawner.elements = new AssistElement[count];
+			for (int i = 0; i < count; i++)
+			{
+				spawner.elements[i] = new AssistElement();
+				spawner.elements[i].spawnTime = 0.2f * i;
+				spawner.elements[i].offset = new Vector3(0f, 0f, 2f * i);
+			}
+			return spawner.gameObject;
 		}
 
 		static TimerMessage Warning(float time, string seconds)
@@ -249,6 +276,21 @@ namespace Host
 			Add<CharacterController>(go).radius = 0.3f;
 			Add<SphereCollider>(go).isTrigger = true;
 			Add<global::MiniCar>(go).speed = 6f;
+			return go;
+		}
+
+		// A character's special item box (InspectedSueItem, InspectedKingItem, AlviriaInItem prefabs).
+		static GameObject Special<T>(string name) where T : ItemBox
+		{
+			GameObject go = Prefab(name);
+			T box = Add<T>(go);
+			box.box = Child(go, "box");
+			box.label = Child(go, "label", false);
+			box.audioPickup = Audio(go, 0.3f);
+			box.lifeTime = 10f;
+			Add<BoxCollider>(go);
+			Rigidbody body = Add<Rigidbody>(go);
+			body.useGravity = true;
 			return go;
 		}
 
@@ -432,6 +474,33 @@ namespace Host
 			text.labelMessage = Label(go, "message");
 			text.photo = Add<UITexture>(Child(go, "photo"));
 			text.photo.material = new Material();
+			return go;
+		}
+
+		// An infected friend's zombie: walks, attacks with its clip's hit event and dies with its death clip's end.
+		static GameObject ZombieFriend<T>(string name) where T : ZombiePlayer
+		{
+			GameObject go = Prefab(name);
+			go.tag = "Enemy";
+			go.layer = 9;
+			Add<CharacterController>(go);
+			Animation animation = Add<Animation>(go);
+			T zombie = Add<T>(go);
+			zombie.initHealth = 100;
+			zombie.initSpeed = 1.5f;
+			Add<WeaponZombie>(go).code = "500001";
+			foreach (string clip in new string[] { "walk", "walk_0", "walk_1", "damage", "damage_0", "damage_1", "stun", "stun_0", "stun_1" })
+			{
+				Clip(animation, clip, 0.5f, clip.StartsWith("walk") || clip.StartsWith("stun") ? WrapMode.Loop : WrapMode.Once);
+			}
+			foreach (string clip in new string[] { "attack_0", "attack_1" })
+			{
+				Clip(animation, clip, 1f, WrapMode.Once, 0.5f, "OnCreateHitDecision");
+			}
+			foreach (string clip in new string[] { "dead", "dead_0", "dead_1", "dead_2", "dead_3", "dead_L", "dead_R", "dead_fall", "dead_bomb_L", "dead_bomb_R" })
+			{
+				Clip(animation, clip, 1f, WrapMode.Once, 1f, "OnDeadAnimationEnd");
+			}
 			return go;
 		}
 

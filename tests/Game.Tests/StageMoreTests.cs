@@ -145,28 +145,35 @@ namespace Game.Tests
 			// A player who outlasts the zombies, so only the gun kills while he stands still.
 			List<object> script = new List<object> { (Action)(() => Set(Player(), "health", 100000)) };
 			script.Add(Until(900, () => Count("_killCount") > 0));
-			script.Add((Action)(() => Assert.True(Count("_killCount") > 0)));
+			int byGun = 0;
+			script.Add((Action)(() => byGun = Count("_killCount")));
 			script.Add("send ButtonAttack OnPress true");
-			int taps = 0;
-			// One kill short of each assist level (15, 30, 60 kills); the next kill shows the button.
+			int taps = 0, missiles = 0;
+			// One kill short of each assist level (15, 30, 60 kills in one combo); the next kill shows the button.
 			foreach (int count in new int[] { 14, 29, 59 })
 			{
-				script.Add((Action)(() => Call(Get(Find("Stage"), "_assistCount"), "Set", count)));
-				script.Add(Until(600, () => Tap("ButtonAssist") && ++taps > 0));
+				script.Add((Action)(() =>
+				{
+					Call(Get(Find("Stage"), "_assistCount"), "Set", count);
+					Call(Get(Find("Stage"), "_comboCount"), "Set", 0);
+				}));
+				script.Add(Until(1800, () => Tap("ButtonAssist") && ++taps > 0));
 				script.Add("frames 30");
 			}
+			script.Add((Action)(() => missiles = Spawned("Particle", "PS_Missile")));
 			Play play = Member(0, s =>
 			{
 				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
 				gun.Id = 7;
 				gun.Index = 300001;
-				gun.Level = 1;
+				gun.Level = 9;
 				s.Sentryguns.Add(gun);
 				s.SelectedSentrygun = 7;
 			}, script.ToArray());
+			Assert.True(byGun > 0, play.Output);
 			play.Passed();
 			Assert.Equal(3, taps);
-			Assert.Equal(4, Spawned("Particle", "PS_Missile"));
+			Assert.Equal(4, missiles);
 		}
 
 		// Through the survival sectors: the player fights each round's zombies and walks into the next sector's trigger.
@@ -264,6 +271,60 @@ namespace Game.Tests
 			Assert.DoesNotMatch("next = WeaponZBoss(Flame|Laser)", beforeThird);
 			play.Has("GameComplete !!! = True");
 			Assert.Matches("timeBonus: \\+[1-9]", play.Output);
+		}
+
+		[Fact]
+		public void InfectionFromAFriendSpawnsTheirZombieWithNameAndMessage()
+		{
+			object zombie = null;
+			Play play = Member(0, s =>
+			{
+				dynamic infection = Activator.CreateInstance(_play.GameType("GameServer.Infection"));
+				infection.Id = 1;
+				infection.From = "1001";
+				infection.Message = "Bite";
+				infection.CharacterIndex = 103;
+				s.Infections.Add(infection);
+			}, "wait \"infection_id\":\"1\" 20", "frames 5", "show Infection Text(Clone)", (Action)(() => zombie = Find("ZombieBoo")));
+			play.Passed();
+			Assert.True(zombie != null, play.Output);
+			play.Has("name: Alice");
+			play.Has("message: Bite");
+		}
+
+		[Fact]
+		public void ResultRecordsWithTheTokenAndShowsGoldMissionWorldMissionAndInfects()
+		{
+			int players = 0;
+			Play play = Member(0, s =>
+			{
+				s.DailyMissions.Clear();
+				s.DailyMissions.Add(2);
+			}, (Action)(() =>
+			{
+				Call(Get(Find("Stage"), "_stageGold"), "Set", 120);
+				Call(Get(Find("Stage"), "_missonValue"), "Set", 50);
+			}), Kill(), "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultNormal(Clone)",
+				"tap WorldMission", "wait recvWorldMission 10", "frames 5", "show WorldMissionPanel",
+				"tap Infection", "frames 5", (Action)(() => players = ((IList)Get(Server(), "appPlayers")).Count), "show InfectionList",
+				"tap Send", "tap Yes", "wait \"api\":\"sendInfection\" 10", "frames 5", "show UIResultNormal(Clone)",
+				(Action)(() =>
+				{
+					Assert.Equal(2, (int)Get(Server(), "cleardDailyMission"));
+					Assert.True((bool)((dynamic)Get(Find("UIResultDailyMission"), "complete")).activeSelf);
+					Assert.True(((IList)Get(Server(), "appPlayers")).Contains(Get(Server(), "localUser")));
+					Assert.False((bool)((dynamic)Get(Find("UIResultNormal"), "buttonInfection")).isEnabled);
+				}),
+				"tap ResultReady", "wait scene Lobby 10");
+			play.Passed();
+			string token = Lines(play, "\"gametoken\":\"(\\w+)\"")[0];
+			play.Has("apitype=gameRecord&sessionid=");
+			play.Has("&gametoken=" + token + "&");
+			play.Has("cleared_dailymission=2&gold=120");
+			play.Has("gold: 120");
+			play.Has("myCount: ");
+			play.Has("apitype=sendInfection");
+			Assert.Equal(4, players);
 		}
 	}
 }
