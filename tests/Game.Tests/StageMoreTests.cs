@@ -25,6 +25,13 @@ namespace Game.Tests
 			return play.Run(script.ToArray());
 		}
 
+		// The run had no failed wait or command and no exception.
+		static void Done(Play play)
+		{
+			play.Passed();
+			play.Lacks("command failed");
+		}
+
 		static object Get(object o, string name)
 		{
 			for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
@@ -171,7 +178,7 @@ namespace Game.Tests
 				s.SelectedSentrygun = 7;
 			}, script.ToArray());
 			Assert.True(byGun > 0, play.Output);
-			play.Passed();
+			Done(play);
 			Assert.Equal(3, taps);
 			Assert.Equal(4, missiles);
 		}
@@ -198,7 +205,7 @@ namespace Game.Tests
 			// Two seconds before the limit: the timer runs out.
 			script.AddRange(new object[] { "show UIStageTimeBonus", (Action)(() => Set(Find("Stage"), "playTime", 178f)), "wait GameComplete 10", "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultBoss(Clone)" });
 			Play play = Member(3, s => { }, script.ToArray());
-			play.Passed();
+			Done(play);
 			Assert.StartsWith("02:5", timer);
 			int bonus = int.Parse(Lines(play, "labelBonus: (\\d+)")[0]);
 			Assert.True(bonus > 0 && int.Parse(Lines(play, "gameRecord&.*&score=(\\d+)")[0]) >= bonus, play.Output);
@@ -216,6 +223,7 @@ namespace Game.Tests
 		public void BossRunsItsWeaponStatesIsStunnedTakesDamageAndDies()
 		{
 			float reach = -1f;
+			int state = 0;
 			string reserved = null;
 			List<float> hp = new List<float>();
 			List<object> script = new List<object>(ToBossRound) { (Action)(() => Set(Player(), "health", 100000)), "wait spawn boss 20" };
@@ -243,7 +251,7 @@ namespace Game.Tests
 				return true;
 			}));
 			script.Add("wait boss stop stun 10");
-			// EMP blasts take the boss down a quarter each; below 40 % it reaches its last state's flame and laser.
+			// EMP blasts take the boss down a quarter each; below 40 % it reaches its last state (flame and laser).
 			foreach (int n in new int[] { 1, 2, 3, 4 })
 			{
 				script.Add("broadcast UseEMP");
@@ -252,17 +260,17 @@ namespace Game.Tests
 				script.Add("frames " + (n == 2 ? 600 : 30));
 				if (n == 3)
 				{
-					script.Add(Until(1800, () => Weapon("curZWeaponType").EndsWith("Flame") || Weapon("curZWeaponType").EndsWith("Laser")));
-					script.Add((Action)(() => Assert.Matches("Flame|Laser", Weapon("curZWeaponType"))));
+					script.Add(Until(1800, () => (state = (int)Get(Get(Boss(), "fsmManager"), "currentStateID")) == 2));
 				}
 			}
 			script.AddRange(new object[] { "wait GameComplete 20", "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultBoss(Clone)" });
 			Play play = Member(3, s => s.Consumables[200005] = 4, script.ToArray());
-			play.Passed();
+			Done(play);
 			Assert.InRange(reach, 0f, 6.5f);
 			Assert.NotNull(reserved);
 			play.Has("reserveZWeaponType = " + reserved);
 			Assert.Equal(new float[] { 0.75f, 0.5f, 0.25f, 0f }, hp.ToArray());
+			Assert.Equal(2, state);
 			// In Boss.xml's order: state 0 picks none/forward/cannon; multiple and backward only from state 1 (below 70 %),
 			// flame and laser only from state 2 (below 40 %).
 			string before = play.Output.Substring(0, play.Output.IndexOf("broadcast UseEMP"));
@@ -286,7 +294,7 @@ namespace Game.Tests
 				infection.CharacterIndex = 103;
 				s.Infections.Add(infection);
 			}, "wait \"infection_id\":\"1\" 20", "frames 5", "show Infection Text(Clone)", (Action)(() => zombie = Find("ZombieBoo")));
-			play.Passed();
+			Done(play);
 			Assert.True(zombie != null, play.Output);
 			play.Has("name: Alice");
 			play.Has("message: Bite");
@@ -316,7 +324,7 @@ namespace Game.Tests
 					Assert.False((bool)((dynamic)Get(Find("UIResultNormal"), "buttonInfection")).isEnabled);
 				}),
 				"tap ResultReady", "wait scene Lobby 10");
-			play.Passed();
+			Done(play);
 			string token = Lines(play, "\"gametoken\":\"(\\w+)\"")[0];
 			play.Has("apitype=gameRecord&sessionid=");
 			play.Has("&gametoken=" + token + "&");
@@ -325,6 +333,33 @@ namespace Game.Tests
 			play.Has("myCount: ");
 			play.Has("apitype=sendInfection");
 			Assert.Equal(4, players);
+		}
+
+		[Fact]
+		public void DeathRevivesWithTheItemThenRelaysToAnotherCharacterThenShowsTheResult()
+		{
+			bool revived = false;
+			string relayed = null;
+			float scale = 0f;
+			Play play = Member(0, s =>
+			{
+				s.Characters[102] = 0;
+				s.Consumables[200002] = 1;
+			}, Kill(), "frames 60", "show UI Revival(Clone)", "tap Revival", "wait \"api\":\"useConsumable\" 10", "frames 60",
+				(Action)(() => revived = !(bool)Get(Player(), "isDead")), "frames 150",
+				Kill(), "frames 60", "show UI Revival(Clone)", "tap Relay", "frames 5", "show UI Relay(Clone)", "tap Relay102", "wait \"api\":\"relayCharacter\" 10", "frames 200",
+				(Action)(() =>
+				{
+					relayed = (string)((dynamic)Player()).name;
+					scale = (float)Get(_play.GameType("UnityEngine.Time"), "timeScale");
+				}), "frames 150",
+				Kill(), "frames 60", "wait \"api\":\"gameRecord\" 10");
+			Done(play);
+			Assert.True(revived);
+			Assert.Equal("LovlySue(Clone)", relayed);
+			Assert.Equal(1f, scale);
+			Assert.Equal(0, (int)play.Server.Player("1000").Consumables[200002]);
+			Assert.Equal(20000 - 300, (int)play.Server.Player("1000").Gold);
 		}
 	}
 }
