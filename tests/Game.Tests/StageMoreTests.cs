@@ -361,5 +361,30 @@ namespace Game.Tests
 			Assert.Equal(0, (int)play.Server.Player("1000").Consumables[200002]);
 			Assert.Equal(20000 - 300, (int)play.Server.Player("1000").Gold);
 		}
+
+		[Fact]
+		public void PauseStopsTimeAndItsButtonsResumeRestartOrLeave()
+		{
+			float paused = 0f, t0 = 0f, t1 = 0f, resumed = 0f;
+			string lobby = null;
+			Play play = Member(0, s => { }, "tap ButtonPause", "frames 5", (Action)(() =>
+			{
+				paused = (float)Get(_play.GameType("UnityEngine.Time"), "timeScale");
+				t0 = (float)Get(Find("Stage"), "playTime");
+			}), "frames 30", (Action)(() => t1 = (float)Get(Find("Stage"), "playTime")), "tap Resume", "frames 5",
+				(Action)(() => resumed = (float)Get(_play.GameType("UnityEngine.Time"), "timeScale")),
+				"broadcast ShowPauseUI", "tap Restart", "wait scene Loading 10", "wait scene Stage 10", "wait wave start 20",
+				"broadcast ShowPauseUI", "tap Ready", "wait scene Lobby 10", (Action)(() => lobby = Get(Server(), "lobbyState").ToString()));
+			Done(play);
+			Assert.Equal(0f, paused);
+			Assert.Equal(t0, t1);
+			Assert.Equal(1f, resumed);
+			Assert.Equal("Ready", lobby);
+			// A guest who asks for the ranking is told to log in and goes back to Patch.
+			play = _play = new Play();
+			List<object> guest = new List<object>(Login) { "broadcast KakaoGuestLogin", "wait scene Stage 30", "wait wave start 20", "broadcast ShowPauseUI", "tap Ranking", "frames 5", "tap OK", "wait scene Patch 10" };
+			play.Run(guest.ToArray());
+			Done(play);
+		}
 	}
 }
