@@ -386,5 +386,60 @@ namespace Game.Tests
 			play.Run(guest.ToArray());
 			Done(play);
 		}
+
+		// Waits for the character's special box to land, walks the player onto it (as the item guide leads him) and
+		// picks it up.
+		object[] PickUp(string box)
+		{
+			return new object[]
+			{
+				(Action)(() => Set(Player(), "health", 100000)),
+				Until(1500, () =>
+				{
+					dynamic go = Call(_play.GameType("UnityEngine.GameObject"), "Find", box + "(Clone)");
+					if (go == null || go.tag != "Item")
+					{
+						return false;
+					}
+					dynamic player = ((dynamic)Player()).transform;
+					player.position = go.transform.position;
+					landed.Add(box);
+					return true;
+				}),
+				"tap ButtonEquip", "frames 5"
+			};
+		}
+
+		readonly List<string> landed = new List<string>();
+
+		// A death, then a relay to another owned character from the relay list.
+		object[] RelayTo(int character)
+		{
+			return new object[] { Kill(), "frames 60", "tap Relay", "frames 5", "tap Relay" + character, "wait \"api\":\"relayCharacter\" 10", "frames 200" };
+		}
+
+		[Fact]
+		public void SpecialBoxesOfInfectedSueAndInfectedKing()
+		{
+			int gold = 0, parts = 0;
+			string king = null;
+			List<object> script = new List<object>(PickUp("SpecialGold")) { (Action)(() => gold = Count("_stageGold")) };
+			script.AddRange(RelayTo(108));
+			script.AddRange(PickUp("SpecialParts"));
+			script.Add((Action)(() => parts = Player().GetType().Name == "InspectedKing" ? (int)Get(Player(), "collectedCount") : -1));
+			script.AddRange(new object[] { "send InfectedKing(Clone) CollectParts", "send InfectedKing(Clone) CollectParts", "send InfectedKing(Clone) CollectParts", "send InfectedKing(Clone) CollectParts", "frames 20" });
+			script.Add((Action)(() => king = Get(Player(), "state").ToString()));
+			Play play = Member(0, s =>
+			{
+				s.Characters[107] = 0;
+				s.Characters[108] = 0;
+				s.SelectedCharacter = 107;
+			}, script.ToArray());
+			Assert.True(1 == parts, play.Output);
+			Done(play);
+			Assert.Equal(new string[] { "SpecialGold", "SpecialParts" }, landed.ToArray());
+			Assert.Equal(100, gold);
+			Assert.Equal("levitation", king);
+		}
 	}
 }
