@@ -239,7 +239,7 @@ namespace Game.Tests
 		public void GameOpenPendingWithdrawalCancelsOrUnregisters()
 		{
 			Play cancel = Outcome(0, 0, 1, Notice, "tap Yes", "wait scene Lobby");
-			cancel.Has("text: Your account is deleted.");
+			cancel.Has("text: Your account is set to be deleted. Cancel the deletion?");
 			cancel.Has("apitype=gameSignOutCancel");
 			Assert.Equal(0, (int)cancel.Server.Player("1000").Withdraw);
 			Play unregister = Outcome(0, 0, 1, "tap No", "wait scene Patch", "wait scene Login 30");
@@ -247,7 +247,7 @@ namespace Game.Tests
 			unregister.Lacks("apitype=gameSignOutCancel");
 			Assert.False((bool)Get(Zs(unregister), "hasTokens"));
 			Play later = Outcome(1, 0, 1, "tap No", "frames 1", "show UI Notice(Clone)");
-			later.Has("text: Your account is deleted.");
+			later.Has("text: Your account is set to be deleted. Cancel the deletion?");
 		}
 
 		[Fact]
