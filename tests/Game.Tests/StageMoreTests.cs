@@ -442,5 +442,25 @@ namespace Game.Tests
 			Assert.Equal(100, gold);
 			Assert.Equal("levitation", king);
 		}
+
+		[Fact]
+		public void DiejoBooRevivesOnceForFreeAndGiantKingFightsWithKingWeapons()
+		{
+			bool revived = false;
+			string weapon = null;
+			List<object> script = new List<object> { Kill(), "frames 120", "show UI Revival(Clone)", (Action)(() => revived = !(bool)Get(Player(), "isDead")), "frames 150" };
+			script.AddRange(RelayTo(104));
+			script.Add((Action)(() => weapon = Get(Player(), "weapon").GetType().Name));
+			Play play = Member(0, s =>
+			{
+				s.Characters[103] = 0;
+				s.Characters[104] = 0;
+				s.SelectedCharacter = 103;
+			}, script.ToArray());
+			Done(play);
+			Assert.True(revived);
+			play.Has("show: no object UI Revival(Clone)");
+			Assert.Equal("WeaponBatKing", weapon);
+		}
 	}
 }
