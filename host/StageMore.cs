@@ -48,31 +48,19 @@ namespace Host
 			Assets.Builders["bundle:StageWaveBoss.unity3d"] = Rounds;
 		}
 
-		// Sets the Stage's fields for these parts (after StageScene's own setup) and adds their scene objects.
+		// Sets the Stage's fields for these parts (after StageScene's own setup: the result of every mode and the
+		// Survival background are set here) and adds their scene objects.
 		public static void Fill(Stage stage)
 		{
 			stage.pauseUI = Pause();
 			stage.revivalUI = Revival();
 			stage.relayUI = Relay();
-			if (stage.gmodePrefab == null || stage.gmodePrefab.Length < 4)
-			{
-				stage.gmodePrefab = new GameModePrefab[4];
-			}
 			GameObject normal = Result(false), boss = Result(true);
 			for (int i = 0; i < 4; i++)
 			{
-				if (stage.gmodePrefab[i] == null)
-				{
-					stage.gmodePrefab[i] = new GameModePrefab();
-				}
 				stage.gmodePrefab[i].uiResult = i == 3 ? boss : normal;
 			}
-			stage.gmodePrefab[3].mode = "Survival";
 			stage.gmodePrefab[3].spawnbackground = BossBackground();
-			if (stage.gmodePrefab[3].spawnplayer == null)
-			{
-				stage.gmodePrefab[3].spawnplayer = stage.gmodePrefab[0].spawnplayer;
-			}
 			// The survival timer's label flashes for its last ten seconds; banners warn at one minute and at ten seconds.
 			UIStageTimer timer = stage.stageUI.GetComponentsInChildren<UIStageTimer>(true)[0];
 			Add<TweenColor>(timer.label.gameObject).enabled = false;

@@ -85,11 +85,6 @@ namespace Game.Tests
 			return (int)Call(Get(Find("Stage"), secureVar), "Get");
 		}
 
-		object New(string type, params object[] args)
-		{
-			return Activator.CreateInstance(_play.GameType(type), args);
-		}
-
 		// A zombie's last blow: the player is left with one point of health and takes a hit.
 		Action Kill()
 		{
