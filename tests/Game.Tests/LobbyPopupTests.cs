@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Xunit;
 
 namespace Game.Tests
@@ -81,14 +80,14 @@ namespace Game.Tests
 			},
 				"tap EventPack1", "show UI Notice(Clone)",
 				(Action)(() => play.Activity.Paid = true),
-				"tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 5");
+				"tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 5", "show UIPurchaseEvent(Clone)");
 			play.Passed();
 			play.Has("text: Special offer: buy 40 crystals?");
 			play.Has("is_purchase=1&sale_type=0");
 			play.Has("sale_type=1");
 			Assert.Equal(50 + 30 + 40, (int)Me(play).Cash);
 			Assert.Equal(0, (int)play.Activity.Pending.Count);
-			play.Lacks("show: no object");
+			play.Has("show: no object UIPurchaseEvent(Clone)");
 		}
 
 		[Fact]
@@ -126,13 +125,18 @@ namespace Game.Tests
 				Me(p).AddMail("", 1, 5, "7", "");
 				Me(p).AddMail("", 1, 7, "3", "");
 				Me(p).AddMail("", 1, 3, "1", "");
+				Me(p).AddMail("", 1, 1, "102", "");
+				Me(p).AddMail("", 1, 6, "101002", "");
 			},
 				(Action)(() => badge = Badge(play)),
-				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageList", "tap Claim", "wait \"api\":\"confirmMail\"",
+				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageItem", "tap Claim", "wait \"api\":\"confirmMail\"",
 				"frames 2", "tap ClaimAll", "wait \"api\":\"confirmMail\"", "frames 2");
 			play.Passed();
 			Assert.True(badge);
-			play.Has("Alice");
+			foreach (string label in new string[] { "labelTop: From...", "labelBottom: A disk", "x2", "labelBottom: 500 gold", "labelBottom: 7 crystals", "labelBottom: 3 sentry gun parts" })
+			{
+				play.Has(label);
+			}
 			dynamic me = Me(play);
 			Assert.Equal(0, (int)me.Mail.Count);
 			Assert.Equal(6, (int)me.Disks);
@@ -141,6 +145,9 @@ namespace Game.Tests
 			Assert.Equal(57, (int)me.Cash);
 			Assert.Equal(33, (int)me.Parts);
 			Assert.Equal(1, (int)me.Sentryguns.Count);
+			Assert.True((bool)me.Characters.ContainsKey(102) && (bool)me.Weapons.ContainsKey(101002));
+			dynamic game = Game(play);
+			Assert.Equal(new int[] { 20500, 57, 33, 6 }, new int[] { game.gold, game.crystal, game.sentrygunParts, game.diskCount });
 		}
 
 		static bool Badge(Play play)
@@ -243,14 +250,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void L17_TutorialRunsItsStepsAndReturnsToTheLobby()
+		public void L17_TutorialRunsItsStepsAndReturnsToTheLobby_OptionsStartItAgain()
 		{
 			List<object> script = new List<object>();
 			Play play = new Play();
 			script.Add((Action)(() => play.Server.NewPlayerTutorialCompleted = false));
 			script.AddRange(Login);
 			script.AddRange(new object[] { "wait scene Tutorial 30", "wait \"api\":\"completedTutorial\"", "show TutorialText", "tap SequenceRoot", "show TutorialText", "tap SequenceRoot",
-				"frames 40", "tap SequenceRoot", "tap Step4End", "wait scene Lobby" });
+				"frames 40", "tap SequenceRoot", "tap Step4End", "wait scene Lobby",
+				"wait \"api\":\"getPlayerLoginTimes\"", "broadcast ShowOptionUI", "frames 2", "tap TutorialButton", "tap Yes", "wait scene Tutorial" });
 			play.Run(script.ToArray());
 			play.Passed();
 			play.Has("label: Tutorial01");
