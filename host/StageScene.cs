@@ -151,22 +151,15 @@ namespace Host
 			StageMore.Fill(script);
 		}
 
-		// Scene singletons that listen on the Messenger.
+		// Scene singletons that listen on the Messenger (StageMore adds the sentry gun, assist, character item and infection ones).
 		static void Listeners()
 		{
-			Add<SpawnSentrygun>(Root("SpawnSentrygun"));
-			SpawnAssist assist = Add<SpawnAssist>(Root("SpawnAssist"));
-			assist.level1 = assist.level1_jap = Assist(assist.gameObject, "level1", 1);
-			assist.level2 = assist.level2_jap = Assist(assist.gameObject, "level2", 2);
-			assist.level3 = assist.level3_jap = Assist(assist.gameObject, "level3", 4);
 			Add<EventBomb>(Root("EventBomb")).zombies = ZombiePaths;
 			Auto(Add<StageGuide>(Root("StageGuide")));
 			ComboEffect combo = Auto(Add<ComboEffect>(Root("ComboEffect")));
 			Tween(combo.mirrorball, "Down", -1f, combo.gameObject, "OnShow");
 			Tween(combo.mirrorball, "Up", 1f, combo.gameObject, "OnHide");
 			Auto(Add<PostEffectHit>(Root("PostEffectHit")));
-			Add<StageCharacterItem>(Root("StageCharacterItem"));
-			Auto(Add<SpawnInfection>(Root("SpawnInfection")));
 		}
 
 		static void Tween(GameObject go, string name, float dy, GameObject receiver, string onComplete)
@@ -178,21 +171,6 @@ namespace Host
 			e.time = 0.5f;
 			e.onComplete = onComplete;
 			e.onCompleteTarget = receiver;
-		}
-
-		// An assist level: missiles (HitTimer bombs) dropped one after another around the player.
-		static GameObject Assist(GameObject parent, string name, int count)
-		{
-			AssistSpawner spawner = Add<AssistSpawner>(Child(parent, name, false));
-			spawner.prefab = "Particle/PS_Missile";
-			spawner.elements = new AssistElement[count];
-			for (int i = 0; i < count; i++)
-			{
-				spawner.elements[i] = new AssistElement();
-				spawner.elements[i].spawnTime = 0.2f;
-				spawner.elements[i].offset = new Vector3(i * 2f - count, 0f, 0f);
-			}
-			return spawner.gameObject;
 		}
 
 		static GameObject Missile()
