@@ -121,7 +121,7 @@ namespace Host
 			return root.tabButtons;
 		}
 
-		// Disk, gold and crystal tabs (0, 1, 2) with one row per Product.xml item: BuyDisk1.., BuyGold1.., BuyCrystal1...
+		// Disk, gold and crystal tabs (0, 1, 2) with one row per Product.xml item: BuyDisk1.., BuyGold1.., BuyCrystal1.. and the event packs BuyEvent5..
 		static GameObject Purchase()
 		{
 			GameObject go = Popup("UIPurchase", "PurchaseClose");
@@ -138,7 +138,11 @@ namespace Host
 			}
 			foreach (int i in GameData.itemCristals.Keys)
 			{
-				if (!GameData.itemCristals[i].storeId.Contains("event"))
+				if (GameData.itemCristals[i].storeId.Contains("event"))
+				{
+					Auto(Add<UIPurchaseCrystalItemEvent>(Clickable(pages[2], "BuyEvent" + i))).index = i;
+				}
+				else
 				{
 					Auto(Add<UIPurchaseCrystalItem>(Clickable(pages[2], "BuyCrystal" + i))).index = i;
 				}

@@ -52,8 +52,9 @@ namespace Game.Tests
 				"tap BuyGold3", "show UI Notice(Clone)", "tap Yes", "frames 2",
 				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseCancel\"", "frames 2", "show UI Notice(Clone)", "tap OK",
 				(Action)(() => play.Activity.Paid = true),
-				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 2", "show UI Notice(Clone)");
+				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 2", "show UI Notice(Clone)", "tap OK", "show BuyEvent5");
 			play.Passed();
+			play.Has("labelPrice: KRW 3,300");
 			play.Has("text: Not enough crystals");
 			play.Has("text: Purchase canceled.");
 			play.Has("Android: consumeItems");
