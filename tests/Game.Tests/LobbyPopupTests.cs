@@ -197,7 +197,7 @@ namespace Game.Tests
 				me.LastRankingReward = 1;
 				me.SaleFlag = 4 | 8;
 			},
-				"frames 10", "show UIMainNotice(Clone)", "tap NoticeClose", "frames 300", "tap NoticeClose", "frames 30",
+				"frames 10", "show UIMainNotice(Clone)", "tap NoticeClose", "frames 100", (Action)(() => System.Threading.Thread.Sleep(1500)), "frames 5", "tap NoticeClose", "frames 30",
 				"show UI Notice(Clone)", "tap OK", "show UI Notice(Clone)", "tap OK", "frames 2", "show LastRankingList", "tap LastRankingClose", "frames 2",
 				"show UI Notice(Clone)", "tap OK", "frames 2", "show EventPack1", "tap EventClose", "frames 2", "show UI Notice(Clone)", "tap OK", "frames 2",
 				"show NotifyEvent", "show EVent giant king sale", "show SaleCash",
