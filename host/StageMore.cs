@@ -34,6 +34,13 @@ namespace Host
 			Assets.Builders["Sentrygun/cart"] = Cart;
 			Assets.Builders["Projectile/MiniCar"] = MiniCar;
 			Assets.Builders["Particle/PS_MiniCar"] = () => Blast("PS_MiniCar", 600004);
+			Assets.Builders["Particle/PS_Missile"] = () => Blast("PS_Missile", 600003);
+			Assets.Builders["ItemBox/SpecialGold"] = () => Special<ItemBoxSpecialGold>("SpecialGold");
+			Assets.Builders["ItemBox/SpecialParts"] = () => Special<ItemBoxSpecialParts>("SpecialParts");
+			Assets.Builders["ItemBox/SpecialShield"] = () => Special<ItemBoxSpecialShield>("SpecialShield");
+			Assets.Builders["Character/ZombieJoe"] = () => ZombieFriend<ZombieJoe>("ZombieJoe");
+			Assets.Builders["Character/ZombieSue"] = () => ZombieFriend<ZombieSue>("ZombieSue");
+			Assets.Builders["Character/ZombieBoo"] = () => ZombieFriend<ZombieBoo>("ZombieBoo");
 			Assets.Builders["Character/Boss"] = Boss;
 			Assets.Builders["GUI/UI BossMessage"] = BossMessage;
 			Assets.Builders["GUI/UI Rank Up"] = RankUp;
@@ -66,11 +73,45 @@ namespace Host
 			{
 				stage.gmodePrefab[3].spawnplayer = stage.gmodePrefab[0].spawnplayer;
 			}
+			// The survival timer's label flashes for its last ten seconds; banners warn at one minute and at ten seconds.
+			UIStageTimer timer = stage.stageUI.GetComponentsInChildren<UIStageTimer>(true)[0];
+			Add<TweenColor>(timer.label.gameObject).enabled = false;
+			timer.array = new TimerMessage[] { Warning(60f, "60"), Warning(10f, "10") };
+			Add<SpawnSentrygun>(Root("SpawnSentrygun"));
+			SpawnAssist assist = Add<SpawnAssist>(Root("SpawnAssist"));
+			assist.level1 = assist.level1_jap = Assist(assist.gameObject, "level1", 1);
+			assist.level2 = assist.level2_jap = Assist(assist.gameObject, "level2", 2);
+			assist.level3 = assist.level3_jap = Assist(assist.gameObject, "level3", 4);
+			Add<StageCharacterItem>(Root("StageCharacterItem"));
 			// Infected friends' name plates go on a GUI panel under a camera of their own.
 			GameObject infectionUI = Root("UI Infection");
 			Add<Camera>(infectionUI).enabled = false;
-			GameObject spawner = Engine.FindAny("SpawnInfection") ?? Root("SpawnInfection");
-			(spawner.GetComponent<SpawnInfection>() ?? Add<SpawnInfection>(spawner)).uiPanel = Child(infectionUI, "Panel").transform;
+			Add<SpawnInfection>(Root("SpawnInfection")).uiPanel = Child(infectionUI, "Panel").transform;
+		}
+
+		// An assist level: bombs dropped one after another in front of the player.
+		static GameObject Assist(GameObject parent, string name, int count)
+		{
+			AssistSpawner spawner = Add<AssistSpawner>(Child(parent, name, false));
+			spawner.prefab = "Particle/PS_Missile";
+			spawner.elements = new AssistElement[count];
+			for (int i = 0; i < count; i++)
+			{
+				spawner.elements[i] = new AssistElement();
+				spawner.elements[i].spawnTime = 0.2f * i;
+				spawner.elements[i].offset = new Vector3(0f, 0f, 2f * i);
+			}
+			return spawner.gameObject;
+		}
+
+		static TimerMessage Warning(float time, string seconds)
+		{
+			TimerMessage message = new TimerMessage();
+			message.type = TimerMessage.kind_of.fall_back_time;
+			message.time = time;
+			message.delay = 2f;
+			message.message = seconds;
+			return message;
 		}
 
 		// An animation clip with events given as time, function name pairs.
@@ -235,6 +276,21 @@ namespace Host
 			Add<CharacterController>(go).radius = 0.3f;
 			Add<SphereCollider>(go).isTrigger = true;
 			Add<global::MiniCar>(go).speed = 6f;
+			return go;
+		}
+
+		// A character's special item box (InspectedSueItem, InspectedKingItem, AlviriaInItem prefabs).
+		static GameObject Special<T>(string name) where T : ItemBox
+		{
+			GameObject go = Prefab(name);
+			T box = Add<T>(go);
+			box.box = Child(go, "box");
+			box.label = Child(go, "label", false);
+			box.audioPickup = Audio(go, 0.3f);
+			box.lifeTime = 10f;
+			Add<BoxCollider>(go);
+			Rigidbody body = Add<Rigidbody>(go);
+			body.useGravity = true;
 			return go;
 		}
 
@@ -421,6 +477,33 @@ namespace Host
 			return go;
 		}
 
+		// An infected friend's zombie: walks, attacks with its clip's hit event and dies with its death clip's end.
+		static GameObject ZombieFriend<T>(string name) where T : ZombiePlayer
+		{
+			GameObject go = Prefab(name);
+			go.tag = "Enemy";
+			go.layer = 9;
+			Add<CharacterController>(go);
+			Animation animation = Add<Animation>(go);
+			T zombie = Add<T>(go);
+			zombie.initHealth = 100;
+			zombie.initSpeed = 1.5f;
+			Add<WeaponZombie>(go).code = "500001";
+			foreach (string clip in new string[] { "walk", "walk_0", "walk_1", "damage", "damage_0", "damage_1", "stun", "stun_0", "stun_1" })
+			{
+				Clip(animation, clip, 0.5f, clip.StartsWith("walk") || clip.StartsWith("stun") ? WrapMode.Loop : WrapMode.Once);
+			}
+			foreach (string clip in new string[] { "attack_0", "attack_1" })
+			{
+				Clip(animation, clip, 1f, WrapMode.Once, 0.5f, "OnCreateHitDecision");
+			}
+			foreach (string clip in new string[] { "dead", "dead_0", "dead_1", "dead_2", "dead_3", "dead_L", "dead_R", "dead_fall", "dead_bomb_L", "dead_bomb_R" })
+			{
+				Clip(animation, clip, 1f, WrapMode.Once, 1f, "OnDeadAnimationEnd");
+			}
+			return go;
+		}
+
 		// A boss part driven by ZBossAnimControl: its clip (under anim_name) with the given events.
 		static ZBossAnimControl Part(GameObject parent, string name, WrapMode wrap, params object[] events)
 		{
@@ -556,8 +639,8 @@ namespace Host
 			return spawner;
 		}
 
-		// StageWaveBoss.unity3d's main asset: a round per sector, each a wave root with one wave that ends by time;
-		// the last round's wave brings the boss.
+		// StageWaveBoss.unity3d's main asset: a round per sector, each a wave root with one wave of zombies that ends
+		// after two kills (or its time); the last round's wave brings the boss.
 		static UnityEngine.Object Rounds()
 		{
 			GameObject go = Prefab("StageModeBoss");
@@ -567,26 +650,39 @@ namespace Host
 			{
 				GameObject round = Child(go, "Round" + i);
 				StageWaveRoot root = Add<StageWaveRoot>(round);
-				root.zombies = new WaveZombie[0];
+				WaveZombie zombie = new WaveZombie();
+				zombie.key = "Blue";
+				zombie.prefabs = new string[] { "Character/ZombieBlue_00" };
+				zombie.spawnEffectPath = "Particle/PS_Spawn";
+				zombie.health = 10;
+				zombie.speed = 3f;
+				zombie.damage = 5;
+				zombie.point = 10;
+				root.zombies = new WaveZombie[] { zombie };
 				root.itemboxes = new WaveItemBox[0];
 				GameObject wave = Child(round, "Wave00");
 				StageWave stageWave = Add<StageWave>(wave);
 				stageWave.viewSize = 10f;
-				stageWave.waveCount = 1000;
-				stageWave.waveTime = 3f;
+				stageWave.waveCount = 2;
+				stageWave.waveTime = 30f;
 				stageWave.waveTimeBonus = 10;
-				stageWave.waveZombies = new stage.zombie.spawn.info[0];
+				stageWave.turboLimit = 2;
+				stage.zombie.spawn.info spawn = new stage.zombie.spawn.info();
+				spawn.key = "Blue";
+				spawn.spawnTime = 1f;
+				stageWave.waveZombies = new stage.zombie.spawn.info[] { spawn };
 				stageWave.boss = new global::Boss[0];
 				if (i == mode.Rounds.Length - 1)
 				{
 					global::Boss boss = new global::Boss();
 					boss.spawnTime = 1f;
 					boss.modelPath = "Character/Boss";
-					boss.speed = 2f;
-					boss.health = 1000;
+					boss.speed = 3f;
+					boss.health = 200;
 					boss.point = 1000;
 					boss.maxDamaged = 500;
 					stageWave.boss = new global::Boss[] { boss };
+					stageWave.waveZombies = new stage.zombie.spawn.info[0];
 					stageWave.waveTime = 600f;
 				}
 				root.levels = new GameObject[] { wave };

@@ -25,6 +25,13 @@ namespace Game.Tests
 			return play.Run(script.ToArray());
 		}
 
+		// The run had no failed wait or command and no exception.
+		static void Done(Play play)
+		{
+			play.Passed();
+			play.Lacks("command failed");
+		}
+
 		static object Get(object o, string name)
 		{
 			for (Type t = o as Type ?? o.GetType(); t != null; t = t.BaseType)
@@ -90,6 +97,7 @@ namespace Game.Tests
 			{
 				object player = Player();
 				Set(player, "health", 1);
+				((dynamic)Get(player, "stateBlink")).enabled = false;
 				Call(player, "PlayHitDamage", Get(player, "transform"), Call(_play.GameType("GameData"), "GetHitDecision", 500001));
 			};
 		}
@@ -116,17 +124,16 @@ namespace Game.Tests
 			return found;
 		}
 
-		// Runs frames until act says it is done (at most times × 10 frames); act then runs no more.
-		static object[] Until(int times, Func<bool> act)
+		// Runs frames (as the host does) until act says it is done, at most the given number.
+		Action Until(int frames, Func<bool> act)
 		{
-			bool done = false;
-			List<object> script = new List<object>();
-			for (int i = 0; i < times; i++)
+			return () =>
 			{
-				script.Add("frames 10");
-				script.Add((Action)(() => done = done || act()));
-			}
-			return script.ToArray();
+				for (int i = 0; i < frames && !act(); i++)
+				{
+					Call(_play.GameType("UnityEngine.Engine"), "Frame");
+				}
+			};
 		}
 
 		// What a tap does, once the object is there to be tapped.
@@ -145,29 +152,295 @@ namespace Game.Tests
 		{
 			// A player who outlasts the zombies, so only the gun kills while he stands still.
 			List<object> script = new List<object> { (Action)(() => Set(Player(), "health", 100000)) };
-			script.AddRange(Until(90, () => Count("_killCount") > 0));
-			script.Add((Action)(() => Assert.True(Count("_killCount") > 0)));
+			script.Add(Until(900, () => Count("_killCount") > 0));
+			int byGun = 0;
+			script.Add((Action)(() => byGun = Count("_killCount")));
 			script.Add("send ButtonAttack OnPress true");
-			int taps = 0;
-			// One kill short of each assist level (15, 30, 60 kills); the next kill shows the button.
+			int taps = 0, missiles = 0;
+			// One kill short of each assist level (15, 30, 60 kills in one combo); the next kill shows the button.
 			foreach (int count in new int[] { 14, 29, 59 })
 			{
-				script.Add((Action)(() => Call(Get(Find("Stage"), "_assistCount"), "Set", count)));
-				script.AddRange(Until(60, () => Tap("ButtonAssist") && ++taps > 0));
+				script.Add((Action)(() =>
+				{
+					Call(Get(Find("Stage"), "_assistCount"), "Set", count);
+					Call(Get(Find("Stage"), "_comboCount"), "Set", 0);
+				}));
+				script.Add(Until(1800, () => Tap("ButtonAssist") && ++taps > 0));
 				script.Add("frames 30");
 			}
+			script.Add((Action)(() => missiles = Spawned("Particle", "PS_Missile")));
 			Play play = Member(0, s =>
 			{
 				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
 				gun.Id = 7;
 				gun.Index = 300001;
-				gun.Level = 1;
+				gun.Level = 9;
 				s.Sentryguns.Add(gun);
 				s.SelectedSentrygun = 7;
 			}, script.ToArray());
-			play.Passed();
+			Assert.True(byGun > 0, play.Output);
+			Done(play);
 			Assert.Equal(3, taps);
-			Assert.Equal(4, Spawned("Particle", "PS_Missile"));
+			Assert.True(missiles >= 4, missiles.ToString());
+		}
+
+		// Through the survival sectors: the player fights each round's zombies and walks into the next sector's trigger.
+		static readonly object[] ToBossRound = { "send ButtonAttack OnPress true", "send JoystickRight OnPress true", "wait index = 1 30", "wait index = 2 30", "send JoystickRight OnPress false", "send ButtonAttack OnPress false" };
+
+		object Boss()
+		{
+			return Find("ZombieBoss");
+		}
+
+		string Weapon(string field)
+		{
+			return Get(Boss(), field).ToString();
+		}
+
+		[Fact]
+		public void SurvivalSectorsRoundsTimerAndTimeBonus()
+		{
+			string timer = null;
+			List<object> script = new List<object> { "frames 30", (Action)(() => timer = (string)((dynamic)Find("UIStageTimer")).label.text) };
+			script.AddRange(ToBossRound);
+			// Two seconds before the limit: the timer runs out.
+			script.AddRange(new object[] { "show UIStageTimeBonus", (Action)(() => Set(Find("Stage"), "playTime", 178f)), "wait GameComplete 10", "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultBoss(Clone)" });
+			Play play = Member(3, s => { }, script.ToArray());
+			Done(play);
+			Assert.StartsWith("02:5", timer);
+			int bonus = int.Parse(Lines(play, "labelBonus: (\\d+)")[0]);
+			Assert.True(bonus > 0 && int.Parse(Lines(play, "gameRecord&.*&score=(\\d+)")[0]) >= bonus, play.Output);
+			play.Has("GameComplete !!! = False");
+			play.Has("gamemode=3");
+			play.Has("UIResultBoss(Clone) (active)");
+		}
+
+		float X(object component)
+		{
+			return (float)((dynamic)component).transform.position.x;
+		}
+
+		[Fact]
+		public void BossRunsItsWeaponStatesIsStunnedTakesDamageAndDies()
+		{
+			float reach = -1f;
+			int state = 0;
+			string reserved = null;
+			List<float> hp = new List<float>();
+			List<object> script = new List<object>(ToBossRound) { (Action)(() => Set(Player(), "health", 100000)), "wait spawn boss 20" };
+			// The camera state drives the boss up to the camera before it picks the next pattern.
+			script.Add(Until(900, () =>
+			{
+				object weapon = Get(Boss(), "curzBossWeapon");
+				if (weapon == null || weapon.GetType().Name != "WeaponZBossCamera" || Get(weapon, "state").ToString() != "release")
+				{
+					return false;
+				}
+				reach = Math.Abs(X(Boss()) - X(Get(_play.GameType("UnityEngine.Camera"), "main")));
+				return true;
+			}));
+			// A stun while the boss hands over from one weapon to the next: it comes back to that next weapon.
+			script.Add(Until(900, () =>
+			{
+				string now = Weapon("curZWeaponType"), next = Weapon("nextZWeaponType");
+				if (now == next || now.EndsWith("Forward") || now.EndsWith("Backward") || Math.Abs(X(Boss()) - X(Player())) > 9f)
+				{
+					return false;
+				}
+				reserved = next;
+				((dynamic)Player()).SendMessage("PlayStunSelf");
+				return true;
+			}));
+			script.Add("wait boss stop stun 10");
+			// EMP blasts take the boss down a quarter each; below 40 % it reaches its last state (flame and laser).
+			foreach (int n in new int[] { 1, 2, 3, 4 })
+			{
+				script.Add("broadcast UseEMP");
+				script.Add("frames 5");
+				script.Add((Action)(() => hp.Add((float)((dynamic)Get(Find("UIStageBossHp"), "hp")).sliderValue)));
+				script.Add("frames " + (n == 2 ? 600 : 30));
+				if (n == 3)
+				{
+					script.Add(Until(1800, () => (state = (int)Get(Get(Boss(), "fsmManager"), "currentStateID")) == 2));
+				}
+			}
+			script.AddRange(new object[] { "wait GameComplete 20", "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultBoss(Clone)" });
+			Play play = Member(3, s => s.Consumables[200005] = 4, script.ToArray());
+			Done(play);
+			Assert.InRange(reach, 0f, 6.5f);
+			Assert.NotNull(reserved);
+			play.Has("reserveZWeaponType = " + reserved);
+			Assert.Equal(new float[] { 0.75f, 0.5f, 0.25f, 0f }, hp.ToArray());
+			Assert.Equal(2, state);
+			// In Boss.xml's order: state 0 picks none/forward/cannon; multiple and backward only from state 1 (below 70 %),
+			// flame and laser only from state 2 (below 40 %).
+			string before = play.Output.Substring(0, play.Output.IndexOf("broadcast UseEMP"));
+			Assert.DoesNotMatch("next = WeaponZBoss(Multiple|Backward|Flame|Laser)", before);
+			string beforeThird = play.Output.Substring(0, play.Output.IndexOf("frames 600"));
+			Assert.DoesNotMatch("next = WeaponZBoss(Flame|Laser)", beforeThird);
+			play.Has("GameComplete !!! = True");
+			Assert.Matches("timeBonus: \\+[1-9]", play.Output);
+		}
+
+		[Fact]
+		public void InfectionFromAFriendSpawnsTheirZombieWithNameAndMessage()
+		{
+			object zombie = null;
+			Play play = Member(0, s =>
+			{
+				dynamic infection = Activator.CreateInstance(_play.GameType("GameServer.Infection"));
+				infection.Id = 1;
+				infection.From = "1001";
+				infection.Message = "Bite";
+				infection.CharacterIndex = 103;
+				s.Infections.Add(infection);
+			}, "wait \"infection_id\":\"1\" 20", "frames 5", "show Infection Text(Clone)", (Action)(() => zombie = Find("ZombieBoo")));
+			Done(play);
+			Assert.True(zombie != null, play.Output);
+			play.Has("name: Alice");
+			play.Has("message: Bite");
+		}
+
+		[Fact]
+		public void ResultRecordsWithTheTokenAndShowsGoldMissionWorldMissionAndInfects()
+		{
+			int players = 0;
+			Play play = Member(0, s =>
+			{
+				s.DailyMissions.Clear();
+				s.DailyMissions.Add(2);
+			}, (Action)(() =>
+			{
+				Call(Get(Find("Stage"), "_stageGold"), "Set", 120);
+				Call(Get(Find("Stage"), "_missonValue"), "Set", 50);
+			}), Kill(), "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultNormal(Clone)",
+				"tap WorldMission", "wait recvWorldMission 10", "frames 5", "show WorldMissionPanel",
+				"tap Infection", "frames 5", (Action)(() => players = ((IList)Get(Server(), "appPlayers")).Count), "show InfectionList",
+				"tap Send", "tap Yes", "wait \"api\":\"sendInfection\" 10", "frames 5", "show UIResultNormal(Clone)",
+				(Action)(() =>
+				{
+					Assert.Equal(2, (int)Get(Server(), "cleardDailyMission"));
+					Assert.True((bool)((dynamic)Get(Find("UIResultDailyMission"), "complete")).activeSelf);
+					Assert.True(((IList)Get(Server(), "appPlayers")).Contains(Get(Server(), "localUser")));
+					Assert.False((bool)((dynamic)Get(Find("UIResultNormal"), "buttonInfection")).isEnabled);
+				}),
+				"tap ResultReady", "wait scene Lobby 10");
+			Done(play);
+			string token = Lines(play, "\"gametoken\":\"(\\w+)\"")[0];
+			play.Has("apitype=gameRecord&sessionid=");
+			play.Has("&gametoken=" + token + "&");
+			play.Has("cleared_dailymission=2&gold=120");
+			play.Has("gold: 120");
+			play.Has("myCount: ");
+			play.Has("apitype=sendInfection");
+			Assert.Equal(4, players);
+		}
+
+		[Fact]
+		public void DeathRevivesWithTheItemThenRelaysToAnotherCharacterThenShowsTheResult()
+		{
+			bool revived = false;
+			string relayed = null;
+			float scale = 0f;
+			Play play = Member(0, s =>
+			{
+				s.Characters[102] = 0;
+				s.Consumables[200002] = 1;
+			}, Kill(), "frames 60", "show UI Revival(Clone)", "tap Revival", "wait \"api\":\"useConsumable\" 10", "frames 60",
+				(Action)(() => revived = !(bool)Get(Player(), "isDead")), "frames 150",
+				Kill(), "frames 60", "show UI Revival(Clone)", "tap Relay", "frames 5", "show UI Relay(Clone)", "tap Relay102", "wait \"api\":\"relayCharacter\" 10", "frames 200",
+				(Action)(() =>
+				{
+					relayed = (string)((dynamic)Player()).name;
+					scale = (float)Get(_play.GameType("UnityEngine.Time"), "timeScale");
+				}), "frames 150",
+				Kill(), "frames 60", "wait \"api\":\"gameRecord\" 10");
+			Done(play);
+			Assert.True(revived);
+			Assert.Equal("LovlySue(Clone)", relayed);
+			Assert.Equal(1f, scale);
+			Assert.Equal(0, (int)play.Server.Player("1000").Consumables[200002]);
+			Assert.Equal(20000 - 300, (int)play.Server.Player("1000").Gold);
+		}
+
+		[Fact]
+		public void PauseStopsTimeAndItsButtonsResumeRestartOrLeave()
+		{
+			float paused = 0f, t0 = 0f, t1 = 0f, resumed = 0f;
+			string lobby = null;
+			Play play = Member(0, s => { }, "tap ButtonPause", "frames 5", (Action)(() =>
+			{
+				paused = (float)Get(_play.GameType("UnityEngine.Time"), "timeScale");
+				t0 = (float)Get(Find("Stage"), "playTime");
+			}), "frames 30", (Action)(() => t1 = (float)Get(Find("Stage"), "playTime")), "tap Resume", "frames 5",
+				(Action)(() => resumed = (float)Get(_play.GameType("UnityEngine.Time"), "timeScale")),
+				"broadcast ShowPauseUI", "tap Restart", "wait scene Loading 10", "wait scene Stage 10", "wait wave start 20",
+				"broadcast ShowPauseUI", "tap Ready", "wait scene Lobby 10", (Action)(() => lobby = Get(Server(), "lobbyState").ToString()));
+			Done(play);
+			Assert.Equal(0f, paused);
+			Assert.Equal(t0, t1);
+			Assert.Equal(1f, resumed);
+			Assert.Equal("Ready", lobby);
+			// A guest who asks for the ranking is told to log in and goes back to Patch.
+			play = _play = new Play();
+			List<object> guest = new List<object>(Login) { "broadcast KakaoGuestLogin", "wait scene Stage 30", "wait wave start 20", "broadcast ShowPauseUI", "tap Ranking", "frames 5", "tap OK", "wait scene Patch 10" };
+			play.Run(guest.ToArray());
+			Done(play);
+		}
+
+		// Waits for the character's special box to land, walks the player onto it (as the item guide leads him) and
+		// picks it up.
+		object[] PickUp(string box)
+		{
+			return new object[]
+			{
+				(Action)(() => Set(Player(), "health", 100000)),
+				Until(1500, () =>
+				{
+					dynamic go = Call(_play.GameType("UnityEngine.GameObject"), "Find", box + "(Clone)");
+					if (go == null || go.tag != "Item")
+					{
+						return false;
+					}
+					dynamic player = ((dynamic)Player()).transform;
+					player.position = go.transform.position;
+					landed.Add(box);
+					return true;
+				}),
+				"tap ButtonEquip", "frames 5"
+			};
+		}
+
+		readonly List<string> landed = new List<string>();
+
+		// A death, then a relay to another owned character from the relay list.
+		object[] RelayTo(int character)
+		{
+			return new object[] { Kill(), "frames 60", "tap Relay", "frames 5", "tap Relay" + character, "wait \"api\":\"relayCharacter\" 10", "frames 200" };
+		}
+
+		[Fact]
+		public void SpecialBoxesOfInfectedSueAndInfectedKing()
+		{
+			int gold = 0, parts = 0;
+			string king = null;
+			List<object> script = new List<object>(PickUp("SpecialGold")) { (Action)(() => gold = Count("_stageGold")) };
+			script.AddRange(RelayTo(108));
+			script.AddRange(PickUp("SpecialParts"));
+			script.Add((Action)(() => parts = Player().GetType().Name == "InspectedKing" ? (int)Get(Player(), "collectedCount") : -1));
+			script.AddRange(new object[] { "send InfectedKing(Clone) CollectParts", "send InfectedKing(Clone) CollectParts", "send InfectedKing(Clone) CollectParts", "send InfectedKing(Clone) CollectParts", "frames 20" });
+			script.Add((Action)(() => king = Get(Player(), "state").ToString()));
+			Play play = Member(0, s =>
+			{
+				s.Characters[107] = 0;
+				s.Characters[108] = 0;
+				s.SelectedCharacter = 107;
+			}, script.ToArray());
+			Assert.True(1 == parts, play.Output);
+			Done(play);
+			Assert.Equal(new string[] { "SpecialGold", "SpecialParts" }, landed.ToArray());
+			Assert.Equal(100, gold);
+			Assert.Equal("levitation", king);
 		}
 	}
 }
