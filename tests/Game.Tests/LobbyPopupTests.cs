@@ -52,8 +52,9 @@ namespace Game.Tests
 				"tap BuyGold3", "show UI Notice(Clone)", "tap Yes", "frames 2",
 				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseCancel\"", "frames 2", "show UI Notice(Clone)", "tap OK",
 				(Action)(() => play.Activity.Paid = true),
-				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 2", "show UI Notice(Clone)");
+				"tap BuyCrystal1", "tap Yes", "wait \"api\":\"purchaseConsume\"", "frames 2", "show UI Notice(Clone)", "tap OK", "show BuyEvent5");
 			play.Passed();
+			play.Has("labelPrice: KRW 3,300");
 			play.Has("text: Not enough crystals");
 			play.Has("text: Purchase canceled.");
 			play.Has("Android: consumeItems");
@@ -196,7 +197,7 @@ namespace Game.Tests
 				me.LastRankingReward = 1;
 				me.SaleFlag = 4 | 8;
 			},
-				"frames 10", "show UIMainNotice(Clone)", "tap NoticeClose", "frames 300", "tap NoticeClose", "frames 30",
+				"frames 10", "show UIMainNotice(Clone)", "tap NoticeClose", "frames 100", (Action)(() => System.Threading.Thread.Sleep(1500)), "frames 5", "tap NoticeClose", "frames 30",
 				"show UI Notice(Clone)", "tap OK", "show UI Notice(Clone)", "tap OK", "frames 2", "show LastRankingList", "tap LastRankingClose", "frames 2",
 				"show UI Notice(Clone)", "tap OK", "frames 2", "show EventPack1", "tap EventClose", "frames 2", "show UI Notice(Clone)", "tap OK", "frames 2",
 				"show NotifyEvent", "show EVent giant king sale", "show SaleCash",
