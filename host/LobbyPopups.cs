@@ -45,42 +45,7 @@ namespace Host
 			}
 		}
 
-		// Gives each unset widget, tween or object field of c a blank child named after it (game scripts in turn).
-		static T Auto<T>(T c) where T : Component
-		{
-			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-			{
-				Type t = f.FieldType;
-				if ((t != typeof(GameObject) && t != typeof(Transform) && !typeof(Component).IsAssignableFrom(t)) || (f.GetValue(c) as UnityEngine.Object) != null)
-				{
-					continue;
-				}
-				GameObject go = Child(c.gameObject, f.Name);
-				object v = go;
-				if (t == typeof(Transform))
-				{
-					v = go.transform;
-				}
-				else if (t != typeof(GameObject))
-				{
-					Component made = t == typeof(UITweener) ? Tween(go) : go.AddComponent(t);
-					if (made is UITexture)
-					{
-						((UITexture)made).material = new Material();
-					}
-					v = t.Assembly == typeof(Lobby).Assembly ? Auto(made) : made;
-				}
-				f.SetValue(c, v);
-			}
-			return c;
-		}
-
-		static T Part<T>(GameObject parent, string name, bool active = true) where T : Component
-		{
-			return Auto(Add<T>(Child(parent, name, active)));
-		}
-
-		static UITweener Tween(GameObject go)
+		internal static UITweener Tween(GameObject go)
 		{
 			TweenScale tween = Add<TweenScale>(go);
 			tween.duration = 0.2f;
@@ -130,21 +95,21 @@ namespace Host
 			GameObject[] pages = { tabs[0].GetComponent<UITabButton>().tab, tabs[1].GetComponent<UITabButton>().tab, tabs[2].GetComponent<UITabButton>().tab };
 			foreach (int i in GameData.itemDisks.Keys)
 			{
-				Auto(Add<UIPurchaseDiskItem>(Clickable(pages[0], "BuyDisk" + i))).index = i;
+				LobbyScene.Fill(Add<UIPurchaseDiskItem>(Clickable(pages[0], "BuyDisk" + i))).index = i;
 			}
 			foreach (int i in GameData.itemGolds.Keys)
 			{
-				Auto(Add<UIPurchaseGoldItem>(Clickable(pages[1], "BuyGold" + i))).index = i;
+				LobbyScene.Fill(Add<UIPurchaseGoldItem>(Clickable(pages[1], "BuyGold" + i))).index = i;
 			}
 			foreach (int i in GameData.itemCristals.Keys)
 			{
 				if (GameData.itemCristals[i].storeId.Contains("event"))
 				{
-					Auto(Add<UIPurchaseCrystalItemEvent>(Clickable(pages[2], "BuyEvent" + i))).index = i;
+					LobbyScene.Fill(Add<UIPurchaseCrystalItemEvent>(Clickable(pages[2], "BuyEvent" + i))).index = i;
 				}
 				else
 				{
-					Auto(Add<UIPurchaseCrystalItem>(Clickable(pages[2], "BuyCrystal" + i))).index = i;
+					LobbyScene.Fill(Add<UIPurchaseCrystalItem>(Clickable(pages[2], "BuyCrystal" + i))).index = i;
 				}
 			}
 			return go;
@@ -157,7 +122,7 @@ namespace Host
 			GameObject row = Prefab("InviteItem");
 			UIInviteItem item = Add<UIInviteItem>(row);
 			item.buttonInvite = Add<UIButton>(Button(row, "Invite", row, "OnButtonClick"));
-			Auto(item);
+			LobbyScene.Fill(item);
 			UIInviteList list = Add<UIInviteList>(Child(go, "InviteList"));
 			Add<UIDraggablePanel>(list.gameObject);
 			list.prefab = row;
@@ -176,7 +141,7 @@ namespace Host
 		{
 			GameObject go = Popup("UIMessage", "MessageClose");
 			GameObject row = Prefab("MessageItem");
-			Auto(Add<UIMessageItem>(row));
+			LobbyScene.Fill(Add<UIMessageItem>(row));
 			Button(row, "Claim", row, "OnButtonClick");
 			UIMessageList list = Add<UIMessageList>(Child(go, "MessageList"));
 			Add<UIDraggablePanel>(list.gameObject);
@@ -191,9 +156,9 @@ namespace Host
 			GameObject go = Popup("UIDailyMission", "DailyMissionClose");
 			for (int i = 0; i < GameData.dailyMissions.Count; i++)
 			{
-				Part<UIDailyMissionItem>(go, "Mission" + (i + 1)).index = i;
+				LobbyScene.Part<UIDailyMissionItem>(go, "Mission" + (i + 1)).index = i;
 			}
-			Auto(Add<UIMission>(Clickable(go, "WorldMission")));
+			LobbyScene.Fill(Add<UIMission>(Clickable(go, "WorldMission")));
 			return go;
 		}
 
@@ -215,9 +180,9 @@ namespace Host
 			checks.checkBGM = Check(setting, "BGM", go, "OnCheckboxBGM");
 			checks.checkEffectSound = Check(setting, "FX", go, "OnCheckboxFX");
 			checks.checkSpecification = Check(setting, "Spec", go, "OnCheckboxSpec");
-			Auto(Add<UIButtonPush>(Clickable(setting, "Push")));
+			LobbyScene.Fill(Add<UIButtonPush>(Clickable(setting, "Push")));
 			GameObject stats = Child(go, "StatsPage", false);
-			Auto(Add<UIOptionStats>(stats));
+			LobbyScene.Fill(Add<UIOptionStats>(stats));
 			Add<UIGameID>(Label(stats, "GameID").gameObject);
 			Add<UIVersion>(Label(stats, "Version").gameObject);
 			GameObject developer = Child(go, "DeveloperPage", false);
@@ -243,7 +208,7 @@ namespace Host
 			{
 				Button(go, "Mode" + m, go, "GameStart" + m);
 			}
-			Auto(mode);
+			LobbyScene.Fill(mode);
 			return go;
 		}
 
@@ -276,7 +241,7 @@ namespace Host
 		static GameObject MainNotice()
 		{
 			GameObject go = Prefab("UIMainNotice");
-			Auto(Add<UIMainNotice>(go));
+			LobbyScene.Fill(Add<UIMainNotice>(go));
 			Button(go, "NoticeClose", go, "OnButtonClose");
 			return go;
 		}
@@ -286,7 +251,7 @@ namespace Host
 		{
 			GameObject go = Prefab("UILastRanking");
 			GameObject row = Prefab("LastRankItem");
-			Auto(Add<UILastRankItem>(row));
+			LobbyScene.Fill(Add<UILastRankItem>(row));
 			UILastRankingList list = Add<UILastRankingList>(Child(go, "LastRankingList"));
 			Add<UIDraggablePanel>(list.gameObject);
 			list.prefab = row;
@@ -305,7 +270,7 @@ namespace Host
 			sale.events = new GameObject[3];
 			for (int i = 0; i < 3; i++)
 			{
-				UIPurchaseCrystalItemEvent pack = Auto(Add<UIPurchaseCrystalItemEvent>(Clickable(go, "EventPack" + (i + 1), false)));
+				UIPurchaseCrystalItemEvent pack = LobbyScene.Fill(Add<UIPurchaseCrystalItemEvent>(Clickable(go, "EventPack" + (i + 1), false)));
 				pack.index = 5 + i;
 				sale.events[i] = pack.gameObject;
 			}
@@ -332,7 +297,7 @@ namespace Host
 			tutorial.stageUI = Child(go, "stageUI");
 			tutorial.audioClear = Audio(go, 1f);
 			GameObject ui = Root("UITutorial");
-			UITutorialText text = Auto(Add<UITutorialText>(Child(ui, "TutorialText", false)));
+			UITutorialText text = LobbyScene.Fill(Add<UITutorialText>(Child(ui, "TutorialText", false)));
 			Add<UITutorial>(ui).tutorialText = text.gameObject;
 			GameObject touch = Child(ui, "TouchHere", false);
 			GameObject steps = Root("SequenceRoot");

@@ -47,7 +47,7 @@ namespace Host
 		}
 
 		// Gives each unset widget, tween or object field of c a blank child named after it (game scripts filled in turn).
-		static T Fill<T>(T c) where T : Component
+		internal static T Fill<T>(T c) where T : Component
 		{
 			foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
@@ -67,7 +67,7 @@ namespace Host
 				}
 				else if (typeof(Component).IsAssignableFrom(t))
 				{
-					Component made = go.AddComponent(t == typeof(UITweener) ? typeof(TweenScale) : t);
+					Component made = t == typeof(UITweener) ? LobbyPopups.Tween(go) : go.AddComponent(t);
 					if (made is UITexture)
 					{
 						((UITexture)made).material = new Material();
@@ -82,7 +82,7 @@ namespace Host
 			return c;
 		}
 
-		static T Part<T>(GameObject parent, string name, bool active = true) where T : Component
+		internal static T Part<T>(GameObject parent, string name, bool active = true) where T : Component
 		{
 			return Fill(Add<T>(Child(parent, name, active)));
 		}

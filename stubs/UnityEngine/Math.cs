@@ -177,7 +177,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static System.Random rng = new System.Random();
+		// A fixed seed: each run of the host plays the same draws, so a scripted run plays the same way.
+		static System.Random rng = new System.Random(1);
 		public static float value { get { return (float)(rng.Next() / (double)(int.MaxValue - 1)); } }
 		public static int Range(int min, int max) { return max <= min ? min : rng.Next(min, max); }
 		public static float Range(float min, float max) { return min + (max - min) * value; }
