@@ -419,6 +419,10 @@ namespace Host
 			{
 				bullet.SetValue(w, Bullet());
 			}
+			if (type == typeof(WeaponBatIn) || type == typeof(WeaponShotgunIn))
+			{
+				Clip(Add<Animation>(w.model), type == typeof(WeaponBatIn) ? "knife_attack" : "weapon_shotgun_attack", 0.4f);
+			}
 			if (typeof(WeaponMinigun).IsAssignableFrom(type))
 			{
 				Add<iTweenEvent>(Child(w.model, "minigun_head")).type = iTweenEvent.TweenType.RotateAdd;

@@ -438,6 +438,62 @@ namespace Game.Tests
 			Assert.Equal("levitation", king);
 		}
 
+		// Drops a weapon box above the player, as the item spawners do.
+		Action Drop(string box)
+		{
+			return () =>
+			{
+				dynamic prefab = _play.GameType("UnityEngine.Resources").GetMethod("Load", new Type[] { typeof(string) }).Invoke(null, new object[] { "ItemBox/" + box });
+				dynamic at = ((dynamic)Player()).transform.position;
+				at.y = 6f;
+				dynamic pools = _play.GameType("PoolManager").GetField("Pools").GetValue(null);
+				pools["ItemBox"].Spawn(prefab.transform, at, (dynamic)Get(_play.GameType("UnityEngine.Quaternion"), "identity"));
+			};
+		}
+
+		object Shield()
+		{
+			return Find("ConsumableShield");
+		}
+
+		// BalleriNa's shield guards while it swings; after a relay AlviriaIn fights with In weapons, five shield parts
+		// make a shield (doubled for her) and a part while it stands refills a fifth of it.
+		[Fact]
+		public void BalleriNaShieldThenAlviriaInWeaponsAndShield()
+		{
+			List<string> seen = new List<string>();
+			Action look = () => seen.Add(Get(Player(), "weapon").GetType().Name + " " + (bool)Get(Player(), "isUnbeatable"));
+			List<object> script = new List<object> { Drop("Shield") };
+			script.AddRange(PickUp("ItemBoxShield"));
+			script.AddRange(new object[] { "send ButtonAttack OnPress true", "frames 3", look, "send ButtonAttack OnPress false", "frames 30" });
+			script.AddRange(RelayTo(109));
+			script.AddRange(new object[] { "send ButtonAttack OnPress true", "frames 3", (Action)(() => seen.Add(((dynamic)Get(Get(Player(), "weapon"), "model")).animation.IsPlaying("knife_attack").ToString())), Drop("Shotgun") });
+			script.AddRange(PickUp("ItemBoxShotgun"));
+			script.AddRange(new object[] { "frames 30", look, "send ButtonAttack OnPress false" });
+			script.AddRange(PickUp("SpecialShield"));
+			script.AddRange(new object[] { "send AlviriaIn(Clone) CollectShield", "send AlviriaIn(Clone) CollectShield", "send AlviriaIn(Clone) CollectShield", "send AlviriaIn(Clone) CollectShield", "frames 2" });
+			script.Add((Action)(() =>
+			{
+				seen.Add(Get(Shield(), "shield").ToString());
+				for (int i = 0; i < 4; i++)
+				{
+					((dynamic)Get(Player(), "stateBlink")).enabled = false;
+					Call(Player(), "PlayHitDamage", Get(Player(), "transform"), Call(_play.GameType("GameData"), "GetHitDecision", 500002));
+				}
+				seen.Add(Get(Shield(), "shield").ToString());
+			}));
+			script.AddRange(new object[] { "send AlviriaIn(Clone) CollectShield", (Action)(() => seen.Add(Get(Shield(), "shield").ToString())) });
+			Play play = Member(0, s =>
+			{
+				s.Characters[105] = 0;
+				s.Characters[109] = 0;
+				s.SelectedCharacter = 105;
+			}, script.ToArray());
+			Done(play);
+			Assert.Equal(new string[] { "ItemBoxShield", "ItemBoxShotgun", "SpecialShield" }, landed.ToArray());
+			Assert.Equal("WeaponShieldNa True|True|WeaponShotgunIn False|60|40|52", string.Join("|", seen));
+		}
+
 		[Fact]
 		public void DiejoBooRevivesOnceForFreeAndGiantKingFightsWithKingWeapons()
 		{
