@@ -122,6 +122,7 @@ namespace Host
 		static ParticleSystem Particle(GameObject go, float duration)
 		{
 			ParticleSystem ps = Add<ParticleSystem>(go);
+			Add<MeshRenderer>(go);
 			ps.duration = duration;
 			ps.playOnAwake = false;
 			return ps;

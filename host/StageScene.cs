@@ -610,6 +610,10 @@ namespace Host
 				return Audio(go, 0.3f);
 			}
 			Type concrete = type == typeof(UITweener) ? typeof(TweenAlpha) : type == typeof(Collider) ? typeof(BoxCollider) : type == typeof(Renderer) ? typeof(MeshRenderer) : type;
+			if (concrete == typeof(ParticleSystem))
+			{
+				Add<MeshRenderer>(go);
+			}
 			return concrete.IsAbstract ? null : go.AddComponent(concrete);
 		}
 	}
