@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using Xunit;
 
 namespace Game.Tests
@@ -35,11 +36,6 @@ namespace Game.Tests
 		static object Prefs(Play play, string method, string key)
 		{
 			return play.GameType("UnityEngine.PlayerPrefs").GetMethod(method, new Type[] { typeof(string) }).Invoke(null, new object[] { key });
-		}
-
-		static int Count(string text, string part)
-		{
-			return text.Split(part).Length - 1;
 		}
 
 		[Fact]
@@ -267,28 +263,38 @@ namespace Game.Tests
 			Assert.True((bool)play.Server.Player("1000").TutorialCompleted);
 		}
 
-		// The result screen's parts, called as UIResult calls them: GUI/UI Rank Up set up with the player and the friend
-		// just passed; the review reward (OnGoReview's request).
+		// A member's stage ends with a new record passing Alice: the result asks for a review (Yes: store page and
+		// reward) and shows the rank-up, whose boast goes to Alice once.
 		[Fact]
 		public void L18_RankUpBoastAndReviewReward()
 		{
 			Play play = new Play();
-			Lobby(play, null, (Action)(() =>
+			Lobby(play, p =>
 			{
-				object prefab = play.GameType("UnityEngine.Resources").GetMethod("Load", new Type[] { typeof(string) }).Invoke(null, new object[] { "GUI/UI Rank Up" });
-				Type obj = play.GameType("UnityEngine.Object");
-				dynamic go = obj.GetMethod("Instantiate", new Type[] { obj }).Invoke(null, new object[] { prefab });
-				dynamic game = Game(play);
-				dynamic rankUp = go.GetComponent(play.GameType("UIRankUp"));
-				rankUp.Setup(1, game.localUser, game.appPlayers[1]);
-			}), "frames 2", "show UI Rank Up(Clone)", "tap Boast", "show UI Notice(Clone)", "tap Yes", "frames 2", "tap Boast", "tap CloseRankUp", "frames 2", "show UI Rank Up(Clone)",
-				(Action)(() => Game(play).RequesGameReward(1)), "wait \"api\":\"gameReward\"", "frames 2", "show UI Notice(Clone)");
+				Me(p).Score = 50;
+				p.Server.Player("1001").Score = 300;
+			}, (Action)(() => Game(play).RequestGameToken((dynamic)Enum.ToObject(play.GameType("GameMode"), 0))), "wait scene Stage 30", "wait wave start 20",
+				(Action)(() =>
+				{
+					// The stage ends as the player dies with 500 points.
+					Type obj = play.GameType("UnityEngine.Object");
+					object stage = obj.GetMethod("FindObjectOfType").Invoke(null, new object[] { play.GameType("Stage") });
+					((dynamic)stage.GetType().GetField("_score", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(stage)).Set(500);
+					dynamic player = obj.GetMethod("FindObjectOfType").Invoke(null, new object[] { play.GameType("Player") });
+					player.health = 1;
+					player.stateBlink.enabled = false;
+					player.PlayHitDamage(player.transform, (dynamic)play.GameType("GameData").GetMethod("GetHitDecision").Invoke(null, new object[] { 500001 }));
+				}), "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultNormal(Clone)", "show UI Rank Up(Clone)",
+				"show UI Notice(Clone)", "tap Yes", "wait \"api\":\"gameReward\" 10", "frames 2", "show UI Notice(Clone)", "tap OK",
+				"tap Boast", "tap Yes", "frames 2", "tap Boast");
 			play.Passed();
-			Assert.Equal(1, Count(play.Output, "Android: sendMessage"));
-			play.Has("tap: Boast takes no touch");
-			play.Has("show: no object UI Rank Up(Clone)");
+			play.Has("text: Write a review and get 5!");
+			play.Has("nickname: Alice");
+			play.Has("OpenURL ");
 			play.Has("text: You got 5 crystals for your review.");
 			Assert.Equal(55, (int)Me(play).Cash);
+			Assert.Single(((List<string>)play.Activity.Calls).FindAll(c => c.StartsWith("sendMessage 1001 ")));
+			play.Has("tap: Boast takes no touch");
 		}
 	}
 }
