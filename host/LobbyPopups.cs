@@ -287,8 +287,8 @@ namespace Host
 			badge.target = target;
 		}
 
-		// Steps Step1 (texts, a tap on SequenceRoot each), Step2 (a second), Step3 (a text), then Step4End: a tap
-		// leaves for the Lobby.
+		// Steps Step1 (texts, a tap on SequenceRoot each), Step2 (a second), Step3 (a text), Step3aSpawn (BraveJoeT walks
+		// in), Step3bPickup (a box falls at x 0: ButtonEquip), then Step4End: a tap leaves for the Lobby.
 		static void Tutorial()
 		{
 			GameObject go = Root("Tutorial");
@@ -310,6 +310,19 @@ namespace Host
 			SequencePrintText last = Add<SequencePrintText>(Child(steps, "Step3"));
 			last.touchObject = touch;
 			last.keys = new string[] { "Tutorial03" };
+			StageScene.MainCamera();
+			StageScene.Input();
+			GameObject pools = Root("Pools");
+			StageScene.Pool(pools, "ItemBox");
+			StageScene.Pool(pools, "Audio");
+			UnityEngine.Object.Instantiate(StageScene.Background());
+			Add<SequenceSpawnPlayer>(Child(steps, "Step3aSpawn")).prefab = StageScene.PlayerPrefab(0, typeof(BraveJoeT));
+			GameObject pickup = Child(steps, "Step3bPickup");
+			Add<SequencePickupItemBox>(pickup);
+			Add<TogglePlayerInput>(pickup).isEnable = true;
+			SpawnTutorialItem item = Add<SpawnTutorialItem>(pickup);
+			item.prefabs = StageScene.Box<ItemBoxHealth>("Health").gameObject;
+			item.spawnTime = item.initTime = 10f;
 			Broadcast(steps, "Step4End", "LoadLobby");
 		}
 

@@ -98,14 +98,7 @@ namespace Host
 			GameObject stage = Root("Stage");
 			Add<FadeInOut>(stage).fadeTime = 0.5f;
 			Stage script = Add<Stage>(stage);
-			GameObject cam = Root("Main Camera");
-			cam.tag = "MainCamera";
-			Add<Camera>(cam);
-			PlayerCamera follow = Add<PlayerCamera>(cam);
-			follow.offset = new Vector3(0f, 3f, -12f);
-			follow.rotation = new Vector3(10f, 0f, 0f);
-			follow.viewWidth = 10f;
-			follow.enabled = false;
+			MainCamera();
 			GameObject ui = Root("UI Camera");
 			Add<Camera>(ui).orthographic = true;
 			Add<UICamera>(ui);
@@ -115,19 +108,7 @@ namespace Host
 			{
 				Pool(pools, name);
 			}
-			GameObject input = Root("PlayerInput");
-			Add<PlayerInput>(input);
-			GameObject stick = Child(input, "SlideJoystick");
-			Add<BoxCollider>(stick);
-			SlideJoystick joystick = Auto(Add<SlideJoystick>(stick));
-			joystick.target = input;
-			Touch(input, "JoystickLeft", stick, -1f);
-			Touch(input, "JoystickRight", stick, 1f);
-			PressMessage attack = Add<PressMessage>(Button(input, "ButtonAttack", input, "OnButtonPressAttack"));
-			attack.target = input;
-			attack.onPress = "OnButtonPressAttack";
-			attack.onRelease = "OnButtonReleaseAttack";
-			Button(input, "ButtonEquip", input, "OnButtonClickEquip");
+			GameObject input = Input();
 			script.stageUI = Hud(ui, input);
 			// The daily mission line listens for UpdateMission all play long (a skip wave before the HUD shows sends it too).
 			UIStageDailyMission mission = Add<UIStageDailyMission>(Child(ui, "UIStageDailyMission"));
@@ -149,6 +130,38 @@ namespace Host
 			}
 			Listeners();
 			StageMore.Fill(script);
+		}
+
+		// The Main Camera, its PlayerCamera off until the player stands.
+		internal static void MainCamera()
+		{
+			GameObject cam = Root("Main Camera");
+			cam.tag = "MainCamera";
+			Add<Camera>(cam);
+			PlayerCamera follow = Add<PlayerCamera>(cam);
+			follow.offset = new Vector3(0f, 3f, -12f);
+			follow.rotation = new Vector3(10f, 0f, 0f);
+			follow.viewWidth = 10f;
+			follow.enabled = false;
+		}
+
+		// PlayerInput with the joystick and the attack and equip buttons.
+		internal static GameObject Input()
+		{
+			GameObject input = Root("PlayerInput");
+			Add<PlayerInput>(input);
+			GameObject stick = Child(input, "SlideJoystick");
+			Add<BoxCollider>(stick);
+			SlideJoystick joystick = Auto(Add<SlideJoystick>(stick));
+			joystick.target = input;
+			Touch(input, "JoystickLeft", stick, -1f);
+			Touch(input, "JoystickRight", stick, 1f);
+			PressMessage attack = Add<PressMessage>(Button(input, "ButtonAttack", input, "OnButtonPressAttack"));
+			attack.target = input;
+			attack.onPress = "OnButtonPressAttack";
+			attack.onRelease = "OnButtonReleaseAttack";
+			Button(input, "ButtonEquip", input, "OnButtonClickEquip");
+			return input;
 		}
 
 		// Scene singletons that listen on the Messenger (StageMore adds the sentry gun, assist, character item and infection ones).
@@ -184,7 +197,7 @@ namespace Host
 			return go;
 		}
 
-		static void Pool(GameObject parent, string name)
+		internal static void Pool(GameObject parent, string name)
 		{
 			Add<SpawnPool>(Child(parent, name)).poolName = name;
 		}
@@ -237,7 +250,7 @@ namespace Host
 		}
 
 		// The background with the ground the item boxes land on.
-		static GameObject Background()
+		internal static GameObject Background()
 		{
 			GameObject go = Prefab("Background");
 			MeshRenderer mr = Add<MeshRenderer>(go);
@@ -358,7 +371,7 @@ namespace Host
 		}
 
 		// A player character: its Player class, every weapon it can equip (disabled), the waist bone and the clips the code names.
-		static GameObject PlayerPrefab(int k)
+		internal static GameObject PlayerPrefab(int k, Type type = null)
 		{
 			GameObject go = Prefab(Characters[k]);
 			go.layer = 8;
@@ -383,7 +396,7 @@ namespace Host
 			powerful.effect = Add<ParticleSystem>(Child(go, "effect"));
 			Add<MeshRenderer>(powerful.effect.gameObject);
 			Auto(powerful).enabled = false;
-			Player player = (Player)go.AddComponent(CharacterTypes[k]);
+			Player player = (Player)go.AddComponent(type ?? CharacterTypes[k]);
 			player.index = 101 + k;
 			if (k == 7 || k == 8)
 			{
@@ -505,7 +518,7 @@ namespace Host
 			return go;
 		}
 
-		static T Box<T>(string name) where T : ItemBox
+		internal static T Box<T>(string name) where T : ItemBox
 		{
 			GameObject go = Prefab("ItemBox" + name);
 			Add<Rigidbody>(go);

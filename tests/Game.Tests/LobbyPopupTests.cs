@@ -246,6 +246,7 @@ namespace Game.Tests
 			poor.Lacks("apitype=gameToken");
 		}
 
+		// The tutorial's texts, then BraveJoeT walks in and its equip tap picks the box up (the step ends), then the Lobby.
 		[Fact]
 		public void L17_TutorialRunsItsStepsAndReturnsToTheLobby_OptionsStartItAgain()
 		{
@@ -254,12 +255,15 @@ namespace Game.Tests
 			script.Add((Action)(() => play.Server.NewPlayerTutorialCompleted = false));
 			script.AddRange(Login);
 			script.AddRange(new object[] { "wait scene Tutorial 30", "wait \"api\":\"completedTutorial\"", "show TutorialText", "tap SequenceRoot", "show TutorialText", "tap SequenceRoot",
-				"frames 40", "tap SequenceRoot", "tap Step4End", "wait scene Lobby",
+				"frames 40", "tap SequenceRoot", "frames 150", "show Player", "show Step3bPickup", "tap ButtonEquip", "tap Step4End", "wait scene Lobby",
 				"wait \"api\":\"getPlayerLoginTimes\"", "broadcast ShowOptionUI", "frames 2", "tap TutorialButton", "tap Yes", "wait scene Tutorial" });
 			play.Run(script.ToArray());
 			play.Passed();
 			play.Has("label: Tutorial01");
 			play.Has("label: Tutorial02");
+			play.Has("Player (active) [Transform, CharacterController");
+			play.Has("BraveJoeT");
+			play.Has("Step3bPickup (active)");
 			Assert.True((bool)play.Server.Player("1000").TutorialCompleted);
 		}
 
