@@ -27,9 +27,9 @@ public class SpawnInfection : MonoBehaviour {
     void Update()
     {
         // Every spawnTime seconds a request is sent; the timer resets after each request, not
-        // after a reply.
+        // after a reply. Guests have no session and don't poll.
         _elapsedTime += Time.deltaTime;
-        if(_elapsedTime > spawnTime)
+        if(_elapsedTime > spawnTime && ZombieServer.instance.isGuestLogin == false)
         {
             ZombieServer.instance.RequestRecvInfection();
             _elapsedTime = .0f;

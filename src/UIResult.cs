@@ -135,6 +135,8 @@ public class UIResult : MonoBehaviour
 		}
 
 		// 로그
+		if(ZombieServer.instance.isGuestLogin)
+			return;
 		OwnedCharacter oc = ZombieServer.instance.GetOwendCharacter(ZombieServer.instance.selectedCharacter);
 		OwnedSentrygun os = ZombieServer.instance.GetOwendSentrygun(ZombieServer.instance.selectedSentrygun);
 		string str_weaponLevelList = string.Empty;
@@ -164,7 +166,6 @@ public class UIResult : MonoBehaviour
 		JsonWriter writer = new JsonWriter(log);
 		writer.WriteObjectStart();
 		writer.WritePropertyName("Now"); writer.Write(ZombieServer.instance.currentTime.ToString("yyyy-MM-dd HH:mm:ss"));
-		// oc is dereferenced without a null check.
 		writer.WritePropertyName("characterIndex"); writer.Write(oc.index);
 		writer.WritePropertyName("characterLevel"); writer.Write(oc.level);
 		

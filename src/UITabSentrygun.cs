@@ -25,8 +25,8 @@ public class UITabSentrygun : MonoBehaviour
 
     void UpdateUI()
     {
-        // For example, 10 turrets in 9 slots gives a _maxPage of 1 and a label of "1 / 2".
-        _maxPage = ZombieServer.instance.sentrygunList.Count / items.Length;
+        // For example, 9 turrets in 9 slots give a _maxPage of 0 and a label of "1 / 1"; 10 give 1 and "1 / 2".
+        _maxPage = (ZombieServer.instance.sentrygunList.Count - 1) / items.Length;
         labelPage.text = (_currentPage + 1) + " / " + (_maxPage + 1);
         
         int start = _currentPage * 9; //몇번째 부터 보여줄지 결정

@@ -210,5 +210,22 @@ namespace Game.Tests
 			Assert.Equal(1, (int)Me(play.Server).Sentryguns[0].Level);
 			Assert.Equal(30 - 10 - 2 - 4 + 5, (int)Me(play.Server).Parts);
 		}
+
+		[Fact]
+		public void NineSentryGunsFillOnePage()
+		{
+			Play play = new Play();
+			Lobby(play, s =>
+			{
+				for (int i = 1; i <= 9; i++)
+				{
+					dynamic gun = Activator.CreateInstance(play.GameType("GameServer.Sentrygun"));
+					gun.Id = i;
+					gun.Index = 300001;
+					Me(s).Sentryguns.Add(gun);
+				}
+			}, "tap OpenSentrygunShop", "frames 10", "tap PageRight", "show labelPage");
+			play.Has("labelPage: 1 / 1");
+		}
 	}
 }

@@ -383,6 +383,18 @@ namespace Game.Tests
 			Done(play);
 		}
 
+		[Fact]
+		public void AGuestPlaysWithoutSessionRequestsDiesAndRestartsFromTheResult()
+		{
+			Play play = _play = new Play();
+			List<object> guest = new List<object>(Login) { "broadcast KakaoGuestLogin", "wait scene Stage 30", "wait wave start 20", "frames 960", Kill(), "frames 60",
+				(Action)(() => System.Threading.Thread.Sleep(4500)), "frames 5", "show UIResultNormal(Clone)", "tap ResultRestart", "wait scene Stage 10" };
+			play.Run(guest.ToArray());
+			Done(play);
+			play.Lacks("recvInfection");
+			play.Has("UIResultNormal(Clone) (active)");
+		}
+
 		// Waits for the character's special box to land, walks the player onto it (as the item guide leads him) and
 		// picks it up.
 		object[] PickUp(string box)
