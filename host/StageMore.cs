@@ -35,6 +35,10 @@ namespace Host
 			Assets.Builders["Projectile/MiniCar"] = MiniCar;
 			Assets.Builders["Particle/PS_MiniCar"] = () => Blast("PS_MiniCar", 600004);
 			Assets.Builders["Particle/PS_Missile"] = () => Blast("PS_Missile", 600003);
+			foreach (string name in new string[] { "PS_ZombieHit", "PS_Critical", "PS_Dead", "PS_Gold", "PS_BossMissile" })
+			{
+				Assets.Builders["Particle/" + name] = () => PooledParticle(name, 0.5f);
+			}
 			Assets.Builders["ItemBox/SpecialGold"] = () => Special<ItemBoxSpecialGold>("SpecialGold");
 			Assets.Builders["ItemBox/SpecialParts"] = () => Special<ItemBoxSpecialParts>("SpecialParts");
 			Assets.Builders["ItemBox/SpecialShield"] = () => Special<ItemBoxSpecialShield>("SpecialShield");
@@ -175,12 +179,14 @@ namespace Host
 			global::Sentrygun gun = unit as global::Sentrygun;
 			if (gun != null)
 			{
-				// The turret turns along z; its direction children point along x, where HitDecision looks.
+				// The turret turns along z; its direction children and its muzzle point along x, where HitDecision looks
+				// and the zombies walk.
 				GameObject move = Child(Child(go, "Point01"), "move");
 				Child(move, "direction").transform.localRotation = Quaternion.Euler(0f, 90f, 0f);
 				Child(move, "directionR").transform.localRotation = Quaternion.Euler(0f, -90f, 0f);
 				gun.spawnPoint = Child(move, "spawnPoint").transform;
 				gun.spawnPoint.localPosition = new Vector3(0f, 1f, 0.5f);
+				gun.spawnPoint.localRotation = Quaternion.Euler(0f, 90f, 0f);
 				gun.effectFire = Particle(Child(move, "effectFire"), 0.2f);
 				gun.audioShot = Audio(go, 0.2f);
 				if (unit is SentrygunPunch)
@@ -473,6 +479,7 @@ namespace Host
 			go.tag = "Enemy";
 			go.layer = 9;
 			Add<CharacterController>(go);
+			Add<SkinnedMeshRenderer>(Child(go, "mesh")).sharedMaterial = new Material();
 			Animation animation = Add<Animation>(go);
 			T zombie = Add<T>(go);
 			zombie.initHealth = 100;

@@ -84,7 +84,7 @@ namespace Host
 				int k = i;
 				b["ItemBox/" + BoxKeys[k + 4]] = () => WeaponBox(k);
 			}
-			b["GUI/FloatingText"] = () => Auto(Add<FloatingText>(Prefab("FloatingText"))).gameObject;
+			b["GUI/FloatingText"] = FloatingText;
 			b["GUI/ItemGuide"] = ItemGuide;
 			b["Particle/PS_EMP"] = Emp;
 			b["Particle/PS_Shield"] = Shield;
@@ -186,6 +186,15 @@ namespace Host
 			e.onCompleteTarget = receiver;
 		}
 
+		// A kill's floating points, back to the GUI pool after a second.
+		static GameObject FloatingText()
+		{
+			AutoDespawnTime despawn = Add<AutoDespawnTime>(Auto(Add<FloatingText>(Prefab("FloatingText"))).gameObject);
+			despawn.poolName = "GUI";
+			despawn.time = 1f;
+			return despawn.gameObject;
+		}
+
 		static GameObject Missile()
 		{
 			GameObject go = Prefab("PS_Missile");
@@ -264,7 +273,8 @@ namespace Host
 			return go;
 		}
 
-		// The main asset of a StageWave bundle: wave root, zombie kinds, item boxes, waves Wave01..Wave05, item spawners.
+		// The main asset of a StageWave bundle: wave root, zombie kinds, item boxes, waves Wave01..Wave05 (the last one
+		// infinite: it goes on until the player dies), item spawners.
 		static GameObject WaveRoot(int health, int point)
 		{
 			GameObject go = Prefab("StageWave");
@@ -297,6 +307,7 @@ namespace Host
 				Wave(go, "Wave04", 6, 60f, "Blue", "Green", "Kids"),
 				Wave(go, "Wave05", 10, 90f, "Blue", "Green", "Kids", "BigGreen", "Red")
 			};
+			root.levels[4].GetComponent<StageWave>().isInfinity = true;
 			SpawnDefaultItem items = Add<SpawnDefaultItem>(Child(go, "SpawnDefaultItem"));
 			items.items = Items(0, 4, 25);
 			items.itemGuide = "GUI/ItemGuide";

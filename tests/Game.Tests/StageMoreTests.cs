@@ -179,6 +179,22 @@ namespace Game.Tests
 			Assert.True(missiles >= 4, missiles.ToString());
 		}
 
+		// The punch gun (300006) punches the zombies that come while the player stands still.
+		[Fact]
+		public void PunchSentrygunHitsZombies()
+		{
+			Play play = Member(0, s =>
+			{
+				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
+				gun.Id = 7;
+				gun.Index = 300006;
+				s.Sentryguns.Add(gun);
+				s.SelectedSentrygun = 7;
+			}, (Action)(() => Set(Player(), "health", 100000)), Until(900, () => Count("_killCount") > 0));
+			Done(play);
+			Assert.True(Count("_killCount") > 0, play.Output);
+		}
+
 		// Through the survival sectors: the player fights each round's zombies and walks into the next sector's trigger.
 		static readonly object[] ToBossRound = { "send ButtonAttack OnPress true", "send JoystickRight OnPress true", "wait index = 1 30", "wait index = 2 30", "send JoystickRight OnPress false", "send ButtonAttack OnPress false" };
 
@@ -289,9 +305,16 @@ namespace Game.Tests
 				infection.Message = "Bite";
 				infection.CharacterIndex = 103;
 				s.Infections.Add(infection);
-			}, "wait \"infection_id\":\"1\" 20", "frames 5", "show Infection Text(Clone)", (Action)(() => zombie = Find("ZombieBoo")));
+			}, "wait \"infection_id\":\"1\" 20", "frames 5", "show Infection Text(Clone)", (Action)(() => zombie = Find("ZombieBoo")),
+				// The player's bat hits it until it dies.
+				Until(300, () =>
+				{
+					Call(zombie, "PlayHitDamage", Get(Player(), "transform"), Call(_play.GameType("GameData"), "GetHitDecision", 101001));
+					return (bool)Get(zombie, "isDead");
+				}));
 			Done(play);
 			Assert.True(zombie != null, play.Output);
+			Assert.True((bool)Get(zombie, "isDead"));
 			play.Has("name: Alice");
 			play.Has("message: Bite");
 		}
