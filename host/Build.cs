@@ -52,11 +52,13 @@ namespace Host
 			return Child(parent, name, active).AddComponent<UILabel>();
 		}
 
-		// A button object: a click calls functionName on target.
+		// A button object with its click sound: a click calls functionName on target.
 		public static GameObject Button(GameObject parent, string name, GameObject target, string functionName, bool active = true)
 		{
 			GameObject go = Child(parent, name, active);
 			go.AddComponent<BoxCollider>();
+			go.AddComponent<UIButtonSound>();
+			go.AddComponent<ControlButtonSound>();
 			UIButtonMessage message = go.AddComponent<UIButtonMessage>();
 			message.target = target;
 			message.functionName = functionName;
@@ -68,15 +70,19 @@ namespace Host
 		{
 			GameObject go = Child(parent, name, active);
 			go.AddComponent<BoxCollider>();
+			go.AddComponent<UIButtonSound>();
+			go.AddComponent<ControlButtonSound>();
 			go.AddComponent<UIButtonBroadcastMessage>().message = message;
 			return go;
 		}
 
-		public static AudioSource Audio(GameObject go, float length)
+		// A sound that follows the options' FX setting (ControlEffectSound), or the BGM setting (ControlBGM) for music.
+		public static AudioSource Audio(GameObject go, float length, bool music = false)
 		{
 			AudioSource source = go.AddComponent<AudioSource>();
 			source.clip = new AudioClip();
 			source.clip.length = length;
+			go.AddComponent(music ? typeof(ControlBGM) : typeof(ControlEffectSound));
 			return source;
 		}
 	}

@@ -115,13 +115,14 @@ namespace Host
 			return go;
 		}
 
-		// Rows (pool InviteItem) each with a button Invite; the count label and the reward marks at 10, 20, 30 invites.
+		// Rows Invite1, Invite2... (pool InviteItem) each with a button Invite; the count label and the reward marks at 10, 20, 30 invites.
 		static GameObject Invite()
 		{
 			GameObject go = Popup("UIInvite", "InviteClose");
 			GameObject row = Prefab("InviteItem");
 			UIInviteItem item = Add<UIInviteItem>(row);
 			item.buttonInvite = Add<UIButton>(Button(row, "Invite", row, "OnButtonClick"));
+			Add<RowName>(row).prefix = "Invite";
 			LobbyScene.Fill(item);
 			UIInviteList list = Add<UIInviteList>(Child(go, "InviteList"));
 			Add<UIDraggablePanel>(list.gameObject);
@@ -216,7 +217,7 @@ namespace Host
 		static void Events(GameObject go)
 		{
 			NotifyEvent notify = Add<NotifyEvent>(go);
-			object[] list = { EventFlag.MainNotice, MainNotice(), EventFlag.DailyCash, Notice("DailyCash"), EventFlag.ReviewReward, Notice("ReviewReward"),
+			object[] list = { EventFlag.MainNotice, MainNotice(), EventFlag.DailyCash, Notice("DailyCash"), EventFlag.ReviewReward, Notice("ReviewNotice"),
 				EventFlag.LastWeekRanking, LastRanking(), EventFlag.LastRankingReward, Notice("LastRankingReward"),
 				EventFlag.ClearDailyMission, Add<ShowNoticeDailyMission>(Prefab("ShowNoticeDailyMission")).gameObject,
 				EventFlag.PurchaseEvent, PurchaseEvent(), EventFlag.WakeupReward, Notice("WakeupReward") };

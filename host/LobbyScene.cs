@@ -126,13 +126,14 @@ namespace Host
 			{
 				Broadcast(lobby, e, e);
 			}
+			Audio(Child(lobby, "Music"), 60f, true);
 			Add<UITextGold>(Label(lobby, "Gold").gameObject);
 			Add<UITextCrystal>(Label(lobby, "Crystal").gameObject);
 			Add<UITextParts>(Label(lobby, "Parts").gameObject);
 			UIRecord record = Add<UIRecord>(Child(lobby, "UIRecord"));
 			record.images = Kids(record.gameObject, "Disk", 5);
 			Fill(record);
-			Fill(Add<UINewMessage>(Broadcast(lobby, "ButtonMail", "ShowMessageUI")));
+			Fill(Add<UINewMessage>(Broadcast(lobby, "ButtonMail", "ShowMessageUI"))).sprite.SetActive(false);
 			Add<UIButtonMail>(lobby.transform.Find("ButtonMail").gameObject);
 			foreach (string pool in new string[] { "RankItem", "InviteItem", "MessageItem", "LastRankItem", "InfectionItem", "LeagueItem", "TotalItem" })
 			{

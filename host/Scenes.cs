@@ -46,6 +46,8 @@ namespace Host
 
 		static void Logo()
 		{
+			// First, so that the music's ControlBGM finds it.
+			Add<ZombieServer>(Root("ZombieServer"));
 			GameObject logo = Root("Logo");
 			Add<FadeInOut>(logo).fadeTime = 0.5f;
 			Add<Logo>(logo);
@@ -59,8 +61,7 @@ namespace Host
 				animation.sprites[i].spriteName = "logo" + i;
 				animation.sprites[i].time = 0.5f;
 			}
-			animation.bgm = Audio(sprite, 2f);
-			Add<ZombieServer>(Root("ZombieServer"));
+			animation.bgm = Audio(sprite, 2f, true);
 		}
 	
 		static void Patch()

@@ -98,6 +98,7 @@ namespace Host
 			GameObject stage = Root("Stage");
 			Add<FadeInOut>(stage).fadeTime = 0.5f;
 			Stage script = Add<Stage>(stage);
+			Audio(Child(stage, "Music"), 60f, true);
 			MainCamera();
 			GameObject ui = Root("UI Camera");
 			Add<Camera>(ui).orthographic = true;

@@ -79,10 +79,10 @@ public class InvEquipment : MonoBehaviour
 		return (item != null && item.baseItem != null) ? Replace(item.baseItem.slot, item) : item;
 	}
 
-	// Puts item in the slot and gives back what was there.
+	// Puts item in the slot and gives back what was there; an item of another slot kind is handed back.
 	public InvGameItem Replace(InvBaseItem.Slot slot, InvGameItem item)
 	{
-		if (slot == InvBaseItem.Slot.None) return item;
+		if (slot == InvBaseItem.Slot.None || (item != null && item.baseItem != null && item.baseItem.slot != slot)) return item;
 		InvGameItem prev = mItems[(int)slot];
 		mItems[(int)slot] = item;
 		if (item != null) Debug.Log(name + " equips " + item.name + " (level " + item.itemLevel + ") in " + slot);

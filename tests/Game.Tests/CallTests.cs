@@ -240,6 +240,7 @@ namespace Game.Tests
 		{
 			Play play = new Play();
 			dynamic hero = null, random = null, equipmentSlot = null;
+			Func<int, Action> kind = k => () => equipmentSlot.slot = (dynamic)Enum.ToObject(Find(play, "InvBaseItem").GetNestedType("Slot"), k);
 			play.Run((Action)(() =>
 			{
 				Type go = Find(play, "UnityEngine.GameObject");
@@ -264,7 +265,7 @@ namespace Game.Tests
 			}), "frames 2", (Action)(() =>
 			{
 				random.equipment = equipmentSlot.equipment = hero.GetComponent(Find(play, "InvEquipment"));
-			}), "tap Random", "show Slot", "tap Slot", "show Slot", "tap Slot", "show Slot", "quit");
+			}), "tap Random", "show Slot", "tap Slot", "show Slot", kind(1), "tap Slot", kind(2), "tap Slot", "show Slot", "quit");
 			play.Passed();
 			play.Has("Can't resolve the item ID of 65545");
 			string[] steps = play.Output.Split("> ");
@@ -272,7 +273,9 @@ namespace Game.Tests
 			Assert.Matches(@"Hero equips \w+ (Sword|Shield) \(level \d+\) in (Weapon|Shield)", steps[2]);
 			Assert.Matches(@"  Slot: \w+ Shield\n", steps[3]);
 			Assert.EndsWith("  Slot: \n", steps[5]);
-			Assert.Equal(steps[3], steps[7]);
+			// The Shield in hand is refused by the Weapon slot and stays in hand.
+			Assert.DoesNotContain(" in Weapon", steps[6]);
+			Assert.Equal(steps[3], steps[8]);
 		}
 	}
 }

@@ -90,11 +90,11 @@ namespace Game.Tests
 		[Fact]
 		public void L11_InviteSendsKakaoThenServer_DailyCapStopsIt()
 		{
-			Play play = Lobby(new Play(), null, "broadcast ShowInviteUI", "wait \"api\":\"getInviteInfos\"", "frames 2", "tap Invite", "tap Yes",
+			Play play = Lobby(new Play(), null, "broadcast ShowInviteUI", "wait \"api\":\"getInviteInfos\"", "frames 2", "tap Invite2/Invite", "tap Yes",
 				"wait \"api\":\"sendInvite\"", "frames 2", "show InviteCount");
 			play.Passed();
 			play.Has("InviteCount: Friends invited: 1");
-			Assert.True(play.Output.IndexOf("Android: sendMessage 2001") < play.Output.IndexOf("apitype=sendInvite"));
+			Assert.True(play.Output.IndexOf("Android: sendMessage 2002") < play.Output.IndexOf("apitype=sendInvite"));
 			Assert.Equal(1, (int)Me(play).InviteCount);
 			Assert.Equal(6, (int)Me(play).Disks);
 			Play capped = Lobby(new Play(), p =>
@@ -113,22 +113,24 @@ namespace Game.Tests
 		public void L12_MailBadgeListClaimOneAndAll()
 		{
 			Play play = new Play();
-			bool badge = false;
-			Lobby(play, p =>
+			bool empty = true, badge = false;
+			Lobby(play, null, (Action)(() =>
 			{
-				Me(p).AddMail("1001", 0, 0, "1", "");
-				Me(p).AddMail("", 1, 2, "200001,2", "");
-				Me(p).AddMail("", 1, 4, "500", "");
-				Me(p).AddMail("", 1, 5, "7", "");
-				Me(p).AddMail("", 1, 7, "3", "");
-				Me(p).AddMail("", 1, 3, "1", "");
-				Me(p).AddMail("", 1, 1, "102", "");
-				Me(p).AddMail("", 1, 6, "101002", "");
-			},
+				empty = Badge(play);
+				Me(play).AddMail("1001", 0, 0, "1", "");
+				Me(play).AddMail("", 1, 2, "200001,2", "");
+				Me(play).AddMail("", 1, 4, "500", "");
+				Me(play).AddMail("", 1, 5, "7", "");
+				Me(play).AddMail("", 1, 7, "3", "");
+				Me(play).AddMail("", 1, 3, "1", "");
+				Me(play).AddMail("", 1, 1, "102", "");
+				Me(play).AddMail("", 1, 6, "101002", "");
+			}), "send ZombieServer RequestNewMail", "wait \"api\":\"newMail\"", "frames 2",
 				(Action)(() => badge = Badge(play)),
 				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageItem", "tap Claim", "wait \"api\":\"confirmMail\"",
 				"frames 2", "tap ClaimAll", "wait \"api\":\"confirmMail\"", "frames 2");
 			play.Passed();
+			Assert.False(empty);
 			Assert.True(badge);
 			foreach (string label in new string[] { "labelTop: From...", "labelBottom: A disk", "x2", "labelBottom: 500 gold", "labelBottom: 7 crystals", "labelBottom: 3 sentry gun parts" })
 			{
@@ -200,7 +202,7 @@ namespace Game.Tests
 				(Action)(() => targeting = Prefs(play, "GetInt", "TargetingPopup0011000")));
 			play.Passed();
 			play.Has("labelText: Maintenance on Monday");
-			foreach (string text in new string[] { "DailyCash", "Write a review", "LastRankingReward", "WakeupReward" })
+			foreach (string text in new string[] { "Here are today's free crystals!", "Write a review in the store and get free crystals!", "Your reward for last week's", "A friend woke you up!" })
 			{
 				play.Has("text: " + text);
 			}
@@ -219,14 +221,22 @@ namespace Game.Tests
 			object[] prefs = null;
 			Lobby(play, null, "broadcast ShowOptionUI", "frames 2", "tap BGM", "tap FX", "tap Spec", "tap Push", "tap StatsTab", "show StatsPage",
 				"tap Manage", "tap Contact",
-				(Action)(() => prefs = new object[] { Prefs(play, "GetFloat", "volume_bgm"), Prefs(play, "GetFloat", "volume_effect"), Prefs(play, "GetInt", "specification"), Prefs(play, "GetInt", "isEnablePush") }),
+				(Action)(() => prefs = new object[] { Prefs(play, "GetFloat", "volume_bgm"), Prefs(play, "GetFloat", "volume_effect"), Prefs(play, "GetInt", "specification"), Prefs(play, "GetInt", "isEnablePush"),
+					Volume(play, "Music", "UnityEngine.AudioSource"), Volume(play, "OptionClose", "UIButtonSound") }),
 				"tap DeveloperTab", "wait scene Credit", "wait scene Lobby");
 			play.Passed();
-			Assert.Equal(new object[] { 0f, 0f, 1, 0 }, prefs);
+			Assert.Equal(new object[] { 0f, 0f, 1, 0, 0f, 0f }, prefs);
 			Assert.Contains("changeAlarmPush False", (List<string>)play.Activity.Calls);
 			play.Has("GameID: 1000");
 			play.Has("OpenURL http://manage.example/");
 			play.Has("OpenURL http://contact.example/");
+		}
+
+		// The volume of the AudioSource or UIButtonSound on the active object named name.
+		static object Volume(Play play, string name, string type)
+		{
+			dynamic go = play.GameType("UnityEngine.GameObject").GetMethod("Find").Invoke(null, new object[] { name });
+			return go.GetComponent(play.GameType(type)).volume;
 		}
 
 		[Fact]
@@ -259,8 +269,8 @@ namespace Game.Tests
 				"wait \"api\":\"getPlayerLoginTimes\"", "broadcast ShowOptionUI", "frames 2", "tap TutorialButton", "tap Yes", "wait scene Tutorial" });
 			play.Run(script.ToArray());
 			play.Passed();
-			play.Has("label: Tutorial01");
-			play.Has("label: Tutorial02");
+			play.Has("label: Zombies are coming!");
+			play.Has("label: Slide the joystick");
 			play.Has("Player (active) [Transform, CharacterController");
 			play.Has("BraveJoeT");
 			play.Has("Step3bPickup (active)");
