@@ -69,7 +69,7 @@ namespace GameServer
 		public Dictionary<string, State> Players = new Dictionary<string, State>();
 		public List<Notice> Notices = new List<Notice>();
 		public int PatchType, BlockDays, Withdraw;
-		public bool NewPlayerTutorialCompleted = true, ReinforceFails;
+		public bool NewPlayerTutorialCompleted, ReinforceFails;
 		public int DiskRefillSeconds = 480, DiskSendSeconds = 3600, WakeupSendSeconds = 86400, InviteSendSeconds = 2592000, SleepDays = 7;
 		public int ReviewRewardCrystal = 5, WorldMissionGoal = 100000;
 
@@ -695,7 +695,8 @@ namespace GameServer
 			return new object[] { "gametoken", token, "gamemode", mode };
 		}
 
-		// Character 102 earns double gold.
+		// Character 102 earns double gold. The token stays good for the game's restarts; a cleared daily mission pays its
+		// GameData.xml reward (RewardType as MessageSubType: 0 disks, 4 gold, 5 crystals) once a day.
 		object[] GameRecord(Call c)
 		{
 			State p = c.P;
@@ -704,7 +705,6 @@ namespace GameServer
 			{
 				throw new Refusal("invalid gametoken");
 			}
-			p.GameTokens.Remove(c["gametoken"]);
 			int score = c.I("score");
 			int gold = c.I("gold") * (p.SelectedCharacter == 102 ? 2 : 1);
 			p.Kill += c.I("kill");
@@ -723,9 +723,28 @@ namespace GameServer
 				p.Score = Math.Max(p.Score, score);
 			}
 			NewDay(p);
-			if (p.DailyMissions.Contains(c.I("cleared_dailymission")))
+			if (p.DailyMissions.Contains(c.I("cleared_dailymission")) && p.MissionsDone.Add(c.I("cleared_dailymission")))
 			{
-				p.MissionsDone.Add(c.I("cleared_dailymission"));
+				foreach (XmlElement e in Data("GameData.xml", "DailyMission"))
+				{
+					if (N(e, "Index") == c.I("cleared_dailymission"))
+					{
+						int n = N(e, "RewardValue");
+						switch (N(e, "RewardType"))
+						{
+						case 0:
+							Refill(p);
+							p.Disks += n;
+							break;
+						case 4:
+							p.Gold += n;
+							break;
+						case 5:
+							p.Cash += n;
+							break;
+						}
+					}
+				}
 			}
 			return new object[] { "gold", gold };
 		}

@@ -195,9 +195,9 @@ namespace GameServer
 			}
 			type = file.EndsWith(".xml") ? "text/xml" : "application/octet-stream";
 			string path = Path.Combine(_data, file);
-			if (file == "config.xml" && (MaintenanceNotice != null || !File.Exists(path)))
+			if (file == "config.xml" && MaintenanceNotice != null)
 			{
-				answer = Encoding.UTF8.GetBytes(MaintenanceNotice != null ? "<config><flag>1</flag><address/><text>" + SecurityElement.Escape(MaintenanceNotice) + "</text></config>" : "<config><flag>0</flag><address>http://203.0.113.10</address><text/></config>");
+				answer = Encoding.UTF8.GetBytes("<config><flag>1</flag><address/><text>" + SecurityElement.Escape(MaintenanceNotice) + "</text></config>");
 				return 200;
 			}
 			if (file.EndsWith(".crc") && Directory.Exists(_data))

@@ -118,6 +118,11 @@ namespace Game.Tests
 			closed.Has("text: Down for maintenance\nBack at noon");
 			closed.Has("Application.Quit");
 			closed.Lacks("gameConnectInfo");
+			// Without config.xml on the CDN (404) the game learns no server address and stays in Patch.
+			Play missing = new Play();
+			missing.Run((Action)(() => ((object)missing.Server).GetType().GetField("_data", Any).SetValue(missing.Server, missing.DataFolder)), "wait scene Patch 10", "frames 300");
+			missing.Passed();
+			missing.Lacks("gameConnectInfo");
 		}
 
 		[Fact]
@@ -191,8 +196,8 @@ namespace Game.Tests
 			Assert.Equal(56, (int)Get(zs, "crystal"));
 			Assert.Equal(7, ((ICollection)Get(zs, "allPlayers")).Count);
 			Assert.Equal(1, ((ICollection)Get(zs, "weaponList")).Count);
-			Play tutorial = new Play();
-			tutorial.Run(S((Action)(() => tutorial.Server.NewPlayerTutorialCompleted = false), Title(tutorial), "frames 20", "tap UITitle", "wait scene Tutorial"));
+			Play tutorial = new Play { Tutorial = true };
+			tutorial.Run(S(Title(tutorial), "frames 20", "tap UITitle", "wait scene Tutorial"));
 			tutorial.Passed();
 			tutorial.Lacks("scene Lobby");
 		}

@@ -19,6 +19,8 @@ namespace Game.Tests
 		public readonly string DataFolder;
 		public string Output;
 		public int ExitCode;
+		// New accounts here have done the tutorial (the Lobby at once), unless a test wants the stand-in's own new account.
+		public bool Tutorial;
 
 		public Play(string dataFolder = null)
 		{
@@ -56,7 +58,9 @@ namespace Game.Tests
 		{
 			StringWriter output = new StringWriter();
 			MethodInfo run = _program.GetMethod("Run");
-			ExitCode = (int)run.Invoke(null, new object[] { new string[] { "--data", DataFolder }, new Script(script), output });
+			List<object> all = new List<object> { (Action)(() => { if (!Tutorial) Server.NewPlayerTutorialCompleted = true; }) };
+			all.AddRange(script);
+			ExitCode = (int)run.Invoke(null, new object[] { new string[] { "--data", DataFolder }, new Script(all.ToArray()), output });
 			Output = output.ToString();
 			return this;
 		}

@@ -329,6 +329,18 @@ namespace Game.Tests
 			play.Has("myCount: ");
 			play.Has("apitype=sendInfection");
 			Assert.Equal(4, players);
+			Assert.Equal(20000 + 120 + 300, (int)play.Server.Player("1000").Gold);
+		}
+
+		// Restart replays on the same game token; the restarted game is recorded too.
+		[Fact]
+		public void RestartedGameIsRecorded()
+		{
+			Play play = Member(0, s => { }, Kill(), "wait response={\"api\":\"gameRecord\" 10", "frames 5", "tap ResultRestart", "wait scene Stage 10", "wait wave start 20",
+				Kill(), "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultNormal(Clone)");
+			Done(play);
+			play.Lacks("invalid gametoken");
+			Assert.Equal(2, (int)play.Server.Player("1000").PlayCount);
 		}
 
 		[Fact]
