@@ -319,7 +319,7 @@ namespace Game.Tests
 					Assert.True(((IList)Get(Server(), "appPlayers")).Contains(Get(Server(), "localUser")));
 					Assert.False((bool)((dynamic)Get(Find("UIResultNormal"), "buttonInfection")).isEnabled);
 				}),
-				"tap ResultReady", "wait scene Lobby 10");
+				"tap ResultReady", "wait scene Lobby 10", "wait \"api\":\"getPropertyGold\" 10", "frames 2", "show Gold");
 			Done(play);
 			string token = Lines(play, "\"gametoken\":\"(\\w+)\"")[0];
 			play.Has("apitype=gameRecord&sessionid=");
@@ -329,7 +329,7 @@ namespace Game.Tests
 			play.Has("myCount: ");
 			play.Has("apitype=sendInfection");
 			Assert.Equal(4, players);
-			Assert.Equal(20000 + 120 + 300, (int)play.Server.Player("1000").Gold);
+			play.Has("Gold: 20420");
 		}
 
 		// Restart replays on the same game token; the restarted game is recorded too.
