@@ -342,7 +342,7 @@ namespace Game.Tests
 					Assert.True(((IList)Get(Server(), "appPlayers")).Contains(Get(Server(), "localUser")));
 					Assert.False((bool)((dynamic)Get(Find("UIResultNormal"), "buttonInfection")).isEnabled);
 				}),
-				"tap ResultReady", "wait scene Lobby 10");
+				"tap ResultReady", "wait scene Lobby 10", "wait \"api\":\"getPropertyGold\" 10", "frames 2", "show Gold");
 			Done(play);
 			string token = Lines(play, "\"gametoken\":\"(\\w+)\"")[0];
 			play.Has("apitype=gameRecord&sessionid=");
@@ -352,6 +352,18 @@ namespace Game.Tests
 			play.Has("myCount: ");
 			play.Has("apitype=sendInfection");
 			Assert.Equal(4, players);
+			play.Has("Gold: 20420");
+		}
+
+		// Restart replays on the same game token; the restarted game is recorded too.
+		[Fact]
+		public void RestartedGameIsRecorded()
+		{
+			Play play = Member(0, s => { }, Kill(), "wait response={\"api\":\"gameRecord\" 10", "frames 5", "tap ResultRestart", "wait scene Stage 10", "wait wave start 20",
+				Kill(), "wait response={\"api\":\"gameRecord\" 10", "frames 5", "show UIResultNormal(Clone)");
+			Done(play);
+			play.Lacks("invalid gametoken");
+			Assert.Equal(2, (int)play.Server.Player("1000").PlayCount);
 		}
 
 		[Fact]
