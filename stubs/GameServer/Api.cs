@@ -729,20 +729,7 @@ namespace GameServer
 				{
 					if (N(e, "Index") == c.I("cleared_dailymission"))
 					{
-						int n = N(e, "RewardValue");
-						switch (N(e, "RewardType"))
-						{
-						case 0:
-							Refill(p);
-							p.Disks += n;
-							break;
-						case 4:
-							p.Gold += n;
-							break;
-						case 5:
-							p.Cash += n;
-							break;
-						}
+						Credit(p, N(e, "RewardType"), e.GetAttribute("RewardValue"));
 					}
 				}
 			}
@@ -835,6 +822,44 @@ namespace GameServer
 			return new object[] { "recv_id", id, "recv_time", Time(p.Invites[id]), "disk_count", p.Disks, "gold", p.Gold, "invite_count", p.InviteCount, "is_recv_mail", mail };
 		}
 
+		// Gives the player what a value of this MessageSubType holds ("index" or "index,count").
+		void Credit(State p, int subType, string value)
+		{
+			string[] v = value.Split(',');
+			int n = int.Parse(v[0]);
+			switch (subType)
+			{
+			case 0:
+				Refill(p);
+				p.Disks += n;
+				break;
+			case 1:
+				p.Characters[n] = Count(p.Characters, n);
+				break;
+			case 2:
+				p.Consumables[n] = Count(p.Consumables, n) + int.Parse(v[1]);
+				break;
+			case 3:
+				Sentrygun g = new Sentrygun();
+				g.Id = p.NextId++;
+				g.Index = n;
+				p.Sentryguns.Add(g);
+				break;
+			case 4:
+				p.Gold += n;
+				break;
+			case 5:
+				p.Cash += n;
+				break;
+			case 6:
+				p.Weapons[n] = Count(p.Weapons, n);
+				break;
+			case 7:
+				p.Parts += n;
+				break;
+			}
+		}
+
 		object[] ConfirmMail(Call c)
 		{
 			State p = c.P;
@@ -846,39 +871,7 @@ namespace GameServer
 				{
 					continue;
 				}
-				string[] v = m.Value.Split(',');
-				int n = int.Parse(v[0]);
-				switch (m.SubType)
-				{
-				case 0:
-					Refill(p);
-					p.Disks += n;
-					break;
-				case 1:
-					p.Characters[n] = Count(p.Characters, n);
-					break;
-				case 2:
-					p.Consumables[n] = Count(p.Consumables, n) + int.Parse(v[1]);
-					break;
-				case 3:
-					Sentrygun g = new Sentrygun();
-					g.Id = p.NextId++;
-					g.Index = n;
-					p.Sentryguns.Add(g);
-					break;
-				case 4:
-					p.Gold += n;
-					break;
-				case 5:
-					p.Cash += n;
-					break;
-				case 6:
-					p.Weapons[n] = Count(p.Weapons, n);
-					break;
-				case 7:
-					p.Parts += n;
-					break;
-				}
+				Credit(p, m.SubType, m.Value);
 				p.Mail.Remove(m);
 				rows.Add(Row("mailid", m.Id, "main_type", m.MainType, "sub_type", m.SubType, "value", m.Value));
 			}
