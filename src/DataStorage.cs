@@ -57,6 +57,7 @@ public class DataStorage {
 			}
 			catch (CryptographicException ex) {
 				Debug.Log(ex.Message);
+				throw;
 			}
 			
 			BinaryFormatter bin = new BinaryFormatter();

@@ -43,7 +43,7 @@ public class Fenreto : MonoBehaviour {
     {
         // The first instance wins and later copies destroy themselves, so only one object receives
         // callbacks.
-        if (_instance == null)
+        if (_instance == null || _instance == this)
         {
             _instance = this;
             DontDestroyOnLoad(gameObject);

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Collections.Generic;
@@ -66,6 +67,7 @@ public static class GameData
         textReaderProduct.XmlResolver = null;
         XmlDocument docProduct = new XmlDocument();
         docProduct.Load(textReaderProduct);
+        readerProduct.Close();
 
         // GetElementsByTagName matches elements at any depth, so each tag name must belong to one
         // section only. Attributes with the same name, such as Gold or Crystal, are not matched.
@@ -177,6 +179,7 @@ public static class GameData
         textReaderGameData.XmlResolver = null;
         XmlDocument docGameData = new XmlDocument();
         docGameData.Load(textReaderGameData);
+        readerGameData.Close();
 
         XmlNodeList xmlNodeListPlayer = docGameData.GetElementsByTagName("Player");
         foreach (XmlNode node in xmlNodeListPlayer)
@@ -185,8 +188,8 @@ public static class GameData
             player.index = int.Parse(node.Attributes.GetNamedItem("Index").InnerText);
             player.icon = node.Attributes.GetNamedItem("Icon").InnerText;
             player.health = int.Parse(node.Attributes.GetNamedItem("Health").InnerText);
-            player.turbo1 = float.Parse(node.Attributes.GetNamedItem("Turbo1").InnerText);
-            player.turbo2 = float.Parse(node.Attributes.GetNamedItem("Turbo2").InnerText);
+            player.turbo1 = float.Parse(node.Attributes.GetNamedItem("Turbo1").InnerText, CultureInfo.InvariantCulture);
+            player.turbo2 = float.Parse(node.Attributes.GetNamedItem("Turbo2").InnerText, CultureInfo.InvariantCulture);
 
             // Levels run from Lv0 to Lv20, 21 entries, unlike the Lv1-based shop tables. Each
             // entry holds four comma-separated numbers in a fixed order. For example,
@@ -197,10 +200,10 @@ public static class GameData
                 string element = node.Attributes.GetNamedItem("Lv" + i).InnerText;
                 string[] splits = element.Split(',');
 
-                player.attackSpeed[i] = float.Parse(splits[0]);
-                player.moveSpeed[i] = float.Parse(splits[1]);
-                player.stunTime[i] = float.Parse(splits[2]);
-                player.powerTime[i] = float.Parse(splits[3]);
+                player.attackSpeed[i] = float.Parse(splits[0], CultureInfo.InvariantCulture);
+                player.moveSpeed[i] = float.Parse(splits[1], CultureInfo.InvariantCulture);
+                player.stunTime[i] = float.Parse(splits[2], CultureInfo.InvariantCulture);
+                player.powerTime[i] = float.Parse(splits[3], CultureInfo.InvariantCulture);
             }
 
             playerDatas.Add(player.index, player);
@@ -211,7 +214,7 @@ public static class GameData
         {
             PlayerWeaponData data = new PlayerWeaponData();
             data.index = int.Parse(node.Attributes.GetNamedItem("Index").InnerText);
-            data.reduceSpeed = float.Parse(node.Attributes.GetNamedItem("ReduceSpeed").InnerText);
+            data.reduceSpeed = float.Parse(node.Attributes.GetNamedItem("ReduceSpeed").InnerText, CultureInfo.InvariantCulture);
 
             string max = node.Attributes.GetNamedItem("Max").InnerText;
             // Max is read as four single digits, one per position. For example, "3542" gives max
@@ -257,8 +260,8 @@ public static class GameData
 
                 if (splits.Length >= 2)
                 {
-                    data.coolTime[i] = float.Parse(splits[0]);
-                    data.hp[i] = float.Parse(splits[1]);
+                    data.coolTime[i] = float.Parse(splits[0], CultureInfo.InvariantCulture);
+                    data.hp[i] = float.Parse(splits[1], CultureInfo.InvariantCulture);
                 }
 
             }
@@ -280,11 +283,11 @@ public static class GameData
             HitDecision item = new HitDecision();
             item.index = int.Parse(node.Attributes.GetNamedItem("Index").InnerText);
             item.parsingTargetLayers = node.Attributes.GetNamedItem("Layer").InnerText;
-            item.range = float.Parse(node.Attributes.GetNamedItem("Range").InnerText);
+            item.range = float.Parse(node.Attributes.GetNamedItem("Range").InnerText, CultureInfo.InvariantCulture);
             item.count = int.Parse(node.Attributes.GetNamedItem("Count").InnerText);
-            item.offset = float.Parse(node.Attributes.GetNamedItem("Offset").InnerText);
+            item.offset = float.Parse(node.Attributes.GetNamedItem("Offset").InnerText, CultureInfo.InvariantCulture);
             item.damage = int.Parse(node.Attributes.GetNamedItem("Damage").InnerText);
-            item.bounce = float.Parse(node.Attributes.GetNamedItem("Bounce").InnerText);
+            item.bounce = float.Parse(node.Attributes.GetNamedItem("Bounce").InnerText, CultureInfo.InvariantCulture);
             // Enum.Parse matches member names case-sensitively, also accepts numeric strings, and
             // throws on an unknown name.
             item.direction = (HitDecision.Direction)System.Enum.Parse(typeof(HitDecision.Direction), node.Attributes.GetNamedItem("Direction").InnerText);
@@ -338,7 +341,7 @@ public static class GameData
         foreach (XmlNode node in xmlNodeListInspectedSueItem)
         {
             inspectedSueItem.prefabPath = node.Attributes.GetNamedItem("Prefab").InnerText;
-            inspectedSueItem.SpawnTime = float.Parse(node.Attributes.GetNamedItem("SpawnTime").InnerText);
+            inspectedSueItem.SpawnTime = float.Parse(node.Attributes.GetNamedItem("SpawnTime").InnerText, CultureInfo.InvariantCulture);
             inspectedSueItem.GoldAmount = int.Parse(node.Attributes.GetNamedItem("GoldAmount").InnerText);
         }
 
@@ -346,11 +349,11 @@ public static class GameData
         foreach (XmlNode node in xmlNodeListInspectedKingItem)
         {
             inspectedKingItem.prefabPath = node.Attributes.GetNamedItem("Prefab").InnerText;
-            inspectedKingItem.SpawnTime = float.Parse(node.Attributes.GetNamedItem("SpawnTime").InnerText);
+            inspectedKingItem.SpawnTime = float.Parse(node.Attributes.GetNamedItem("SpawnTime").InnerText, CultureInfo.InvariantCulture);
             inspectedKingItem.MaxCollection = int.Parse(node.Attributes.GetNamedItem("MaxCollection").InnerText);
-            inspectedKingItem.ZPackTime = float.Parse(node.Attributes.GetNamedItem("ZPackTime").InnerText);
-            inspectedKingItem.ZPackDamage = float.Parse(node.Attributes.GetNamedItem("ZPackDamage").InnerText);
-            inspectedKingItem.ZPackSpeed = float.Parse(node.Attributes.GetNamedItem("ZPackSpeed").InnerText);
+            inspectedKingItem.ZPackTime = float.Parse(node.Attributes.GetNamedItem("ZPackTime").InnerText, CultureInfo.InvariantCulture);
+            inspectedKingItem.ZPackDamage = float.Parse(node.Attributes.GetNamedItem("ZPackDamage").InnerText, CultureInfo.InvariantCulture);
+            inspectedKingItem.ZPackSpeed = float.Parse(node.Attributes.GetNamedItem("ZPackSpeed").InnerText, CultureInfo.InvariantCulture);
 
         }
 
@@ -358,11 +361,11 @@ public static class GameData
         foreach (XmlNode node in xmlNodeListAlviriaInItem)
         {
             alviriaInItem.prefabPath = node.Attributes.GetNamedItem("Prefab").InnerText;
-            alviriaInItem.SpawnTime = float.Parse(node.Attributes.GetNamedItem("SpawnTime").InnerText);
+            alviriaInItem.SpawnTime = float.Parse(node.Attributes.GetNamedItem("SpawnTime").InnerText, CultureInfo.InvariantCulture);
             alviriaInItem.MaxCollection = int.Parse(node.Attributes.GetNamedItem("MaxCollection").InnerText);
             // The XML attribute is named ShieldRecoveryRatio, while the field is
             // RecoveryShieldRatio.
-            alviriaInItem.RecoveryShieldRatio = float.Parse(node.Attributes.GetNamedItem("ShieldRecoveryRatio").InnerText);
+            alviriaInItem.RecoveryShieldRatio = float.Parse(node.Attributes.GetNamedItem("ShieldRecoveryRatio").InnerText, CultureInfo.InvariantCulture);
         }
 
         _isLoaded = true;

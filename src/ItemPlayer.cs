@@ -137,7 +137,7 @@ public class PlayerWeaponData {
 	
 	/// <summary>
 	/// Returns the next stat index, after the last increment, that is still below its cap, cycling
-	/// from the stat just raised. The inner loop never ends once every stat is capped.
+	/// from the stat just raised. Once every stat is capped it returns the index after the last one raised.
 	/// </summary>
 	public int CalculateLevelIndex(int upgradeLevel)
 	{
@@ -158,7 +158,7 @@ public class PlayerWeaponData {
 				curIndex = 0;
 			}
 			
-			while(curLevel[curIndex] >= max[curIndex])
+			while(count < maxLevel && curLevel[curIndex] >= max[curIndex])
 			{
 				curIndex++;
 				if(curIndex >= 4)

@@ -44,7 +44,7 @@ public class Kakao : MonoBehaviour {
     {
         // The first instance to wake is kept across scene loads. Any later instance destroys its
         // whole GameObject, including any other components on it.
-        if (_instance == null)
+        if (_instance == null || _instance == this)
         {
             _instance = this;
             DontDestroyOnLoad(gameObject);

@@ -175,9 +175,9 @@ public class Lobby : MonoBehaviour
 		{
 		if (Application.platform == RuntimePlatform.Android)
 			{
-			// GetKey is true on every frame the key is held. The notice is shown again and
-			// onClickYes is reassigned each of those frames.
-			if (Input.GetKey (KeyCode.Escape) == true) 
+			// GetKeyDown is true only on the frame the key goes down, so the notice is shown
+			// and onClickYes assigned once per press.
+			if (Input.GetKeyDown (KeyCode.Escape) == true) 
 				{	
 				UINotice.instance.Show (Localization.instance.Get ("Announcement"), Localization.instance.Get ("ApplicationExit"), UINotice.Mode.YesNo);
 				UINotice.instance.onClickYes = ApplicationQuit;

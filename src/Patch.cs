@@ -70,6 +70,12 @@ public class Patch : MonoBehaviour
 				UINotice.instance.onClickOK = RequestQuit;
 			}
 		}
+		else // config download failed: retry or quit
+		{
+			UINotice.instance.Show(Localization.instance.Get("Announcement"), Localization.instance.Get("ConnectingManual"), UINotice.Mode.YesNo);
+			UINotice.instance.onClickYes = delegate() { StartCoroutine("CheckNotice"); };
+			UINotice.instance.onClickNo = RequestQuit;
+		}
 	}
 
 	void CompleteConnectServer(string connectPath)
@@ -118,7 +124,7 @@ public class Patch : MonoBehaviour
 				downloadList.Add(baseURL + fileNames[i]);
 			}
 
-			Messenger<float>.Broadcast("UpdateProgress", 1f, MessengerMode.DONT_REQUIRE_LISTENER);
+			Messenger<float>.Broadcast("UpdateProgress", (i + 1f) / fileNames.Length, MessengerMode.DONT_REQUIRE_LISTENER);
 		}
 
 		downloadList.Add(GameData.productUrl);

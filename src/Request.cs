@@ -235,11 +235,13 @@ public class Requestor {
 	}
 
 	/// <summary>
-	/// Drops the current request and moves on to the next one.
+	/// Drops the current request and moves on to the next one, unless its response came while
+	/// the dialog was open.
 	/// </summary>
 	public void Remove() {
 		Debug.Log("Remove()");
-		RequestNext();
+		if(_current != null && _current == _retry)
+			RequestNext();
 		_isShowNotice = false;
 	}
 

@@ -74,7 +74,7 @@ public class SequenceRoot : MonoBehaviour
 
     private void ResetJoystick()
     {
-        SendMessage("OnResetJoystick", SendMessageOptions.DontRequireReceiver);
+        SendMessageCurrent("OnResetJoystick");
     }
 
     private void OnClick()

@@ -18,8 +18,7 @@ public class Serialize
 
     public static void FromStream(Stream stream, out int value)
     {
-        byte[] bytes = new byte[4];
-        stream.Read(bytes, 0, bytes.Length);
+        byte[] bytes = new BinaryReader(stream).ReadBytes(4);
         value = BitConverter.ToInt32(bytes, 0);
     }
     public static void FromStream(Stream stream, out string value)
@@ -27,8 +26,7 @@ public class Serialize
         int length;
         FromStream(stream, out length);
 
-        byte[] bytes = new byte[length];
-        stream.Read(bytes, 0, bytes.Length);
+        byte[] bytes = new BinaryReader(stream).ReadBytes(length);
         value = Encoding.Default.GetString(bytes, 0, length);
     }
 

@@ -272,9 +272,9 @@ public class Stage : MonoBehaviour
             _changedComboCount = false;
         }
 
-        // Input.GetKey is true on every frame the key is held, so this fires repeatedly.
+        // Input.GetKeyDown is true only on the frame the key goes down, so this fires once per press.
         // OpenPausePopup creates only one pause window while _pauseUI is alive.
-        if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape))
+        if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape))
         {
             OnApplicationPause(true);
         }

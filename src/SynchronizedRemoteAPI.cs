@@ -179,7 +179,7 @@ public class SynchronizedRemoteAPI : RemoteAPI
         var headerTemplate = string.Format("\r\n--{2}\r\nContent-Disposition: form-data; name=\"{0}\"; filename=\"{1}\"\r\nContent-Type: application/octet-stream\r\n\r\n", dataKeyValue.Key, dataKeyValue.Value, boundary);
         byte[] headerbytes = System.Text.Encoding.UTF8.GetBytes(headerTemplate);
         request.ContentLength += headerbytes.Length + datas.Length;
-        byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes(string.Format("\r\n--{0}\r\n", boundary));
+        byte[] boundarybytes = System.Text.Encoding.UTF8.GetBytes(string.Format("\r\n--{0}--\r\n", boundary));
         request.ContentLength += boundarybytes.Length;
         request.BeginGetRequestStream(delegate(System.IAsyncResult result)
         {

@@ -123,7 +123,7 @@ public class Tutorial : MonoBehaviour
 		}
 
 		// The Android back key opens the same exit prompt as the pause message.
-		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) {
+		if (Application.platform == RuntimePlatform.Android && Input.GetKeyDown(KeyCode.Escape)) {
 			ShowPauseUI();
 		}
 	}

@@ -55,8 +55,8 @@ namespace RaltaRio
 
             }else
             {
-                // Negative values make Convert.ToUInt64 throw OverflowException.
-                saveVal = Convert.ToUInt64( value );
+                // Signed values are kept as their 64-bit two's complement, so negatives fit too.
+                saveVal = typeof(T).Equals(typeof(UInt64)) ? Convert.ToUInt64( value ) : unchecked((UInt64)Convert.ToInt64( value ));
             }
 
             
@@ -111,7 +111,7 @@ namespace RaltaRio
                 return (T)Convert.ChangeType(va, typeof(T));
             }
 
-            return (T)Convert.ChangeType(validTemp, typeof(T));
+            return (T)Convert.ChangeType(typeof(T).Equals(typeof(UInt64)) ? (object)validTemp : unchecked((Int64)validTemp), typeof(T));
         }
 
         #endregion Configuration

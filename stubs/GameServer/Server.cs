@@ -324,7 +324,10 @@ namespace GameServer
 		{
 			string boundary = contentType.Substring(contentType.IndexOf("boundary=") + 9).Trim('"');
 			byte[] file = null;
-			foreach (string part in Encoding.Latin1.GetString(body).Split("--" + boundary))
+			// As a strict parser: the parts end at the close delimiter ("--boundary--"); a body without one is read as empty.
+			string text = Encoding.Latin1.GetString(body);
+			int end = text.IndexOf("--" + boundary + "--");
+			foreach (string part in (end < 0 ? "" : text.Substring(0, end)).Split("--" + boundary))
 			{
 				int i = part.IndexOf("\r\n\r\n");
 				if (i < 0)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -74,6 +75,20 @@ namespace Game.Tests
 			};
 		}
 
+		// Runs frames until the object named name is active, for up to ten seconds of wall time (downloads run in wall time).
+		static Action Until(Play play, string name)
+		{
+			return () =>
+			{
+				MethodInfo find = play.GameType("UnityEngine.GameObject").GetMethod("Find"), frames = play.GameType("Host.Program").GetMethod("Frames", Any);
+				for (int i = 0; i < 1000 && find.Invoke(null, new object[] { name }) == null; i++)
+				{
+					frames.Invoke(null, new object[] { 1 });
+					Thread.Sleep(10);
+				}
+			};
+		}
+
 		static int Count(Play play, string api)
 		{
 			return ((List<string>)play.Server.Received).FindAll(a => a == api).Count;
@@ -118,18 +133,39 @@ namespace Game.Tests
 			closed.Has("text: Down for maintenance\nBack at noon");
 			closed.Has("Application.Quit");
 			closed.Lacks("gameConnectInfo");
-			// Without config.xml on the CDN (404) the game learns no server address and stays in Patch.
+			// Without config.xml on the CDN (404) the game learns no server address and stays in Patch; it asks, and Yes tries again.
 			Play missing = new Play();
-			missing.Run((Action)(() => ((object)missing.Server).GetType().GetField("_data", Any).SetValue(missing.Server, missing.DataFolder)), "wait scene Patch 10", "frames 300");
+			FieldInfo data = null;
+			object cdn = null;
+			missing.Run((Action)(() =>
+			{
+				data = ((object)missing.Server).GetType().GetField("_data", Any);
+				cdn = data.GetValue(missing.Server);
+				data.SetValue(missing.Server, missing.DataFolder);
+			}), "wait scene Patch 10", "frames 300", Until(missing, "UI Notice(Clone)"), "show UI Notice(Clone)", (Action)(() => data.SetValue(missing.Server, cdn)), "tap Yes", "wait apitype=gameConnectInfo 10");
 			missing.Passed();
-			missing.Lacks("gameConnectInfo");
+			missing.Has("text: Connection lost. Retry?");
+			Assert.DoesNotContain("gameConnectInfo", missing.Output.Substring(0, missing.Output.IndexOf("> tap Yes")));
 		}
 
 		[Fact]
 		public void PatchDownloadsMissingOrChangedBundlesAndTheXmls()
 		{
-			Play first = new Play().Run("wait scene Login 30");
+			// On a device whose locale writes decimals with a comma, the data's decimals still read as written.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Play first = new Play();
+			first.Run((Action)(() => Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE")), "wait scene Login 30");
+			Thread.CurrentThread.CurrentCulture = culture;
 			first.Passed();
+			Type gameData = first.GameType("GameData");
+			dynamic player = gameData.GetMethod("GetPlayerData").Invoke(null, new object[] { 101 });
+			Assert.Equal(new float[] { 1.5f, 1.02f }, new float[] { player.turbo1, player.attackSpeed[1] });
+			// A fully upgraded weapon's level index comes back.
+			foreach (dynamic weapon in (IEnumerable)gameData.GetField("playerWeaponDatas").GetValue(null))
+			{
+				dynamic data = weapon.Value;
+				Assert.True(System.Threading.Tasks.Task.Run(() => (int)data.CalculateLevelIndex(data.maxLevel)).Wait(2000), "weapon " + weapon.Key);
+			}
 			first.Has("not found file=StageWaveBoss.unity3d");
 			first.Has("downloadList.count=7");
 			first.Has("GameData.Load()");
@@ -313,6 +349,18 @@ namespace Game.Tests
 			play.Has("text: Connection lost. Try again later.");
 			Assert.Equal(2, Count(play, "buyRandomConsumable"));
 			Assert.Equal(0, (int)play.Server.Player("1000").RandomConsumable);
+		}
+
+		[Fact]
+		public void AnswerArrivingWhileAskedIsNotDroppedTwice()
+		{
+			Play play = new Play();
+			object server = null;
+			play.Run(S(Title(play), Enter, "frames 30", (Action)(() => Monitor.Enter(server = Get(play.Server, "_lock"))), "send ZombieServer RequestBuyRandomConsumable", "wait apitype=buyRandomConsumable",
+				Expire(play), "frames 1", "wait apitype=buyRandomConsumable", Expire(play), "frames 1", Notice, (Action)(() => Monitor.Exit(server)), "wait response={\"api\":\"buyRandomConsumable\"", "frames 2", "tap OK",
+				"frames 2", "send ZombieServer RequestGold", "wait response={\"api\":\"getPropertyGold\""));
+			play.Passed();
+			play.Has("text: Connection lost. Try again later.");
 		}
 
 		// An error answer to the next request; toPatch: OK goes to Patch, and the player logs in again (stored tokens).

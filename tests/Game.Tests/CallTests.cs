@@ -126,6 +126,8 @@ namespace Game.Tests
 			kills.Set(0);
 			Assert.Equal(2000000123, (int)score.Get());
 			Assert.Equal(0, (int)kills.Get());
+			score.Set(-250);
+			Assert.Equal(-250, (int)score.Get());
 			dynamic speed = Activator.CreateInstance(secure.MakeGenericType(typeof(float)), 1.5f);
 			Assert.Equal(1.5f, (float)speed.Get());
 			speed.Set(-0.1f);
@@ -143,6 +145,37 @@ namespace Game.Tests
 			}
 			Assert.True(seen.Count > 990, "repeats: " + (1000 - seen.Count));
 			Assert.All(buckets, b => Assert.InRange(b, 50, 150));
+		}
+
+		// A scene's Kakao or Fenreto that another script reads through instance before its own Awake has run is the one kept.
+		[Fact]
+		public void BridgesFoundBeforeTheirAwakeStay()
+		{
+			Play play = new Play();
+			List<object> found = new List<object>(), kept = new List<object>();
+			string[] names = { "Kakao", "Fenreto" };
+			play.Run((Action)(() =>
+			{
+				foreach (string name in names)
+				{
+					// A scene object before its Awake: built as a prefab (no Awake), then placed in the scene.
+					dynamic go = Call(Find(play, "UnityEngine.Engine"), "NewPrefab", name);
+					go.AddComponent(Find(play, name));
+					((object)go).GetType().GetField("prefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(go, false);
+					found.Add(Find(play, name).GetProperty("instance").GetValue(null));
+					go.SetActive(false);
+					go.SetActive(true);
+				}
+			}), "frames 3", (Action)(() =>
+			{
+				foreach (string name in names)
+				{
+					kept.Add(Find(play, name).GetProperty("instance").GetValue(null));
+				}
+			}), "quit");
+			play.Passed();
+			Assert.Equal(found, kept);
+			Assert.Equal(names, kept.ConvertAll(k => (string)((dynamic)k).name));
 		}
 
 		[Fact]

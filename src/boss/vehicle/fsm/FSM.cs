@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using System.Globalization;
 
 using System.Xml.Serialization;
 using System.Xml;
@@ -52,12 +53,12 @@ namespace boss.vehicle.fsm
 				
 				if(arr.Length == 1)
 				{
-					max = min = float.Parse(arr[0]);
+					max = min = float.Parse(arr[0], CultureInfo.InvariantCulture);
 				}
 				else if(arr.Length >=2 )
 				{
-					min = float.Parse(arr[0]);
-					max = float.Parse(arr[1]);
+					min = float.Parse(arr[0], CultureInfo.InvariantCulture);
+					max = float.Parse(arr[1], CultureInfo.InvariantCulture);
 					
 					if(min > max)
 					{
@@ -145,9 +146,9 @@ namespace boss.vehicle.fsm
                     pattern p = new pattern();
 
                     p.id = int.Parse(n.Attributes.GetNamedItem("ID").InnerText);
-                    p.damage = float.Parse(n.Attributes.GetNamedItem("Damage").InnerText);
+                    p.damage = float.Parse(n.Attributes.GetNamedItem("Damage").InnerText, CultureInfo.InvariantCulture);
                     p.fireCount = int.Parse(n.Attributes.GetNamedItem("AttCount").InnerText);
-                    p.fireDelay = float.Parse(n.Attributes.GetNamedItem("AttDelay").InnerText);
+                    p.fireDelay = float.Parse(n.Attributes.GetNamedItem("AttDelay").InnerText, CultureInfo.InvariantCulture);
 
                     p.parsingType = n.Attributes.GetNamedItem("Type").InnerText;
                     p.parsingRange = n.Attributes.GetNamedItem("Range").InnerText;
@@ -173,7 +174,7 @@ namespace boss.vehicle.fsm
 			string strHpCondition = n.Attributes.GetNamedItem("nextHpCondition").InnerText;
 			// An empty or non-positive HP condition becomes -1, which marks a state that advances
 			// on repetition instead of on HP.
-			s.hpCondition = strHpCondition.Equals(string.Empty) ? -1 : float.Parse(strHpCondition);
+			s.hpCondition = strHpCondition.Equals(string.Empty) ? -1 : float.Parse(strHpCondition, CultureInfo.InvariantCulture);
 			s.hpCondition = s.hpCondition <= 0 ? -1 : s.hpCondition;
 			
 			s.repeatCount = int.Parse(n.Attributes.GetNamedItem("repeatCount").InnerText);
