@@ -30,6 +30,9 @@ namespace Host
 		{
 			Assets.Builders["GUI/UI BuySentrygun"] = () => GunPopup<UIBuySentrygun>("UIBuySentrygun");
 			Assets.Builders["GUI/UI Assemble Sentrygun"] = () => GunPopup<UIAssembleSentrygun>("UIAssembleSentrygun");
+			// The rows' pictures: a friend's default photo and the present of a mail from the server.
+			Assets.Builders["Texture/default"] = () => new Texture2D { name = "default" };
+			Assets.Builders["Texture/present"] = () => new Texture2D { name = "present" };
 			LobbyPopups.Register();
 		}
 
@@ -135,7 +138,7 @@ namespace Host
 			Fill(record);
 			Fill(Add<UINewMessage>(Broadcast(lobby, "ButtonMail", "ShowMessageUI"))).sprite.SetActive(false);
 			Add<UIButtonMail>(lobby.transform.Find("ButtonMail").gameObject);
-			foreach (string pool in new string[] { "RankItem", "InviteItem", "MessageItem", "LastRankItem", "InfectionItem", "LeagueItem", "TotalItem" })
+			foreach (string pool in new string[] { "InviteItem", "MessageItem", "LastRankItem", "InfectionItem", "LeagueItem", "TotalItem" })
 			{
 				Add<SpawnPool>(Child(lobby, pool));
 			}
@@ -145,11 +148,12 @@ namespace Host
 			script.survivalMission = Survival(lobby);
 			script.character = Character();
 			script.sentrygun = Prefab("UISentrygun");
-			Fill(Add<UIInfoSentrygun>(script.sentrygun));
+			UIInfoSentrygun sentrygun = Add<UIInfoSentrygun>(script.sentrygun);
 			Add<DestroyOnClick>(script.sentrygun);
 			Button(script.sentrygun, "Close", script.sentrygun, "DestroySelf");
-			Button(script.sentrygun, "SentrygunSubmit", script.sentrygun, "OnSubmit");
-			Button(script.sentrygun, "SentrygunSplit", script.sentrygun, "OnSplit");
+			sentrygun.buttonSubmit = Button(script.sentrygun, "SentrygunSubmit", script.sentrygun, "OnSubmit");
+			sentrygun.buttonSplit = Button(script.sentrygun, "SentrygunSplit", script.sentrygun, "OnSplit");
+			Fill(sentrygun);
 			script.sentrygunBook = Popup("UISentrygunBook");
 			foreach (int index in GameData.sentrygunDatas.Keys)
 			{
@@ -178,6 +182,8 @@ namespace Host
 			UIRankingList list = Add<UIRankingList>(Child(panel, "RankingList"));
 			Add<UIDraggablePanel>(list.gameObject);
 			list.prefab = row;
+			// The rows live in the list's panel, so they are disabled while the ranking panel is hidden.
+			Add<SpawnPool>(Child(list.gameObject, "RankItem"));
 			Add<UILabel>(Add<UIRankingUpdateTime>(Child(panel, "UIRankingUpdateTime")).gameObject);
 			return panel;
 		}

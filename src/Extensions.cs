@@ -18,7 +18,7 @@ public static class Extensions {
 		UIFont font = label.font;
 
 		if (font.CalculatePrintedSize(text, label.supportEncoding, label.symbolStyle).x > realsize) {
-			realsize -= font.CalculatePrintedSize("...", label.supportEncoding, label.symbolStyle).x / label.transform.localScale.x;
+			realsize -= font.CalculatePrintedSize("...", label.supportEncoding, label.symbolStyle).x;
 			char[] chars = text.ToCharArray();
 
 			string newText = string.Empty;

@@ -11,6 +11,7 @@ public class UIInfectionItem : MonoBehaviour {
 	public UIButton		buttonSend;
 
 	private PlayerInfo	_info;
+	private Material	_material;
 
 	public void UpdateUI(PlayerInfo info) {
 		// Any photo download still running for the previous player is stopped first, so it cannot
@@ -45,12 +46,16 @@ public class UIInfectionItem : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 
-		if (www.texture != null) {
+		// Each read of www.texture makes a new texture, so it is read once.
+		Texture2D texture = www.texture;
+		if (texture != null) {
 			// A material copy is used so the loaded photo does not change the material that other
-			// rows share.
-			Material material = new Material(photo.material);
-			photo.material = material;
-			material.mainTexture = www.texture;
+			// rows share; the row copies it once and puts later photos on the same copy.
+			if (_material == null) {
+				_material = new Material(photo.material);
+				photo.material = _material;
+			}
+			_material.mainTexture = texture;
 		}
 	}
 }

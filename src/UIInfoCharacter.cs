@@ -50,7 +50,8 @@ public class UIInfoCharacter : MonoBehaviour
 		labelDesc.text = string.Format(Localization.instance.Get("LevelDesc"), level, level);
 		labelLevel.text = "Lv. " + level;
 		
-		if(level < 20)
+		// Only an owned character below the cap can level up.
+		if(_owned != null && level < 20)
 		{
 			buttonLevelUp.isEnabled = true;
 			spriteLevelUp.spriteName = "button_levelup";
@@ -69,7 +70,7 @@ public class UIInfoCharacter : MonoBehaviour
 		
 	void OnLevelUp()
 	{
-		// Assumes the selected character is owned; _owned is null otherwise.
+		// The button is enabled only for an owned character, so _owned is set here.
 		int price = GetPrice(_owned.level);
 		if(price > ZombieServer.instance.gold)
         {

@@ -54,6 +54,10 @@ public class UIInfoSentrygun : MonoBehaviour
                 spriteSubmit.spriteName = "button_use";
             }
 
+            // Shown again, as a split gun shown before in this panel hid them.
+            buttonSubmit.SetActive(true);
+            buttonSplit.SetActive(true);
+            level.SetActive(true);
             level.SendMessage("Setup", _owned.level + 1, SendMessageOptions.DontRequireReceiver);
         }
         else

@@ -13,6 +13,7 @@ public class UIInviteItem : MonoBehaviour {
 	public UITexture	photo;
 
 	private PlayerInfo	_info;
+	private Material	_material;
 
 	public void UpdateUI(PlayerInfo info) {
 		StopCoroutine("LoadingImage");
@@ -106,10 +107,15 @@ public class UIInviteItem : MonoBehaviour {
 		WWW www = new WWW(url);
 		yield return www;
 
-		if (www.texture != null) {
-			Material material = new Material(photo.material);
-			photo.material = material;
-			material.mainTexture = www.texture;
+		// Each read of www.texture makes a new texture, so it is read once.
+		Texture2D texture = www.texture;
+		if (texture != null) {
+			// The row copies the material once and puts later photos on the same copy.
+			if (_material == null) {
+				_material = new Material(photo.material);
+				photo.material = _material;
+			}
+			_material.mainTexture = texture;
 		}
 	}
 }

@@ -14,6 +14,7 @@ public class UILastRankItem : MonoBehaviour {
 	public UILabel		labelPoint;
 
 	private PlayerInfo	_info;
+	private Material	_material;
 
 	public void UpdateUI(int rank, PlayerInfo info) {
 		StopCoroutine("LoadingImage");
@@ -54,10 +55,15 @@ public class UILastRankItem : MonoBehaviour {
 		WWW www = new WWW(_info.profile_image_url);
 		yield return www;
 
-		if (www.texture != null) {
-			Material material = new Material(photo.material);
-			photo.material = material;
-			material.mainTexture = www.texture;
+		// Each read of www.texture makes a new texture, so it is read once.
+		Texture2D texture = www.texture;
+		if (texture != null) {
+			// The row copies the material once and puts later photos on the same copy.
+			if (_material == null) {
+				_material = new Material(photo.material);
+				photo.material = _material;
+			}
+			_material.mainTexture = texture;
 		}
 	}
 }

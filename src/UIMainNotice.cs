@@ -47,14 +47,16 @@ public class UIMainNotice : MonoBehaviour {
                 // wait until the download is done
                 yield return www;
 
-                if (www.texture != null) {
+                // Each read of www.texture makes a new texture, so it is read once.
+                Texture2D image = www.texture;
+                if (image != null) {
                     // texture의 특성상 같은 texture를 사용하는 여러개의 객체가 있을 경우 
                     // 새로운 texture를 전용 material에 지정하게 되면 같이 참조하는 모든 객체의 texture가 변경됨
                     // 정상적으로는 Asset에 지정된 material의 playmode에서의 참조 texture도 바뀌어야하지만 실제 테스트 해보니 변경되지 않음
                     // 따라서 전용 material을 생성해서 새로운 texture로 교체하고 다른 대상the texture에 영향이 가지 않도록함
                     Material material = new Material(texture.material);
                     texture.material = material;
-                    material.mainTexture = www.texture;
+                    material.mainTexture = image;
                     // Scales the widget to the image's pixel size, so a 512 by 256 image gives a
                     // scale of 512, 256, 1.
                     texture.cachedTransform.localScale = new Vector3(material.mainTexture.width, material.mainTexture.height, 1);

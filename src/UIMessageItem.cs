@@ -11,6 +11,7 @@ public class UIMessageItem : MonoBehaviour
     public UILabel   labelBottom;
 
     MessageInfo _info;
+    Material _material;
 
     public void UpdateUI(MessageInfo info)
     {
@@ -19,6 +20,14 @@ public class UIMessageItem : MonoBehaviour
         StopCoroutine("LoadingImage");
 
         _info = info;
+
+        // The row sets its pictures on its own copy of the prefab material, made once, so no other
+        // row's picture changes.
+        if(_material == null)
+        {
+            _material = new Material(photo.material);
+            photo.material = _material;
+        }
 
         // mainType 0 is a message from another player, 1 uses a fixed server caption, anything
         // else shows its own message text.
@@ -51,8 +60,8 @@ public class UIMessageItem : MonoBehaviour
             labelTop.text = info.message;
         }
 
-        // Subtypes without a case (Character, Sentrygun, Weapon) leave labelBottom holding
-        // whatever the previous use of this row set.
+        // Subtypes without a case (Character, Sentrygun, Weapon) show no bottom line.
+        labelBottom.text = string.Empty;
         switch((MessageSubType)info.subType)
         {
         case MessageSubType.Disk:
@@ -112,13 +121,12 @@ public class UIMessageItem : MonoBehaviour
 
         yield return www;
 
-        if(www.texture != null)
+        // Each read of www.texture makes a new texture, so it is read once.
+        Texture2D texture = www.texture;
+        if(texture != null)
         {
-            // Copies the material before setting the texture so rows that share the prefab
-            // material do not all show this photo.
-            Material m = new Material(photo.material);
-            photo.material = m;
-            m.mainTexture = www.texture;
+            // The photo goes on the row's own copy of the material (made in UpdateUI).
+            _material.mainTexture = texture;
         }
     }
 }

@@ -36,7 +36,7 @@ public class UIMission : MonoBehaviour
 		// Others' count is the total minus this player's, e.g. 120 total and 30 mine gives 90.
 		otherCount.text = (info.current_count - info.my_count).ToString();
 		myCount.text = info.my_count.ToString();
-		progress.sliderValue = (float)info.current_count / (float)info.clear_count + 0.5f;
+		progress.sliderValue = (float)info.current_count / (float)info.clear_count;
 		float ownership = 0; 
 		// The guard avoids dividing by zero when nobody has contributed yet; the share stays 0.
 		if(info.current_count > 0)

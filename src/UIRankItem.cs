@@ -28,6 +28,8 @@ public class UIRankItem : MonoBehaviour
 
     float _clikedTime;
 
+    Material _material;
+
     /// <summary>
     /// Re-evaluates both buttons when a pooled row is reactivated, because disabling the object
     /// stopped its timer coroutines; both return early before UpdateUI sets _info.
@@ -136,6 +138,10 @@ public class UIRankItem : MonoBehaviour
 
                 if(timespan.TotalSeconds >= remainTime)
                 {
+                    // A row disabled during the countdown comes back here once it has run out.
+                    buttonSubmit.isEnabled = true;
+                    labelTime.gameObject.SetActive(false);
+                    spriteState.gameObject.SetActive(true);
                     SetupStateIcon("icon_send");
                 }
                 else
@@ -276,11 +282,17 @@ public class UIRankItem : MonoBehaviour
 
         yield return www;
 
-        if(www.texture != null)
+        // Each read of www.texture makes a new texture, so it is read once.
+        Texture2D texture = www.texture;
+        if(texture != null)
         {
-            Material m = new Material(photo.material);
-            photo.material = m;
-            m.mainTexture = www.texture;
+            // The row copies the shared material once and puts later photos on the same copy.
+            if(_material == null)
+            {
+                _material = new Material(photo.material);
+                photo.material = _material;
+            }
+            _material.mainTexture = texture;
         }
 
         www.Dispose();

@@ -70,9 +70,16 @@ public class UIRankItemUserInfo : MonoBehaviour
 
         yield return www;
 
-        if(www.texture != null)
+        // Each read of www.texture makes a new texture, so it is read once; the one an earlier
+        // load left is destroyed.
+        Texture2D texture = www.texture;
+        if(texture != null)
         {
-            tex = www.texture;
+            if (tex != null)
+            {
+                GameObject.Destroy(tex);
+            }
+            tex = texture;
 
             // Copies the material only once, so repeated loads reuse the same copy instead of
             // leaking new ones.

@@ -10,6 +10,7 @@ public class UIRankUpItem : MonoBehaviour
     public UILabel labelPoint;	
 		
 	PlayerInfo _info;
+	Material _material;
 	
 	/// <summary>
 	/// Called again when a row is reused; stopping the by-name coroutines first keeps an earlier
@@ -42,11 +43,16 @@ public class UIRankUpItem : MonoBehaviour
 	{
 		WWW www = new WWW (_info.profile_image_url);
 		yield return www;
-		if (www.texture != null) {
+		// Each read of www.texture makes a new texture, so it is read once.
+		Texture2D texture = www.texture;
+		if (texture != null) {
 			//같은 텍스처를 공유하기 위한 임시
-			Material material = new Material(photo.material);
-			photo.material = material;
-			material.mainTexture = www.texture;
+			// The row copies the material once and puts later photos on the same copy.
+			if (_material == null) {
+				_material = new Material(photo.material);
+				photo.material = _material;
+			}
+			_material.mainTexture = texture;
 		}
 	}
 }

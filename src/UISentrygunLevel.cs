@@ -81,7 +81,7 @@ public class UISentrygunLevel : MonoBehaviour
             if (starIdx > 0)
             {
                 stars[starIdx - 1].SetActive(true);
-                stars[starIdx - 1].transform.localPosition = new Vector3(16.0f + 16.0f * ((starIdx - 1) % 2), -8.0f + 24.0f * ((starIdx - 1) / 2), 0.0f);
+                stars[starIdx - 1].transform.localPosition = new Vector3(16.0f + 16.0f * ((starIdx - 1) % 2), -10.0f + 20.0f * ((starIdx - 1) / 2), 0.0f);
 
                 UITweener tw = stars[starIdx - 1].GetComponent<UITweener>();
                 if (tw != null)

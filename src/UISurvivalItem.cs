@@ -12,6 +12,7 @@ public class UISurvivalItem : MonoBehaviour {
 	
 	protected SurvivalPlayer _info = null;
 	private float _clikedTime;
+	private Material _material;
 
 	public virtual void UpdateUI(int rank, SurvivalPlayer info) {
 		_info = info;
@@ -32,13 +33,18 @@ public class UISurvivalItem : MonoBehaviour {
 	IEnumerator LoadingImage() {
 		WWW www = new WWW(_info.profile_image_url);
 		yield return www;
-		if (www.texture != null) {
+		// Each read of www.texture makes a new texture, so it is read once.
+		Texture2D texture = www.texture;
+		if (texture != null) {
 			// The texture goes on a copy of the material, so other items sharing that material
-			// keep their own photo.
-			Material material = new Material(photo.material); 
-			photo.material = material; 
-			material.mainTexture = www.texture;
+			// keep their own photo; the item copies it once and puts later photos on the same copy.
+			if (_material == null) {
+				_material = new Material(photo.material);
+				photo.material = _material;
+			}
+			_material.mainTexture = texture;
 		}
+		www.Dispose();
 	}
 	
 	private void ShowUserInfo() {

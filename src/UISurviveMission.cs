@@ -55,7 +55,7 @@ public class UISurviveMission : MonoBehaviour
 		
 		int totalScore = ZombieServer.instance.survivalTotalScore;
 		// The goal scales with league size, e.g. base 100 with 5 entries gives 500. An empty
-		// league makes it 0, and the slider value then becomes infinity or NaN.
+		// league makes it 0, and the slider then stays empty.
 		int goalPoint = GameData.survivalZones[zone].basePoint * ZombieServer.instance.survivalLeagueList.Count;
 		
 		labelCurrentPoint.text = totalScore.ToString();
@@ -63,7 +63,7 @@ public class UISurviveMission : MonoBehaviour
 		
 		labelProgressCurrent.text = totalScore.ToString();
 		labelProgressMax.text = goalPoint.ToString();
-		progress.sliderValue = (float)totalScore / (float)goalPoint;
+		progress.sliderValue = goalPoint > 0 ? (float)totalScore / (float)goalPoint : 0f;
 		
 		league.frame.UpdateUI();
 		total.frame.UpdateUI();

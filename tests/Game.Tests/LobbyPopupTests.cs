@@ -114,6 +114,7 @@ namespace Game.Tests
 		{
 			Play play = new Play();
 			bool empty = true, badge = false;
+			List<string> rows = null, claimed = null;
 			Lobby(play, null, (Action)(() =>
 			{
 				empty = Badge(play);
@@ -127,8 +128,8 @@ namespace Game.Tests
 				Me(play).AddMail("", 1, 6, "101002", "");
 			}), "send ZombieServer RequestNewMail", "wait \"api\":\"newMail\"", "frames 2",
 				(Action)(() => badge = Badge(play)),
-				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageItem", "tap Claim", "wait \"api\":\"confirmMail\"",
-				"frames 2", "tap ClaimAll", "wait \"api\":\"confirmMail\"", "frames 2");
+				"broadcast ShowMessageUI", "wait \"api\":\"recvMail\"", "frames 2", "show MessageItem", (Action)(() => rows = MessageRows(play)),
+				"tap Claim", "wait \"api\":\"confirmMail\"", "frames 2", (Action)(() => claimed = MessageRows(play)), "tap ClaimAll", "wait \"api\":\"confirmMail\"", "frames 2");
 			play.Passed();
 			Assert.False(empty);
 			Assert.True(badge);
@@ -136,6 +137,12 @@ namespace Game.Tests
 			{
 				play.Has(label);
 			}
+			// A friend's disk shows the default photo, the server's presents the present; a reused row shows no
+			// earlier mail's item.
+			Assert.Contains("From...|A disk|default", rows);
+			Assert.Contains("From the game|500 gold|present", rows);
+			Assert.Equal(7, claimed.Count);
+			Assert.Single(claimed.FindAll(r => r.Contains("|3 sentry gun parts|")));
 			dynamic me = Me(play);
 			Assert.Equal(0, (int)me.Mail.Count);
 			Assert.Equal(6, (int)me.Disks);
@@ -149,6 +156,17 @@ namespace Game.Tests
 			Assert.Equal(new int[] { 20500, 57, 33, 6 }, new int[] { game.gold, game.crystal, game.sentrygunParts, game.diskCount });
 		}
 
+		// Each active mail row as "top|bottom|picture".
+		static List<string> MessageRows(Play play)
+		{
+			List<string> rows = new List<string>();
+			foreach (dynamic row in (Array)play.GameType("UnityEngine.Object").GetMethod("FindObjectsOfType", new Type[] { typeof(Type) }).Invoke(null, new object[] { play.GameType("UIMessageItem") }))
+			{
+				rows.Add(row.labelTop.text + "|" + row.labelBottom.text + "|" + row.photo.material.mainTexture.name);
+			}
+			return rows;
+		}
+
 		static bool Badge(Play play)
 		{
 			Type t = play.GameType("UINewMessage");
@@ -160,8 +178,12 @@ namespace Game.Tests
 		public void L13_DailyMissionsRewardNoticeAndWorldMission()
 		{
 			Play play = new Play();
-			Lobby(play, null, "broadcast ShowDailyMissionUI", "wait \"api\":\"recvWorldMission\"", "frames 40", "show Mission1", "show WorldMission", "tap WorldMission");
+			float progress = -1f;
+			Lobby(play, null, "broadcast ShowDailyMissionUI", "wait \"api\":\"recvWorldMission\"", "frames 40", "show Mission1", "show WorldMission",
+				(Action)(() => progress = ((dynamic)play.GameType("UnityEngine.Object").GetMethod("FindObjectOfType").Invoke(null, new object[] { play.GameType("UIMission") })).progress.sliderValue),
+				"tap WorldMission");
 			play.Passed();
+			Assert.Equal(0f, progress);
 			play.Has("labelMission: Score");
 			play.Has("remainTime: ");
 			Play reward = Lobby(new Play(), p =>

@@ -109,6 +109,17 @@ namespace Game.Tests
 			Assert.Equal(1, (int)play.Server.Player("1002").ReturnUserReward);
 		}
 
+		// The ranking panel is hidden during the send countdown and shown again after it ran out.
+		[Fact]
+		public void ARowHiddenDuringTheSendCountdownTakesASendAfterIt()
+		{
+			Play play = Lobby(s => { s.DiskSendSeconds = 2; s.Player("1001").Score = 300; }, "tap Rank1/Send", "tap Yes", Answer("sendDisk"), "frames 2",
+				"tap OpenWeaponShop", "frames 10", (Action)(() => System.Threading.Thread.Sleep(2500)), "tap OpenRankingUI", "frames 10", "tap Rank1/Send", "frames 1",
+				"show UI Notice(Clone)");
+			play.Lacks("takes no touch");
+			play.Has("> show UI Notice(Clone)\nUI Notice(Clone) (active)");
+		}
+
 		[Fact]
 		public void RankingKeepsTheLocalUserAfterTheInfectionListOpens()
 		{
@@ -186,6 +197,15 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ASelectedCharacterNotOwnedTakesNoLevelUp()
+		{
+			Play play = Lobby(s => { Me(s).SelectedCharacter = 102; }, "tap ShowCharacterUI", "frames 2", "show UIInfoCharacter", "tap LevelUp");
+			play.Has("labelLevel: Lv. 0");
+			play.Has("tap: LevelUp takes no touch");
+			play.Lacks("levelupCharacter&");
+		}
+
+		[Fact]
 		public void SentryGunsBuyAssembleSelectSplitReinforceAndBook()
 		{
 			Play play = new Play();
@@ -195,7 +215,8 @@ namespace Game.Tests
 				"tap Slot1", "tap SentrygunSubmit", Answer("selectSentrygun"), "frames 2", "tap Reinforce", Answer("reinforceSentrygun"), "frames 2", "show UIReinforceSentrygun",
 				(Action)(() => play.Server.ReinforceFails = true), "tap Reinforce", Answer("reinforceSentrygun"), "frames 2", "show UIReinforceSentrygun",
 				"tap SentrygunSubmit", Answer("selectSentrygun"), "frames 2", (Action)(() => unequipped = (int)Me(play.Server).SelectedSentrygun),
-				"tap Slot2", "tap SentrygunSplit", "tap Yes", Answer("splitSentrygun"), "frames 2", "show UISentrygun(Clone)", "tap Close",
+				"tap Slot2", "tap SentrygunSplit", "tap Yes", Answer("splitSentrygun"), "frames 2", "show UISentrygun(Clone)",
+				"tap Slot1", "tap SentrygunSubmit", Answer("selectSentrygun"), "frames 2", "tap Close",
 				"tap ShowSentrygunBookUI", "tap Book300002", "show UISentrygunBookInfo(Clone)");
 			play.Has("type=0");
 			play.Has("type=1");
@@ -207,6 +228,7 @@ namespace Game.Tests
 			play.Has("labelName: Dual sentry gun");
 			Assert.Equal(0, unequipped);
 			Assert.Equal(1, (int)Me(play.Server).Sentryguns.Count);
+			Assert.Equal((int)Me(play.Server).Sentryguns[0].Id, (int)Me(play.Server).SelectedSentrygun);
 			Assert.Equal(1, (int)Me(play.Server).Sentryguns[0].Level);
 			Assert.Equal(30 - 10 - 2 - 4 + 5, (int)Me(play.Server).Parts);
 		}
