@@ -51,7 +51,7 @@ public class HitDecision {
 
 		_hitObjects.Clear();
 		
-		Vector3 origin = owner.position + Vector3.forward * offset;
+		Vector3 origin = owner.position + owner.forward * offset;
 		float checkPosition = origin.x;
 		float halfRange = range * 0.5f;
 		
@@ -130,6 +130,9 @@ public class HitDecision {
 				}
 			}
 			_hitObjects.Sort(new SortByPosX(origin.x));
+			if (_hitObjects.Count > count) {
+				_hitObjects.RemoveRange(count, _hitObjects.Count - count);
+			}
 		}
 		
 		return _hitObjects.ToArray();

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 
 public class PlayerCamera : MonoBehaviour 
 {
@@ -32,9 +33,16 @@ public class PlayerCamera : MonoBehaviour
 		Messenger<float, float>.RemoveListener("AdjustView", AdjustView);
 	}
 	
-	void Start()
+	/// <summary>
+	/// Waits until a Player-tagged object exists, because the player can appear after this script
+	/// starts.
+	/// </summary>
+	IEnumerator Start()
 	{
-		_target = GameObject.FindGameObjectWithTag("Player").transform;
+		GameObject player;
+		while ((player = GameObject.FindGameObjectWithTag("Player")) == null)
+			yield return null;
+		_target = player.transform;
 		_myTransform = transform;
 		_myTransform.position = _target.position + offset;
 
@@ -56,6 +64,9 @@ public class PlayerCamera : MonoBehaviour
 	
 	void LateUpdate () 
 	{
+		// Nothing to follow until Start has found the player.
+		if (_target == null)
+			return;
 		Vector3 targetPos = _target.position + offset;
 		
 	

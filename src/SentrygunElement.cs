@@ -24,8 +24,8 @@ public class SentrygunElement : MonoBehaviour {
         this.transform.Rotate(Vector3.up, defaultRotationY);
         SentrygunData sentrygunData = GameData.GetSentrygunData(this.index);
         int idx = ZombieServer.instance.EquippedSentrygunLevel();
-        // HP is indexed by level directly, while subclasses read coolTime at level-1.
-        hp.initail = sentrygunData.hp[idx];
+        // Level n reads HP at n-1 (levels 0 and 1 both read the first entry), as subclasses read coolTime.
+        hp.initail = sentrygunData.hp[idx > 0 ? idx - 1 : 0];
         ui = GetComponentInChildren<SentryGunUI>();
         ui.Hp.sliderValue = hp.ratio;
 

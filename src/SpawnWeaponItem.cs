@@ -19,6 +19,7 @@ public class SpawnWeaponItem : MonoBehaviour
     private float _elapsedTime;
     private float _spawnTime;
     private int _range;
+    private float _reduce;
     private List<SpawnItem> _spawnItems = new List<SpawnItem>();
 
     private StageWaveRoot _root;
@@ -70,25 +71,26 @@ public class SpawnWeaponItem : MonoBehaviour
                     }
 
                     _range += ratio;
-                    // Writes the running total back into the shared SpawnItem, so a later rebuild
-                    // adds it to the previous total rather than to the asset weight.
-                    item.ratio = _range;
-                    _spawnItems.Add(item);
+                    // The running total goes into an entry of the list's own, so the asset weight
+                    // stays for the next rebuild.
+                    SpawnItem total = new SpawnItem();
+                    total.key = item.key;
+                    total.ratio = _range;
+                    _spawnItems.Add(total);
                 }
             }
         }
 
         // Counts consecutive owned codes 101003 to 101009; for example, owning 003, 004 and 005
         // reduces both bounds by 3 * respawnTimeReduce.
+        _reduce = 0.0f;
         for (int i = 3; i < 10; ++i)
         {
             int resultCode = int.Parse(string.Concat("101", string.Format("{0:000}", i)));
             if (ZombieServer.instance.weaponList.ContainsKey(resultCode))
             {
-                // The reduction is applied to the fields themselves and repeats on every rebuild,
-                // with no lower bound.
-                respawnTimeMin -= respawnTimeReduce;
-                respawnTimeMax -= respawnTimeReduce;
+                // The reduction is counted anew on every rebuild; the fields keep their own values.
+                _reduce += respawnTimeReduce;
             }
             else
             {
@@ -98,7 +100,7 @@ public class SpawnWeaponItem : MonoBehaviour
 
         // Each rebuild also restarts the timer, delaying the next drop.
         _elapsedTime = initTime;
-        _spawnTime = UnityEngine.Random.Range(respawnTimeMin, respawnTimeMax);
+        _spawnTime = UnityEngine.Random.Range(respawnTimeMin - _reduce, respawnTimeMax - _reduce);
     }
 
     private void Start()
@@ -151,7 +153,7 @@ public class SpawnWeaponItem : MonoBehaviour
             }
 
             _elapsedTime = 0.0f;
-            _spawnTime = UnityEngine.Random.Range(respawnTimeMin, respawnTimeMax);
+            _spawnTime = UnityEngine.Random.Range(respawnTimeMin - _reduce, respawnTimeMax - _reduce);
             _isPlaySound = false;
         }
     }

@@ -291,6 +291,8 @@ public class Stage : MonoBehaviour
         // are visible to it without being reassigned.
         _player.GetComponent<Player>().Collisions = bossList;
 
+        // The window starts again from the new character's base.
+        _initComboTime = 3f;
         if (ZombieServer.instance.selectedCharacter == 105)
         {
             // This sets the value outright instead of adding to it, so it has to come before the
@@ -560,6 +562,7 @@ public class Stage : MonoBehaviour
         // of adding to them.
         _stageGold.Set(GameData.skipWaveInfo.gold);
         _score.Set(GameData.skipWaveInfo.point);
+        _changedScore = true;
         _stageWave.SendMessage("SkipWave", GameData.skipWaveInfo.waveName, SendMessageOptions.DontRequireReceiver);
 
         if (_dailyMissionData != null &&

@@ -180,12 +180,12 @@ public class StageWave : MonoBehaviour
 
     public void NextWave()
     {
-        // An infinite wave restarts its counters and never deactivates; score and boss state carry
-        // over.
+        // An infinite wave restarts its counters and never deactivates; boss state carries over.
         if (isInfinity)
         {
             _elapsedTime = 0;
             _killCount = 0;
+            _waveScore = 0;
         }
         else
         {

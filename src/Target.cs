@@ -93,6 +93,7 @@ public class Target {
 				// on a tie.
 				if(this.sentrygun.index==300017 && Random.Range(0.0f, 1.0f) <= 0.35f){
 					obj = sentryGun;
+					character = null;
 				}
 				else{
 					obj = player;	
@@ -100,6 +101,7 @@ public class Target {
 			}
 			else{
 				obj = sentryGun;	
+				character = null;
 			}
 		}
 		else if(character != null) {

@@ -13,7 +13,7 @@ public class UIRevival : MonoBehaviour
 	float delteTime;
 	bool isClickedItem = false;
 	float _time = 4.0f;
-	float currentTime = Time.realtimeSinceStartup;
+	float currentTime;
 
 	public void InitButtonState(int flag)
 	{

@@ -179,6 +179,54 @@ namespace Game.Tests
 			Assert.True(missiles >= 4, missiles.ToString());
 		}
 
+		// A gun at the top level (10) stands with that level's HP; a zombie beside it (the player farther off) targets
+		// it, and its target reports the gun's state: no weapon, and empty once the zombies' hits have destroyed it.
+		[Fact]
+		public void SentrygunAtTheTopLevelIsTheZombiesTarget()
+		{
+			float hp = 0f;
+			string target = null;
+			object weapon = 1;
+			bool empty = false;
+			object zombie = null;
+			Play play = Member(0, s =>
+			{
+				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
+				gun.Id = 7;
+				gun.Index = 300001;
+				gun.Level = 10;
+				s.Sentryguns.Add(gun);
+				s.SelectedSentrygun = 7;
+			}, "send StageWave(Clone) Stop", "broadcast KillZombieForGameEnd", "frames 40", (Action)(() =>
+			{
+				hp = (float)Get(Get(Find("SentrygunElement"), "hp"), "current");
+				dynamic t = Get(Player(), "transform");
+				t.position = (dynamic)Activator.CreateInstance(_play.GameType("UnityEngine.Vector3"), -8f, (float)t.position.y, (float)t.position.z);
+				dynamic gun = Get(Find("SentrygunElement"), "transform");
+				dynamic prefab = _play.GameType("UnityEngine.Resources").GetMethod("Load", new Type[] { typeof(string) }).Invoke(null, new object[] { "Character/ZombieBlue_00" });
+				dynamic spawned = ((dynamic)Get(_play.GameType("PoolManager"), "Pools"))["Zombie"].Spawn(prefab.transform,
+					(dynamic)Activator.CreateInstance(_play.GameType("UnityEngine.Vector3"), (float)gun.position.x + 1.5f, 0.5f, 0f), (dynamic)Get(_play.GameType("UnityEngine.Quaternion"), "identity"));
+				zombie = spawned.gameObject.GetComponent(_play.GameType("Zombie"));
+			}), "frames 2", (Action)(() =>
+			{
+				object t = Get(zombie, "target");
+				target = (string)((dynamic)Get(t, "obj")).name;
+				weapon = Get(t, "weapon");
+				object element = Find("SentrygunElement");
+				object hit = Call(_play.GameType("GameData"), "GetHitDecision", 500004);
+				while (!(bool)Get(Get(element, "hp"), "isDead"))
+				{
+					Call(element, "OnDamaged", hit);
+				}
+				empty = (bool)Get(t, "isEmpty");
+			}), "frames 5");
+			Done(play);
+			Assert.Equal(280f, hp);
+			Assert.Equal("Sentrygun", target);
+			Assert.Null(weapon);
+			Assert.True(empty);
+		}
+
 		// The punch gun (300006) punches the zombies that come while the player stands still.
 		[Fact]
 		public void PunchSentrygunHitsZombies()
@@ -391,6 +439,26 @@ namespace Game.Tests
 			Assert.Equal(1f, scale);
 			Assert.Equal(0, (int)play.Server.Player("1000").Consumables[200002]);
 			Assert.Equal(20000 - 300, (int)play.Server.Player("1000").Gold);
+		}
+
+		// With the slow combo item used, a relay from BalleriNa (4.5 s window) to LovlySue gives her own window plus the item's second.
+		[Fact]
+		public void RelayGivesTheNewCharacterItsOwnComboWindow()
+		{
+			float before = 0f, after = 0f;
+			string relayed = null;
+			Play play = Member(0, s =>
+			{
+				s.Characters[105] = 0;
+				s.Characters[102] = 0;
+				s.SelectedCharacter = 105;
+				s.Consumables[200003] = 1;
+			}, (Action)(() => before = (float)Get(Find("Stage"), "_initComboTime")), Kill(), "frames 60", "tap Relay", "frames 5", "tap Relay102", "wait \"api\":\"relayCharacter\" 10", "frames 200",
+				(Action)(() => { relayed = (string)((dynamic)Player()).name; after = (float)Get(Find("Stage"), "_initComboTime"); }));
+			Done(play);
+			Assert.Equal("LovlySue(Clone)", relayed);
+			Assert.Equal(5.5f, before);
+			Assert.Equal(4f, after);
 		}
 
 		[Fact]
