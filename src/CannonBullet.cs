@@ -72,6 +72,7 @@ public class CannonBullet : MonoBehaviour
 	{
 		p0 = origin;
 		position = origin;
+		accumulate = 0.0f;
 		
 		velocity = v;
 		

@@ -30,14 +30,15 @@ public class ControlEmissivePower : MonoBehaviour {
 		float elapsedTime = 0.0f;
 		// Up
 		while (elapsedTime < 1.0f) {
-			elapsedTime += Time.realtimeSinceStartup - startTime;
+			elapsedTime = Time.realtimeSinceStartup - startTime;
 			_material.SetFloat("_Power", Mathf.Lerp(defaultPower, targetPower, elapsedTime));
 			yield return null;
 		}
 		elapsedTime = 0.0f;
+		startTime = Time.realtimeSinceStartup;
 		// Down
 		while (elapsedTime < 1.0f) {
-			elapsedTime += Time.realtimeSinceStartup - startTime;
+			elapsedTime = Time.realtimeSinceStartup - startTime;
 			_material.SetFloat("_Power", Mathf.Lerp(targetPower, defaultPower, elapsedTime));
 			yield return null;
 		}

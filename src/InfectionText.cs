@@ -47,6 +47,7 @@ public class InfectionText : MonoBehaviour {
 	IEnumerator LoadingImage(string url) {
 		WWW www = new WWW(url);
 		yield return www;
-		photo.material.mainTexture = www.texture;
+		if (www.error == null)
+			photo.material.mainTexture = www.texture;
 	}
 }

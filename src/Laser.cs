@@ -33,8 +33,8 @@ public class Laser : HitCollision
 		if(isEnable)
 			hitDelay += Time.deltaTime;
 		
-		// The loop sound starts whenever the one-shot laser sound is not playing.
-		if(!audioLaser.isPlaying)
+		// While the laser is on, the loop sound starts once the one-shot laser sound has ended.
+		if(isActived && !audioLaser.isPlaying && !audioLaserLoop.isPlaying)
 			audioLaserLoop.Play();
 	}
 	

@@ -46,8 +46,8 @@ public class StageModeBoss : MonoBehaviour {
 	
     public void Stop()
     {
-        Rounds[_roundIndex].SetActive(false);
         Rounds[_roundIndex].SendMessage("Stop", SendMessageOptions.DontRequireReceiver);
+        Rounds[_roundIndex].SetActive(false);
     }
 	
     public void SkipWave( string waveName)
@@ -58,9 +58,10 @@ public class StageModeBoss : MonoBehaviour {
 	
     void StartNextRound()
     {
+        // On the last round there is no next one, so the last round goes on.
+        if (_roundIndex + 1 >= Rounds.Length)
+            return;
         Stop();
-        // No bounds check is made, so a StartNextRound on the last round indexes past the end of
-        // Rounds.
         _roundIndex ++;
         Play();	
         Messenger.Broadcast("StartStage", MessengerMode.DONT_REQUIRE_LISTENER);				

@@ -51,7 +51,7 @@ public class WeaponZombie : Weapon
 	
 	public override void CreateHitDecision ()
 	{
-		if(owner.isDead && owner.isStuned)
+		if(owner.isDead || owner.isStuned)
 			return;
 		
 		FireInstant ();

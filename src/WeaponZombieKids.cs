@@ -28,7 +28,7 @@ public class WeaponZombieKids : Weapon
 	
 	public override void CreateHitDecision ()
 	{
-		if(owner.isDead && owner.isStuned)
+		if(owner.isDead || owner.isStuned)
 			return;
 		
 		FireProjectile(ball, spawnPoint.position, spawnPoint.rotation);

@@ -43,7 +43,7 @@ public class WeaponZombieRed : Weapon
 	
 	public override void CreateHitDecision ()
 	{
-		if(owner.isDead && owner.isStuned)
+		if(owner.isDead || owner.isStuned)
 			return;
 		
 		if(audioAttack != null) audioAttack.Play();

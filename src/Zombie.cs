@@ -25,8 +25,8 @@ public class Zombie : Character {
     public override void Awake() {
         base.Awake();
        
-        // When no skinned mesh exists the fallback material is loaded, but StartHitFlash and
-        // CheckHitFlashTime still dereference _smr.
+        // When no skinned mesh exists the fallback material is loaded, and StartHitFlash shows no
+        // flash.
         _smr = GetComponentInChildren<SkinnedMeshRenderer>();
         if(_smr != null)
         {
@@ -57,6 +57,7 @@ public class Zombie : Character {
         isDead = false;
         isBouncing = false;
         isDespawned = false;
+        _isPlayHitFlash = false;
         direction = MoveDirection.none;
         lastDirection = MoveDirection.none;
 
@@ -258,7 +259,7 @@ public class Zombie : Character {
                             }
                             else
                             {
-                                Quaternion rotation = Quaternion.AngleAxis(Random.Range(45f, -135f), Vector3.up);
+                                Quaternion rotation = Quaternion.AngleAxis(Random.Range(-135f, -45f), Vector3.up);
                                 cachedTransform.rotation = rotation;
                                 animation.Play("dead_bomb_L");
                             }
@@ -392,7 +393,7 @@ public class Zombie : Character {
     /// </summary>
     public virtual void PlayStun(Vector3 origin, float range, float time) {
         float distance = Mathf.Abs(this.transform.position.x - origin.x);
-        if(distance > range) return;
+        if(distance > range || isDead) return;
 
         // Time, weapon stop and random rotation apply even if already stunned, so a repeated stun
         // refreshes the duration.
@@ -445,9 +446,10 @@ public class Zombie : Character {
     /// not already flashing.
     /// </summary>
     public virtual void StartHitFlash() {
-        if(isDespawned) return;
+        if(isDespawned || _smr == null) return;
         _hitFlashTime = 0.08f;
         if(!_isPlayHitFlash) {
+            _isPlayHitFlash = true;
             _smr.sharedMaterial = Resources.Load("Material/M_color_hit", typeof(Material)) as Material;
             StartCoroutine("CheckHitFlashTime");
         }
@@ -459,6 +461,7 @@ public class Zombie : Character {
             yield return null;
         }
         _smr.sharedMaterial = _defaultMaterial;
+        _isPlayHitFlash = false;
     }
 
 

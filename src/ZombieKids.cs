@@ -38,8 +38,8 @@ public class ZombieKids : Zombie {
         if(isDead) return;
 
 		bool isCritical = false;
-		// Range 0 to 100 gives 101 values, so criticalChance of 30 crits about 29.7% of the time.
-		int value = UnityEngine.Random.Range(0,101);
+		// Range 0 to 99 gives 100 values, so criticalChance acts as a percentage.
+		int value = UnityEngine.Random.Range(0,100);
 		if(value < hitDecision.criticalChance) isCritical = true;
 
 		int hitDamage = hitDecision.hitDamage;

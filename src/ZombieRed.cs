@@ -65,9 +65,9 @@ public class ZombieRed : Zombie
         }
 
         bool isCritical = false;
-        // Random.Range with int bounds excludes the upper bound, so this rolls 0 to 100; a
-        // criticalChance of 100 still misses on a roll of 100.
-        int random = UnityEngine.Random.Range(0, 101);
+        // Random.Range with int bounds excludes the upper bound, so this rolls 0 to 99 and
+        // criticalChance acts as a percentage.
+        int random = UnityEngine.Random.Range(0, 100);
 
         if (random < hitDecision.criticalChance)
         {

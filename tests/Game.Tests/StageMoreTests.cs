@@ -226,6 +226,18 @@ namespace Game.Tests
 			play.Has("UIResultBoss(Clone) (active)");
 		}
 
+		// A StartNextRound in the last round (there is no next one) lets that round play on: its boss comes.
+		[Fact]
+		public void StartNextRoundInTheLastRoundLetsItPlayOn()
+		{
+			List<object> script = new List<object>(ToBossRound) { "broadcast StartNextRound", "wait spawn boss 20" };
+			Play play = Member(3, s => { }, script.ToArray());
+			Done(play);
+			object mode = Find("StageModeBoss");
+			Assert.Equal(2, (int)Get(mode, "_roundIndex"));
+			Assert.True((bool)((dynamic)((Array)Get(mode, "Rounds")).GetValue(2)).activeSelf);
+		}
+
 		float X(object component)
 		{
 			return (float)((dynamic)component).transform.position.x;
@@ -291,6 +303,57 @@ namespace Game.Tests
 			Assert.DoesNotMatch("next = WeaponZBoss(Flame|Laser)", beforeThird);
 			play.Has("GameComplete !!! = True");
 			Assert.Matches("timeBonus: \\+[1-9]", play.Output);
+		}
+
+		// A forward charge can take the boss past the camera (held at the sector's view bound): in the camera state it
+		// then turns back to face the camera.
+		[Fact]
+		public void TheBossLeftOfTheCameraTurnsToIt()
+		{
+			List<float> facing = new List<float>();
+			List<object> script = new List<object>(ToBossRound) { (Action)(() => Set(Player(), "health", 100000)), "wait spawn boss 20" };
+			script.Add(Until(3000, () =>
+			{
+				if (Weapon("curZWeaponType") == "WeaponZBossCamera" && X(Boss()) < X(Get(_play.GameType("UnityEngine.Camera"), "main")) - 1f)
+				{
+					facing.Add((float)((dynamic)Boss()).transform.forward.x);
+				}
+				return facing.Count >= 10;
+			}));
+			Play play = Member(3, s => { }, script.ToArray());
+			Done(play);
+			Assert.Equal(10, facing.Count);
+			Assert.True(facing[9] > 0.9f, string.Join(" ", facing));
+		}
+
+		// The laser machines' loop sound stops when they are turned off and stays off while they go back up.
+		[Fact]
+		public void TheBossLaserMachinesFallSilentWhenTurnedOff()
+		{
+			int off = 0, playing = 0;
+			List<object> script = new List<object>(ToBossRound) { (Action)(() => Set(Player(), "health", 100000)), "wait spawn boss 20", "frames 400" };
+			// Three EMP blasts take the boss below 40 %, to its last state (flame and laser).
+			script.AddRange(new object[] { "broadcast UseEMP", "frames 35", "broadcast UseEMP", "frames 605", "broadcast UseEMP", "frames 35" });
+			script.Add(Until(3000, () =>
+			{
+				dynamic pool = Get(Call(_play.GameType("UnityEngine.GameObject"), "Find", "Projectile"), "transform");
+				for (int i = 0; i < (int)pool.childCount; i++)
+				{
+					dynamic machine = pool.GetChild(i).gameObject;
+					dynamic laser = machine.GetComponent((Type)_play.GameType("Laser"));
+					if ((string)machine.name == "LaserMachine(Clone)" && (bool)machine.activeSelf && !(bool)Get(laser, "isActived"))
+					{
+						off++;
+						playing += (bool)laser.audioLaserLoop.isPlaying ? 1 : 0;
+					}
+				}
+				return off >= 30;
+			}));
+			Play play = Member(3, s => s.Consumables[200005] = 4, script.ToArray());
+			Done(play);
+			Assert.Equal(2, (int)Get(Get(Boss(), "fsmManager"), "currentStateID"));
+			Assert.True(off >= 30, off.ToString());
+			Assert.Equal(0, playing);
 		}
 
 		[Fact]

@@ -136,7 +136,14 @@ namespace boss.vehicle.fsm
 			XmlDocument doc = new XmlDocument ();
 		
 			
-			doc.Load(xml);
+			try
+			{
+				doc.Load(xml);
+			}
+			finally
+			{
+				fs.Close();
+			}
 			
 			XmlNodeList nList  = doc.GetElementsByTagName("APCPattern");	//name node
 
@@ -207,6 +214,7 @@ namespace boss.vehicle.fsm
 					if(stateList[currentStateID].nextId != -1)
 					{
 						currentStateID = stateList[currentStateID].nextId;
+						currentRepeatCount = 0;
 					}
 					
 					return stateList[currentStateID];
