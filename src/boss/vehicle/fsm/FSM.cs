@@ -137,7 +137,14 @@ namespace boss.vehicle.fsm
 			XmlDocument doc = new XmlDocument ();
 		
 			
-			doc.Load(xml);
+			try
+			{
+				doc.Load(xml);
+			}
+			finally
+			{
+				fs.Close();
+			}
 			
 			XmlNodeList nList  = doc.GetElementsByTagName("APCPattern");	//name node
 
@@ -208,6 +215,7 @@ namespace boss.vehicle.fsm
 					if(stateList[currentStateID].nextId != -1)
 					{
 						currentStateID = stateList[currentStateID].nextId;
+						currentRepeatCount = 0;
 					}
 					
 					return stateList[currentStateID];
