@@ -109,12 +109,13 @@ namespace Game.Tests
 			Assert.Equal(1, (int)play.Server.Player("1002").ReturnUserReward);
 		}
 
-		// The ranking panel is hidden during the send countdown and shown again after it ran out.
+		// The ranking panel is hidden during the send countdown and shown again after it ran out (the game's clock and
+		// the send time are in whole seconds, so the wait is a second longer than the cool-down and its rounding).
 		[Fact]
 		public void ARowHiddenDuringTheSendCountdownTakesASendAfterIt()
 		{
 			Play play = Lobby(s => { s.DiskSendSeconds = 2; s.Player("1001").Score = 300; }, "tap Rank1/Send", "tap Yes", Answer("sendDisk"), "frames 2",
-				"tap OpenWeaponShop", "frames 10", (Action)(() => System.Threading.Thread.Sleep(2500)), "tap OpenRankingUI", "frames 10", "tap Rank1/Send", "frames 1",
+				"tap OpenWeaponShop", "frames 10", (Action)(() => System.Threading.Thread.Sleep(3500)), "tap OpenRankingUI", "frames 10", "tap Rank1/Send", "frames 1",
 				"show UI Notice(Clone)");
 			play.Lacks("takes no touch");
 			play.Has("> show UI Notice(Clone)\nUI Notice(Clone) (active)");
