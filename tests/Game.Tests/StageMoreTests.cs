@@ -164,15 +164,7 @@ namespace Game.Tests
 				script.Add("frames 30");
 			}
 			script.Add((Action)(() => missiles = Spawned("Particle", "PS_Missile")));
-			Play play = Member(0, s =>
-			{
-				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
-				gun.Id = 7;
-				gun.Index = 300001;
-				gun.Level = 9;
-				s.Sentryguns.Add(gun);
-				s.SelectedSentrygun = 7;
-			}, script.ToArray());
+			Play play = Member(0, Gun(300001, 9), script.ToArray());
 			Assert.True(byGun > 0, play.Output);
 			Done(play);
 			Assert.Equal(3, taps);
@@ -189,15 +181,7 @@ namespace Game.Tests
 			object weapon = 1;
 			bool empty = false;
 			object zombie = null;
-			Play play = Member(0, s =>
-			{
-				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
-				gun.Id = 7;
-				gun.Index = 300001;
-				gun.Level = 10;
-				s.Sentryguns.Add(gun);
-				s.SelectedSentrygun = 7;
-			}, "send StageWave(Clone) Stop", "broadcast KillZombieForGameEnd", "frames 40", (Action)(() =>
+			Play play = Member(0, Gun(300001, 10), "send StageWave(Clone) Stop", "broadcast KillZombieForGameEnd", "frames 40", (Action)(() =>
 			{
 				hp = (float)Get(Get(Find("SentrygunElement"), "hp"), "current");
 				dynamic t = Get(Player(), "transform");
@@ -227,18 +211,25 @@ namespace Game.Tests
 			Assert.True(empty);
 		}
 
+		// The player's own sentry gun of that index and level, selected.
+		Action<dynamic> Gun(int index, int level)
+		{
+			return s =>
+			{
+				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
+				gun.Id = 7;
+				gun.Index = index;
+				gun.Level = level;
+				s.Sentryguns.Add(gun);
+				s.SelectedSentrygun = 7;
+			};
+		}
+
 		// The punch gun (300006) punches the zombies that come while the player stands still.
 		[Fact]
 		public void PunchSentrygunHitsZombies()
 		{
-			Play play = Member(0, s =>
-			{
-				dynamic gun = Activator.CreateInstance(_play.GameType("GameServer.Sentrygun"));
-				gun.Id = 7;
-				gun.Index = 300006;
-				s.Sentryguns.Add(gun);
-				s.SelectedSentrygun = 7;
-			}, (Action)(() => Set(Player(), "health", 100000)), Until(900, () => Count("_killCount") > 0));
+			Play play = Member(0, Gun(300006, 0), (Action)(() => Set(Player(), "health", 100000)), Until(900, () => Count("_killCount") > 0));
 			Done(play);
 			Assert.True(Count("_killCount") > 0, play.Output);
 		}
