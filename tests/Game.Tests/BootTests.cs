@@ -127,7 +127,7 @@ namespace Game.Tests
 			Play open = new Play().Run("wait apitype=gameConnectInfo 10");
 			open.Passed();
 			Play closed = new Play();
-			closed.Run((Action)(() => closed.Server.MaintenanceNotice = "Down for maintenance\\nBack at noon"), "wait scene Patch 10", "frames 20", (Action)(() => Thread.Sleep(1000)), "frames 5", "show UI Notice(Clone)", "tap OK", "frames 10");
+			closed.Run((Action)(() => closed.Server.MaintenanceNotice = "Down for maintenance\\nBack at noon"), "wait scene Patch 10", "frames 20", Until(closed, "UI Notice(Clone)"), "show UI Notice(Clone)", "tap OK", "frames 10");
 			closed.Passed();
 			closed.Has("title: Urgent notice");
 			closed.Has("text: Down for maintenance\nBack at noon");
