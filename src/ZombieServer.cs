@@ -1132,10 +1132,10 @@ public class ZombieServer : MonoBehaviour
 					break;
 				// 다수유저 포인트 수신
 				case "getPlayerScores":
-					JsonData rows4 = jsonData["rows"];
-					if (rows4.Count > 0) {
-						for (int i = 0; i < rows4.Count; i++) {
-							JsonData row = rows4[i];
+					JsonData scoreRows = jsonData["rows"];
+					if (scoreRows.Count > 0) {
+						for (int i = 0; i < scoreRows.Count; i++) {
+							JsonData row = scoreRows[i];
 							string gameId2 = (string)row["gameid"];
 							if (allPlayers.ContainsKey(gameId2)) {
 								PlayerInfo player2 = allPlayers[gameId2];							
@@ -1171,10 +1171,10 @@ public class ZombieServer : MonoBehaviour
 					break;
 				// 오늘 보낸 디스크 리스트
 				case "getDiskSendInfos":
-					JsonData rows5 = jsonData["rows"];
-					if (rows5.Count > 0) {
-						for (int i = 0; i < rows5.Count; i++) {
-							JsonData row = rows5[i];
+					JsonData diskSendRows = jsonData["rows"];
+					if (diskSendRows.Count > 0) {
+						for (int i = 0; i < diskSendRows.Count; i++) {
+							JsonData row = diskSendRows[i];
 							string recvId2 = (string)row["recv_gameid"];
 							if (allPlayers.ContainsKey(recvId2)) {
 								allPlayers[recvId2].recv_time = (string)row["send_datetime"];
@@ -1217,9 +1217,9 @@ public class ZombieServer : MonoBehaviour
 				// 보유 무기 리스트
 				case "getPropertyWeapon":
 					weaponList.Clear();
-					JsonData rows7 = jsonData["rows"];
-					for (int i = 0; i < rows7.Count; i++) {
-						JsonData row = rows7[i];
+					JsonData weaponRows = jsonData["rows"];
+					for (int i = 0; i < weaponRows.Count; i++) {
+						JsonData row = weaponRows[i];
 						OwnedWeapon owned = new OwnedWeapon(int.Parse((string)row["index"]), int.Parse((string)row["upgrade"]));
 						weaponList.Add(owned.index, owned);
 					}
@@ -1229,9 +1229,9 @@ public class ZombieServer : MonoBehaviour
 				// 보유 소비아이템 리스트
 				case "getPropertyConsumable":
 					consumableList.Clear();
-					JsonData rows8 = jsonData["rows"];
-					for (int i = 0; i < rows8.Count; i++) {
-						JsonData row = rows8[i];
+					JsonData consumableRows = jsonData["rows"];
+					for (int i = 0; i < consumableRows.Count; i++) {
+						JsonData row = consumableRows[i];
 						OwnedConsumable owned = new OwnedConsumable(int.Parse((string)row["index"]), int.Parse((string)row["count"]));
 						consumableList.Add(owned.index, owned);
 					}
@@ -1240,9 +1240,9 @@ public class ZombieServer : MonoBehaviour
 				// 보유 캐릭터 리스트
 				case "getPropertyCharacter":
 					characterList.Clear();
-					JsonData rows10 = jsonData["rows"];
-					for (int i = 0; i < rows10.Count; i++) {
-						JsonData row = rows10[i];
+					JsonData characterRows = jsonData["rows"];
+					for (int i = 0; i < characterRows.Count; i++) {
+						JsonData row = characterRows[i];
 						OwnedCharacter owned = new OwnedCharacter(int.Parse((string)row["index"]), int.Parse((string)row["level"]));
 						characterList.Add(owned.index, owned);
 						
@@ -1262,9 +1262,9 @@ public class ZombieServer : MonoBehaviour
 				// 보유 포탑 리스트
 				case "getPropertySentrygun":
 					sentrygunList.Clear();
-					JsonData rows11 = jsonData["rows"];
-					for (int i = 0; i < rows11.Count; i++) {
-						JsonData row = rows11[i];
+					JsonData sentrygunRows = jsonData["rows"];
+					for (int i = 0; i < sentrygunRows.Count; i++) {
+						JsonData row = sentrygunRows[i];
 						int id2 = int.Parse((string)row["id"]);
 						int sentryIndex2 = int.Parse((string)row["index"]);
 						int sentryLevel2 = int.Parse((string)row["level"]);
@@ -1669,9 +1669,9 @@ public class ZombieServer : MonoBehaviour
 				// 일퀘 리스트 수신
 				case "recvDailyMission":
 					dailyMissionList.Clear();
-					JsonData rows17 = jsonData["rows"];
-					for (int i = 0; i < rows17.Count; i++) {
-						JsonData row = rows17[i];
+					JsonData dailyMissionRows = jsonData["rows"];
+					for (int i = 0; i < dailyMissionRows.Count; i++) {
+						JsonData row = dailyMissionRows[i];
 						int missionIndex = int.Parse((string)row["index"]);
 						int complete = int.Parse((string)row["complete"]);
 						DailyMissionInfo dailyMission = new DailyMissionInfo();
@@ -1930,9 +1930,9 @@ public class ZombieServer : MonoBehaviour
 					break;
 				// 목장에서 퐁퐁 한 정보
 				case "getWakeupSendInfos":
-					JsonData rows27 = jsonData["rows"];
-					for (int i = 0; i < rows27.Count; i++) {
-						JsonData row = rows27[i];
+					JsonData wakeupRows = jsonData["rows"];
+					for (int i = 0; i < wakeupRows.Count; i++) {
+						JsonData row = wakeupRows[i];
 						string gameId3 = (string)row["recv_gameid"];
 						if (allPlayers.ContainsKey(gameId3)) {
 							allPlayers[gameId3].wakeup_time = (string)row["send_datetime"];
@@ -1941,9 +1941,9 @@ public class ZombieServer : MonoBehaviour
 					break;
 				// 마지막으로 초대한사람 정보
 				case "getInviteInfos":
-					JsonData rows28 = jsonData["rows"];
-					for (int i = 0; i < rows28.Count; i++) {
-						JsonData row = rows28[i];
+					JsonData inviteRows = jsonData["rows"];
+					for (int i = 0; i < inviteRows.Count; i++) {
+						JsonData row = inviteRows[i];
 						string gameId3 = (string)row["recv_gameid"];
 						if (allPlayers.ContainsKey(gameId3)) {
 							string lastInviteSendTime = (string)row["send_datetime"];
@@ -2027,9 +2027,9 @@ public class ZombieServer : MonoBehaviour
 				// 우편 목록
 				case "recvMail":
 					messageList.Clear();
-					JsonData rows37 = jsonData["rows"];
-					for (int i = 0; i < rows37.Count; i++) {
-						JsonData row = rows37[i];
+					JsonData mailRows = jsonData["rows"];
+					for (int i = 0; i < mailRows.Count; i++) {
+						JsonData row = mailRows[i];
 						MessageInfo message = new MessageInfo();
 						message.message_id = int.Parse((string)row["mail_id"]);
 						message.sender_id = (string)row["send_game_id"];
@@ -2044,9 +2044,9 @@ public class ZombieServer : MonoBehaviour
 					break;
 				// 우편 수령 완료
 				case "confirmMail":
-					JsonData rows38 = jsonData["rows"];
-					for (int i = 0; i < rows38.Count; i++) {
-						JsonData row = rows38[i];
+					JsonData confirmedMailRows = jsonData["rows"];
+					for (int i = 0; i < confirmedMailRows.Count; i++) {
+						JsonData row = confirmedMailRows[i];
 						int messageId = int.Parse((string)row["mailid"]);
 						int mainType = int.Parse((string)row["main_type"]);
 						int subType = int.Parse((string)row["sub_type"]);
