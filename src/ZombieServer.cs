@@ -1049,8 +1049,8 @@ public class ZombieServer : MonoBehaviour
 						if (blockString != "") {
 						
 							GameObject go = Resources.Load("GUI/UI AlertNotice") as GameObject;
-							GameObject go2 = Instantiate(go, go.transform.position, go.transform.rotation) as GameObject;
-							UIAlertNotice obj = go2.GetComponent<UIAlertNotice>();
+							GameObject alertObject = Instantiate(go, go.transform.position, go.transform.rotation) as GameObject;
+							UIAlertNotice obj = alertObject.GetComponent<UIAlertNotice>();
 							
 							obj.Show(Localization.instance.Get("Announcement"), blockString, UIAlertNotice.Mode.TwoButton, Localization.instance.Get("OK"), Localization.instance.Get("Inquire"));
 							obj.onClickTwoButton1 = Application.Quit;
@@ -1136,16 +1136,16 @@ public class ZombieServer : MonoBehaviour
 					if (scoreRows.Count > 0) {
 						for (int i = 0; i < scoreRows.Count; i++) {
 							JsonData row = scoreRows[i];
-							string gameId2 = (string)row["gameid"];
-							if (allPlayers.ContainsKey(gameId2)) {
-								PlayerInfo player2 = allPlayers[gameId2];							
-								player2.point = int.Parse((string)row["score"]);
-								player2.lastweek_point = int.Parse((string)row["lastweek_score"]);
-								if (player2.message_blocked) {
-									player2.is_refusal = true;
+							string playerId = (string)row["gameid"];
+							if (allPlayers.ContainsKey(playerId)) {
+								PlayerInfo player = allPlayers[playerId];							
+								player.point = int.Parse((string)row["score"]);
+								player.lastweek_point = int.Parse((string)row["lastweek_score"]);
+								if (player.message_blocked) {
+									player.is_refusal = true;
 								}
 								else {
-									player2.is_refusal = (int.Parse((string)row["ignore_recvdisk"]) != 0) ? true : false;
+									player.is_refusal = (int.Parse((string)row["ignore_recvdisk"]) != 0) ? true : false;
 								}
 							}
 						}
@@ -1175,9 +1175,9 @@ public class ZombieServer : MonoBehaviour
 					if (diskSendRows.Count > 0) {
 						for (int i = 0; i < diskSendRows.Count; i++) {
 							JsonData row = diskSendRows[i];
-							string recvId2 = (string)row["recv_gameid"];
-							if (allPlayers.ContainsKey(recvId2)) {
-								allPlayers[recvId2].recv_time = (string)row["send_datetime"];
+							string receiverId = (string)row["recv_gameid"];
+							if (allPlayers.ContainsKey(receiverId)) {
+								allPlayers[receiverId].recv_time = (string)row["send_datetime"];
 							}
 						}
 					}
@@ -1187,10 +1187,10 @@ public class ZombieServer : MonoBehaviour
 					JsonData refusalRows = jsonData["rows"];
 					for (int i = 0; i < refusalRows.Count; i++) {
 						JsonData row = refusalRows[i];
-						string gameId4 = (string)row["gameid"];
-						if (allPlayers.ContainsKey(gameId4)) {
+						string playerId = (string)row["gameid"];
+						if (allPlayers.ContainsKey(playerId)) {
 							int ignore = int.Parse((string)row["ignore_recvdisk"]);
-							allPlayers[gameId4].is_refusal = (ignore == 0) ? false : true;
+							allPlayers[playerId].is_refusal = (ignore == 0) ? false : true;
 						}
 					}
 					break;
@@ -1265,10 +1265,10 @@ public class ZombieServer : MonoBehaviour
 					JsonData sentrygunRows = jsonData["rows"];
 					for (int i = 0; i < sentrygunRows.Count; i++) {
 						JsonData row = sentrygunRows[i];
-						int id2 = int.Parse((string)row["id"]);
-						int sentryIndex2 = int.Parse((string)row["index"]);
-						int sentryLevel2 = int.Parse((string)row["level"]);
-						sentrygunList.Add(new OwnedSentrygun(id2, sentryIndex2, sentryLevel2));
+						int sentrygunId = int.Parse((string)row["id"]);
+						int sentrygunIndex = int.Parse((string)row["index"]);
+						int sentrygunLevel = int.Parse((string)row["level"]);
+						sentrygunList.Add(new OwnedSentrygun(sentrygunId, sentrygunIndex, sentrygunLevel));
 					}
 					IncreaseRequestCount();
 					break;
@@ -1382,7 +1382,7 @@ public class ZombieServer : MonoBehaviour
 					break;
 				// 소비 아이템 사용(Battle)
 				case "useConsumable":
-					int consumableCount2 = int.Parse((string)jsonData["count"]);
+					int remainingCount = int.Parse((string)jsonData["count"]);
 
 					{
 						StringBuilder sb = new StringBuilder();
@@ -1393,7 +1393,7 @@ public class ZombieServer : MonoBehaviour
 						json.WritePropertyName("consumableIndex");
 						json.Write( lastUsedConsumable );	
 						json.WritePropertyName("consumableCount");
-						json.Write( consumableCount2 );	
+						json.Write( remainingCount );	
 						json.WriteObjectEnd();
 						PelviMex.Log(5, 2, localUser.user_id, sb.ToString() ); //소비아이템사용
 					}
@@ -1514,9 +1514,9 @@ public class ZombieServer : MonoBehaviour
 							onFailReinforce();
 						}
 					} else {
-						OwnedSentrygun owner = GetOwendSentrygun(reinforceSentrygunId);
-						if (owner != null) {
-							owner.level = reinforceLevel;
+						OwnedSentrygun ownedSentrygun = GetOwendSentrygun(reinforceSentrygunId);
+						if (ownedSentrygun != null) {
+							ownedSentrygun.level = reinforceLevel;
 						}
 						if (onCompleteReinforceSentrygun != null) {
 							onCompleteReinforceSentrygun();
@@ -1596,10 +1596,10 @@ public class ZombieServer : MonoBehaviour
 					int characterIndex = int.Parse((string)jsonData["index"]);
 					int characterLevel = int.Parse((string)jsonData["level"]);
 				
-					OwnedCharacter owner2 = instance.GetOwendCharacter(characterIndex);
-					if (owner2 != null) {
-						owner2.level = characterLevel;
-						UINotice.instance.Show(Localization.instance.Get("Announcement"), string.Format("{0}\n{1}", Localization.instance.Get("Level" + (owner2.level - 1) % 4), (string.Format("\n" + Localization.instance.Get("LevelBonus"), owner2.level))), UINotice.Mode.OK);
+					OwnedCharacter ownedCharacter = instance.GetOwendCharacter(characterIndex);
+					if (ownedCharacter != null) {
+						ownedCharacter.level = characterLevel;
+						UINotice.instance.Show(Localization.instance.Get("Announcement"), string.Format("{0}\n{1}", Localization.instance.Get("Level" + (ownedCharacter.level - 1) % 4), (string.Format("\n" + Localization.instance.Get("LevelBonus"), ownedCharacter.level))), UINotice.Mode.OK);
 					}
 					Messenger.Broadcast("UpdateMoneyUI", MessengerMode.DONT_REQUIRE_LISTENER);
 					Messenger.Broadcast("UpdateShopCharacter", MessengerMode.DONT_REQUIRE_LISTENER);
@@ -1918,9 +1918,9 @@ public class ZombieServer : MonoBehaviour
 					
 					for (int i = 0; i < sleepingPlayers.Count; i++) {
 						JsonData player = sleepingPlayers[i];
-						string gameId3 = (string)player["gameid"];
-						if (allPlayers.ContainsKey(gameId3)) {
-							allPlayers[gameId3].sleeping = true;
+						string playerId = (string)player["gameid"];
+						if (allPlayers.ContainsKey(playerId)) {
+							allPlayers[playerId].sleeping = true;
 						}
 					}
 
@@ -1933,9 +1933,9 @@ public class ZombieServer : MonoBehaviour
 					JsonData wakeupRows = jsonData["rows"];
 					for (int i = 0; i < wakeupRows.Count; i++) {
 						JsonData row = wakeupRows[i];
-						string gameId3 = (string)row["recv_gameid"];
-						if (allPlayers.ContainsKey(gameId3)) {
-							allPlayers[gameId3].wakeup_time = (string)row["send_datetime"];
+						string receiverId = (string)row["recv_gameid"];
+						if (allPlayers.ContainsKey(receiverId)) {
+							allPlayers[receiverId].wakeup_time = (string)row["send_datetime"];
 						}
 					}
 					break;
@@ -1944,10 +1944,10 @@ public class ZombieServer : MonoBehaviour
 					JsonData inviteRows = jsonData["rows"];
 					for (int i = 0; i < inviteRows.Count; i++) {
 						JsonData row = inviteRows[i];
-						string gameId3 = (string)row["recv_gameid"];
-						if (allPlayers.ContainsKey(gameId3)) {
+						string receiverId = (string)row["recv_gameid"];
+						if (allPlayers.ContainsKey(receiverId)) {
 							string lastInviteSendTime = (string)row["send_datetime"];
-							allPlayers[gameId3].recv_time = lastInviteSendTime;
+							allPlayers[receiverId].recv_time = lastInviteSendTime;
 						}
 					}
 					Messenger.Broadcast("RefreshInviteList", MessengerMode.DONT_REQUIRE_LISTENER);
@@ -2010,8 +2010,8 @@ public class ZombieServer : MonoBehaviour
 					if (infectionId > 0) {
 						string sendGameId = (string)jsonData["send_game_id"];
 						string message = (string)jsonData["message"];
-						int characterIndex2 = int.Parse((string)jsonData["character_index"]);
-						Messenger<string, string, int>.Broadcast("SpawnZombiePlayer", sendGameId, message, characterIndex2, MessengerMode.DONT_REQUIRE_LISTENER);
+						int senderCharacterIndex = int.Parse((string)jsonData["character_index"]);
+						Messenger<string, string, int>.Broadcast("SpawnZombiePlayer", sendGameId, message, senderCharacterIndex, MessengerMode.DONT_REQUIRE_LISTENER);
 					}
 					else {
 						Messenger.Broadcast("DisableInfection", MessengerMode.DONT_REQUIRE_LISTENER);
@@ -2063,9 +2063,9 @@ public class ZombieServer : MonoBehaviour
 							string[] split = data.Split(',');
 							int mailConsumableIndex = int.Parse(split[0]);
 							int mailConsumableCount = int.Parse(split[1]);
-							OwnedConsumable ownedConsumable2 = GetOwnedConsumable(mailConsumableIndex);
-							if (ownedConsumable2 != null) {
-								ownedConsumable2.count += mailConsumableCount;
+							OwnedConsumable ownedMailConsumable = GetOwnedConsumable(mailConsumableIndex);
+							if (ownedMailConsumable != null) {
+								ownedMailConsumable.count += mailConsumableCount;
 							} else {
 								consumableList.Add(mailConsumableIndex, new OwnedConsumable(mailConsumableIndex, mailConsumableCount));
 							}
