@@ -52,8 +52,8 @@ public class PelviMex : MonoBehaviour {
 				requestStream.Write(data, 0, data.Length);
 			}
 			
-			webRequest.BeginGetResponse (delegate(IAsyncResult result2) {
-				using (HttpWebResponse webResponse = webRequest.EndGetResponse(result2) as HttpWebResponse)
+			webRequest.BeginGetResponse (delegate(IAsyncResult responseResult) {
+				using (HttpWebResponse webResponse = webRequest.EndGetResponse(responseResult) as HttpWebResponse)
 				{
 				}
 			}, null);
