@@ -11,7 +11,7 @@ using UnityEngine;
 public class DataStorage {
 
 	public static T LoadData<T> (string key) {
-		if (PlayerPrefs.HasKey(key) == true) {
+		if (PlayerPrefs.HasKey(key)) {
 			XmlSerializer xs = new XmlSerializer(typeof(T));
 			StringReader reader = new StringReader(PlayerPrefs.GetString(key));
 			T source = (T)xs.Deserialize(reader);

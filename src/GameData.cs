@@ -53,7 +53,7 @@ public static class GameData
 	{
         // _isLoaded turns true only after every section has parsed. An exception anywhere leaves
         // it false, with the tables partly filled.
-        if (_isLoaded == true)
+        if (_isLoaded)
         {
             return;
         }

@@ -56,7 +56,7 @@ public class Login : MonoBehaviour
 		{
 		if (Application.platform == RuntimePlatform.Android)
 			{
-			if (Input.GetKeyDown (KeyCode.Escape) == true) 
+			if (Input.GetKeyDown (KeyCode.Escape)) 
 				{	
 				UINotice.instance.Show (Localization.instance.Get ("Announcement"), Localization.instance.Get ("ApplicationExit"), UINotice.Mode.YesNo);
 				UINotice.instance.onClickYes = ApplicationQuit;

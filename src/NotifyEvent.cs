@@ -44,7 +44,7 @@ public class NotifyEvent : MonoBehaviour {
 			if (result) break;
 		}
 		
-		if (result == false) {
+		if (!result) {
 			Destroy(gameObject);
 		}
 	}

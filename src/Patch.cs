@@ -99,7 +99,7 @@ public class Patch : MonoBehaviour
 			string localPath = Application.persistentDataPath + "/" + fileNames[i];
 
 			// check exist file
-			if(File.Exists(localPath) == true)
+			if(File.Exists(localPath))
 			{
 				string crcURL = Path.ChangeExtension(baseURL + fileNames[i], "crc");
 				WWW www = new WWW(crcURL);
@@ -107,7 +107,7 @@ public class Patch : MonoBehaviour
 
 				if(www.error == null)
 				{
-					if(MD5Crypto.CompareMD5(MD5Crypto.MakeMD5(localPath), www.bytes) == false)
+					if(!MD5Crypto.CompareMD5(MD5Crypto.MakeMD5(localPath), www.bytes))
 					{
 						Debug.Log("unmatch MD5=" + fileNames[i]);
 						downloadList.Add(baseURL + fileNames[i]);
@@ -139,7 +139,7 @@ public class Patch : MonoBehaviour
 			Messenger<string>.Broadcast("SetTextState", string.Format(Localization.instance.Get("PatchText02"), i + 1, downloadList.Count), MessengerMode.DONT_REQUIRE_LISTENER);
 
 			WWW www = new WWW(downloadList[i]);
-			while(www.isDone == false)
+			while(!www.isDone)
 			{
 				yield return www;
 			}

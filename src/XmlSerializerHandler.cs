@@ -61,7 +61,7 @@ public class XmlSerializerHandler<T> where T : class
     // Xml에서 객체 읽기
     public static T LoadFromXML(string filename, Encoding encoding)
     {
-        if (File.Exists(filename) == false)
+        if (!File.Exists(filename))
         {
             return null;
         }
@@ -77,7 +77,7 @@ public class XmlSerializerHandler<T> where T : class
         TextWriter writer = new StringWriter();
 
         // 저장..
-        if (SaveToXML(writer, data) == false)
+        if (!SaveToXML(writer, data))
             return null;
 
         // 값 반환

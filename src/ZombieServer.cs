@@ -202,7 +202,7 @@ public class ZombieServer : MonoBehaviour
 		if (val == -1) {
 			isEnablePush = true;
 		} else {
-			isEnablePush = (val > 0) ? true : false;
+			isEnablePush = val > 0;
 		}
 		
 		_connecting = Instantiate(Resources.Load("GUI/UI Connecting")) as GameObject;
@@ -263,7 +263,7 @@ public class ZombieServer : MonoBehaviour
 		}
 		
 		File.WriteAllBytes(certificationPath, textAsset.bytes);
-		if (File.Exists(certificationPath) == false) {
+		if (!File.Exists(certificationPath)) {
 			Debug.Log("not found Certification.");
 			return;
 		}
@@ -479,7 +479,7 @@ public class ZombieServer : MonoBehaviour
 				}
 			}
 			
-			if (_isGameOpened == false) {
+			if (!_isGameOpened) {
 				RequestGameOpen();
 			}
 		}
@@ -602,7 +602,7 @@ public class ZombieServer : MonoBehaviour
 	}
 	
 	public void RequestSetupRefusal() {
-		_requestor.GetAsync(string.Format("apitype=sendRefusal&sessionid={0}&is_ignore={1}", _sessionId, (localUser.is_refusal==false) ? 1 : 0), true, 5f, RetryType.ShowInfinity);
+		_requestor.GetAsync(string.Format("apitype=sendRefusal&sessionid={0}&is_ignore={1}", _sessionId, !localUser.is_refusal ? 1 : 0), true, 5f, RetryType.ShowInfinity);
 	}
 	
 	public void RequestRecvDailyMission() {
@@ -1126,7 +1126,7 @@ public class ZombieServer : MonoBehaviour
 							player.is_refusal = true;
 						}
 						else {
-							player.is_refusal = (int.Parse((string)jsonData["ignore_recvdisk"]) != 0) ? true : false;
+							player.is_refusal = int.Parse((string)jsonData["ignore_recvdisk"]) != 0;
 						}
 					}
 					break;
@@ -1145,7 +1145,7 @@ public class ZombieServer : MonoBehaviour
 									player.is_refusal = true;
 								}
 								else {
-									player.is_refusal = (int.Parse((string)row["ignore_recvdisk"]) != 0) ? true : false;
+									player.is_refusal = int.Parse((string)row["ignore_recvdisk"]) != 0;
 								}
 							}
 						}
@@ -1190,13 +1190,13 @@ public class ZombieServer : MonoBehaviour
 						string playerId = (string)row["gameid"];
 						if (allPlayers.ContainsKey(playerId)) {
 							int ignore = int.Parse((string)row["ignore_recvdisk"]);
-							allPlayers[playerId].is_refusal = (ignore == 0) ? false : true;
+							allPlayers[playerId].is_refusal = ignore != 0;
 						}
 					}
 					break;
 				// 수신차단 설정
 				case "sendRefusal":
-					localUser.is_refusal = (int.Parse((string)jsonData["is_ignore"]) == 0) ? false : true;
+					localUser.is_refusal = int.Parse((string)jsonData["is_ignore"]) != 0;
 					if (onCompleteRefusal != null) 
 						onCompleteRefusal();
 					break;
@@ -1676,7 +1676,7 @@ public class ZombieServer : MonoBehaviour
 						int complete = int.Parse((string)row["complete"]);
 						DailyMissionInfo dailyMission = new DailyMissionInfo();
 						dailyMission.index = missionIndex;
-						dailyMission.isComplete = (complete != 0) ? true : false;
+						dailyMission.isComplete = complete != 0;
 						dailyMissionList.Add(dailyMission);
 					}
 					break;
@@ -1829,7 +1829,7 @@ public class ZombieServer : MonoBehaviour
 							UINotice.instance.Show(Localization.instance.Get("Announcement"), Localization.instance.Get("IgnoredRecieveDisk"), UINotice.Mode.OK);
 						} else {
 							user.recv_time = (string)jsonData["recv_time"];
-							if (user.message_blocked == false) {
+							if (!user.message_blocked) {
 								Kakao.instance.onCompleteSendMessage = null;
 								Kakao.instance.RequestSendMessage(id, string.Format(Localization.instance.Get("KakaoSendDiskMessage"), localUser.nickname));
 							}
@@ -1849,7 +1849,7 @@ public class ZombieServer : MonoBehaviour
 							UINotice.instance.Show(Localization.instance.Get("Announcement"), Localization.instance.Get("IgnoredWakeup"), UINotice.Mode.OK);
 						} else {
 							user.wakeup_time = (string)jsonData["recv_time"];
-							if (user.message_blocked == false) {
+							if (!user.message_blocked) {
 								string kakaoWakeupMessage = "KakaoSendWakeupMessage";
 								if ((saleFlag & 2048) > 0) {
 									kakaoWakeupMessage += "Event";
@@ -1997,7 +1997,7 @@ public class ZombieServer : MonoBehaviour
 				case "sendInfection":
 					string sendId = (string)jsonData["recv_id"];
 					if (allPlayers.ContainsKey(sendId)) {
-						if (allPlayers[sendId].message_blocked == false) {
+						if (!allPlayers[sendId].message_blocked) {
 							Kakao.instance.onCompleteSendMessage = null;
 							Kakao.instance.RequestSendMessage(sendId, string.Format(Localization.instance.Get("KakaoInfectionMessage"), localUser.nickname));
 						}
@@ -2280,7 +2280,7 @@ public class ZombieServer : MonoBehaviour
 	
 	#region PROPERTIES_CS
 	public bool isRelay {
-		get { return (_relayedCharacter == 0) ? false : true; }
+		get { return _relayedCharacter != 0; }
 	}
 	
 	public int selectedCharacter {
