@@ -83,7 +83,7 @@ public class ZombieServer : MonoBehaviour
 
 	[HideInInspector]public List<SurvivalPlayer> survivalLeagueList = new List<SurvivalPlayer>();
 	[HideInInspector]public List<SurvivalPlayer> survivalTotalList = new List<SurvivalPlayer>();
-	[HideInInspector]public List<SurvivalPlayer>[] survivalList = new List<SurvivalPlayer>[2];
+	[HideInInspector]public List<SurvivalPlayer>[] survivalList = new List<SurvivalPlayer>[(int)SurvivalRank.max];
 
 	[HideInInspector]public int totalInviteCount;
 	[HideInInspector]public int todayInviteCount;
@@ -184,8 +184,8 @@ public class ZombieServer : MonoBehaviour
 		if (Application.platform == RuntimePlatform.IPhonePlayer) {
 			_storeType = "appstore";
 		}
-		survivalList[0] = survivalLeagueList;
-		survivalList[1] = survivalTotalList;
+		survivalList[(int)SurvivalRank.league] = survivalLeagueList;
+		survivalList[(int)SurvivalRank.total] = survivalTotalList;
 	}
 	
 	private void Start() {
@@ -997,7 +997,7 @@ public class ZombieServer : MonoBehaviour
 				
 					int dailyCash = int.Parse((string)jsonData["dailycash"]);
 					if (dailyCash > 0) {
-						eventFlag |= 2;
+						eventFlag |= (int)EventFlag.DailyCash;
 						
 						StringBuilder sb = new StringBuilder();
 						LitJson.JsonWriter json = new LitJson.JsonWriter( sb );		
@@ -1010,7 +1010,7 @@ public class ZombieServer : MonoBehaviour
 				
 					serverReturnWakeupReward = int.Parse((string)jsonData["return_user_reward"]);
 					if (serverReturnWakeupReward > 0) {
-						eventFlag |= 128;
+						eventFlag |= (int)EventFlag.WakeupReward;
 					}
 				
 					Fenreto.instance.HideBanner();
@@ -1090,7 +1090,7 @@ public class ZombieServer : MonoBehaviour
 				case "recvNotice":
 					JsonData rows = jsonData["rows"];
 					if (rows.Count > 0) {
-						eventFlag |= 8;
+						eventFlag |= (int)EventFlag.MainNotice;
 					
 						for (int i = 0; i < rows.Count; i++) {
 							JsonData row = rows[i];
@@ -1152,7 +1152,7 @@ public class ZombieServer : MonoBehaviour
 					}
 					int serverEvent = int.Parse((string)jsonData["is_recv_reward"]);
 					if (serverEvent == 1) {
-						eventFlag |= 16;
+						eventFlag |= (int)EventFlag.LastRankingReward;
 					}
 					SortAppPlayerByPoint();
 					break;
@@ -1247,13 +1247,13 @@ public class ZombieServer : MonoBehaviour
 						characterList.Add(owned.index, owned);
 						
 						if( owned.index == 104 ) {
-							saleFlag &= ~4;
+							saleFlag &= ~(int)SaleFlag.GiantKing;
 							Messenger.Broadcast("UpdateSaleFlag", MessengerMode.DONT_REQUIRE_LISTENER);
 						}else if( owned.index == 105 ) {
-							saleFlag &= ~512;
+							saleFlag &= ~(int)SaleFlag.Ballerina;
 							Messenger.Broadcast("UpdateSaleFlag", MessengerMode.DONT_REQUIRE_LISTENER);
 						}else if( owned.index == 106 ) {
-							saleFlag &= ~1024;
+							saleFlag &= ~(int)SaleFlag.KillerZap;
 							Messenger.Broadcast("UpdateSaleFlag", MessengerMode.DONT_REQUIRE_LISTENER);
 						}				
 					}
@@ -1556,13 +1556,13 @@ public class ZombieServer : MonoBehaviour
 					Messenger.Broadcast("UpdateShopCharacter", MessengerMode.DONT_REQUIRE_LISTENER);
 					
 					if( buyCharacterIndex == 104 ) {
-						saleFlag &= ~4;
+						saleFlag &= ~(int)SaleFlag.GiantKing;
 						Messenger.Broadcast("UpdateSaleFlag", MessengerMode.DONT_REQUIRE_LISTENER);
 					}else if( buyCharacterIndex == 105 ) {
-						saleFlag &= ~512;
+						saleFlag &= ~(int)SaleFlag.Ballerina;
 						Messenger.Broadcast("UpdateSaleFlag", MessengerMode.DONT_REQUIRE_LISTENER);
 					}else if( buyCharacterIndex == 106 ) {
-						saleFlag &= ~1024;
+						saleFlag &= ~(int)SaleFlag.KillerZap;
 						Messenger.Broadcast("UpdateSaleFlag", MessengerMode.DONT_REQUIRE_LISTENER);
 					}
 					
@@ -1851,7 +1851,7 @@ public class ZombieServer : MonoBehaviour
 							user.wakeup_time = (string)jsonData["recv_time"];
 							if (!user.message_blocked) {
 								string kakaoWakeupMessage = "KakaoSendWakeupMessage";
-								if ((saleFlag & 2048) > 0) {
+								if ((saleFlag & (int)SaleFlag.WakeupEvent) > 0) {
 									kakaoWakeupMessage += "Event";
 								}
 								Kakao.instance.RequestSendMessage(wakeupId, string.Format(Localization.instance.Get(kakaoWakeupMessage), localUser.nickname));
