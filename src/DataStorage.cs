@@ -14,12 +14,10 @@ public class DataStorage {
 		if (PlayerPrefs.HasKey(key)) {
 			XmlSerializer xs = new XmlSerializer(typeof(T));
 			StringReader reader = new StringReader(PlayerPrefs.GetString(key));
-			T source = (T)xs.Deserialize(reader);
-			return source;
+			return (T)xs.Deserialize(reader);
 		}
 		else {
-			T source = (T)Activator.CreateInstance(typeof(T));
-			return source;
+			return (T)Activator.CreateInstance(typeof(T));
 		}
 	}
 	public static void SaveData<T> (string key, T source) {

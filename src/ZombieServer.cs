@@ -2386,14 +2386,12 @@ public class ZombieServer : MonoBehaviour
 	#region ENCODE_BASE64
 	public static string Base64Encode(string src) {
 		byte[] b = System.Text.Encoding.UTF8.GetBytes(src);
-		string s = Convert.ToBase64String(b);
-		return s;
+		return Convert.ToBase64String(b);
 	}
 
 	public static string Base64Decode(string src) {
 		byte[] b = Convert.FromBase64String(src);
-		string s = System.Text.Encoding.UTF8.GetString(b);
-		return s;
+		return System.Text.Encoding.UTF8.GetString(b);
 	}
 	#endregion
 	
