@@ -175,11 +175,11 @@ public class PlayerWeaponData {
 			get {				
 				// The last digit of the index picks the icon suffix; digits 7 and up use the
 				// shared "com" icon unless the character is 104, 108 or 109.
-				int selectedCharacterType = index%10;
-				string textIndex = selectedCharacterType.ToString();
+				int weaponSlot = index%10;
+				string textIndex = weaponSlot.ToString();
 				
 				//조/수/부/인/나 무기
-				if(selectedCharacterType>=7 && ZombieServer.instance.selectedCharacter != 104 && ZombieServer.instance.selectedCharacter != 108 && ZombieServer.instance.selectedCharacter != 109){
+				if(weaponSlot>=7 && ZombieServer.instance.selectedCharacter != 104 && ZombieServer.instance.selectedCharacter != 108 && ZombieServer.instance.selectedCharacter != 109){
 					return "com_10"+textIndex;
 				}
 				else{
