@@ -51,7 +51,7 @@ public class Player : Character {
 		base.Awake();
 		stateBlink = GetComponent<StateBlink>();
         statePowerful=GetComponent<StatePowerful>();
-		_smr = GetComponentInChildren<SkinnedMeshRenderer>() as SkinnedMeshRenderer;
+		_smr = GetComponentInChildren<SkinnedMeshRenderer>();
 		if(_smr != null) {
 			_defaultMaterial = _smr.material;
 		}

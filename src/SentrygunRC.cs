@@ -67,7 +67,7 @@ public class SentrygunRC : SentrygunElement {
             GameObject car = Resources.Load("Projectile/MiniCar") as GameObject;
             // (int)_direction scales both the 1.5 spawn offset and the facing, so the enum values
             // act as signed directions.
-            Transform temp = PoolManager.Pools["Projectile"].Spawn(car.transform, new Vector3(transform.position.x + (int)_direction * 1.5f, 0.01f, 0f), Quaternion.identity) as Transform;
+            Transform temp = PoolManager.Pools["Projectile"].Spawn(car.transform, new Vector3(transform.position.x + (int)_direction * 1.5f, 0.01f, 0f), Quaternion.identity);
 
             // The side only flips after a successful spawn; the timer resets either way.
             if (temp != null)
