@@ -44,7 +44,7 @@ public class ComboEffect : MonoBehaviour {
 		particleLight.SetActive(false);
 		
 		// The particles stop at once. The mirrorball stays active until OnHide deactivates it.
-		if (mirrorball.activeSelf == true) {
+		if (mirrorball.activeSelf) {
 			iTweenEvent.GetEvent(mirrorball, "Up").Play();
 		}
 	}

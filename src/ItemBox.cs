@@ -42,7 +42,7 @@ public class ItemBox : MonoBehaviour
 
     private void Update()
     {
-        if (isPickuped == true)
+        if (isPickuped)
         {
             // Waits for the pickup sound to finish before despawning, since despawning would cut
             // it off.

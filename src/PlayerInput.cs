@@ -54,7 +54,7 @@ public class PlayerInput : MonoBehaviour {
 		
         if (_player == null || _enableInput == false) return;
 		
-		if (_bPressedAttack == true) {
+		if (_bPressedAttack) {
 			_player.PlayAttack();
 		}
 	}

@@ -43,7 +43,7 @@ public class StageGuide : MonoBehaviour {
 	float _soundDelay = 0f;
 
 	void Update() {
-		if (obj.activeSelf == true) {
+		if (obj.activeSelf) {
 			_soundDelay += Time.deltaTime;
 
 			if (_soundDelay >= soundDelay) {
@@ -58,7 +58,7 @@ public class StageGuide : MonoBehaviour {
 	}
 	
 	void LateUpdate() {
-		if (obj.activeSelf == true) {
+		if (obj.activeSelf) {
 			if (ccPlayer != null) {
 				// The marker's center sits above the head by half its height plus offset. For
 				// example, y 0, height 2, extents.y 0.5 and offset 0.7 give y 3.2.
@@ -127,7 +127,7 @@ public class StageGuide : MonoBehaviour {
                 
                 // The first renderer replaces the zero box instead of merging with it, so the
                 // origin is not pulled into the result.
-                if (hasMeshRenderer == true) {
+                if (hasMeshRenderer) {
                 
                 	float minX = maxBounds.min.x;
                 	float minY = maxBounds.min.y;

@@ -29,7 +29,7 @@ public class UIStageButtonEMP : MonoBehaviour
 		{
 			Player p = player.GetComponent<Player>();
 			// A click while the player is missing or dead does nothing and keeps the count.
-			if(p == null || p.isDead == true) return;
+			if(p == null || p.isDead) return;
 
 			if(_empCount > 0)
 			{
