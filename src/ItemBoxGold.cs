@@ -18,7 +18,7 @@ public class ItemBoxGold : ItemBox
         // Consumable 400004 adds a configured bonus to every gold pickup; the constant must exist
         // in GameData.constantInts or the lookup throws.
         int amount = gold; int usedRandom = ZombieServer.instance.usedRandomConsumable;
-        if (usedRandom == 400004)
+        if (usedRandom == (int)RandomConsumableKey.Gold)
         {
             amount += GameData.constantInts[usedRandom.ToString()];
         }

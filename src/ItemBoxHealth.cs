@@ -11,7 +11,7 @@ public class ItemBoxHealth : ItemBox
         int heal = healValue;
         int usedRandom = ZombieServer.instance.usedRandomConsumable;
         // Consumable 400005 raises the heal amount by its configured constant.
-        if (usedRandom == 400005)
+        if (usedRandom == (int)RandomConsumableKey.HP)
         {
             heal += GameData.constantInts[usedRandom.ToString()];
         }

@@ -186,7 +186,7 @@ public class Player : Character {
 		animation["knife_attack_upper_0"].speed = _attackSpeed;
 		animation["knife_attack_upper_1"].speed = _attackSpeed;
 
-		if ( !ZombieServer.instance.isTutorial && !ZombieServer.instance.isRelay && ZombieServer.instance.UseConsumable( 200001 ) ) {
+		if ( !ZombieServer.instance.isTutorial && !ZombieServer.instance.isRelay && ZombieServer.instance.UseConsumable( (int)ConsumableKey.Shield ) ) {
 			itemShield = Instantiate( Resources.Load( "Particle/PS_Shield" ) ) as GameObject;
 			itemShield.transform.parent = cachedTransform;
 			itemShield.transform.localPosition = Vector3.zero;

@@ -49,7 +49,7 @@ public class SpawnDefaultItem : MonoBehaviour
 
             var ratio = item.ratio;
             // Consumable 400003 adds its configured constant to the weight of "Power" boxes.
-            if (usedRandom == 400003 && item.key == "Power")
+            if (usedRandom == (int)RandomConsumableKey.PowerRate && item.key == "Power")
             {
                 ratio += GameData.constantInts[usedRandom.ToString()];
             }

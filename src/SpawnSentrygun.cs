@@ -36,7 +36,7 @@ public class SpawnSentrygun : MonoBehaviour {
                     // In Survival mode a cart is also spawned, but only when consumable 200006 is
                     // successfully used.
                     if( go != null && ZombieServer.instance.gameMode == GameMode.Survival && 
-                        ZombieServer.instance.UseConsumable(200006)) {
+                        ZombieServer.instance.UseConsumable((int)ConsumableKey.SentrygunCart)) {
                         Instantiate (Resources.Load("Sentrygun/cart"));
                     }
                 }

@@ -61,11 +61,11 @@ public class SpawnWeaponItem : MonoBehaviour
                     var ratio = item.ratio;
                     // Consumables 400001 and 400002 add weight to "Minigun" and "Lasergun"
                     // respectively.
-                    if (usedRandom == 400001 && item.key == "Minigun")
+                    if (usedRandom == (int)RandomConsumableKey.MinigunRate && item.key == "Minigun")
                     {
                         ratio += GameData.constantInts[usedRandom.ToString()];
                     }
-                    else if (usedRandom == 400002 && item.key == "Lasergun")
+                    else if (usedRandom == (int)RandomConsumableKey.LasergunRate && item.key == "Lasergun")
                     {
                         ratio += GameData.constantInts[usedRandom.ToString()];
                     }

@@ -165,7 +165,7 @@ public class Stage : MonoBehaviour
         ZombieServer.instance.RequestUseRandomConsumable();
 
         //서버로부터 로드한 데이터로 소모품 사용 가능여부 결정
-        OwnedConsumable rivivalConsumable = ZombieServer.instance.GetOwnedConsumable(200002);
+        OwnedConsumable rivivalConsumable = ZombieServer.instance.GetOwnedConsumable((int)ConsumableKey.Revival);
         // Bit 1 of _revivalFlag means a revival consumable is owned. UseRivivalItem clears it
         // after it is spent.
         if (rivivalConsumable != null &&
@@ -177,7 +177,7 @@ public class Stage : MonoBehaviour
         if (ZombieServer.instance.GetOwendCharacterCount() > 1)
             _revivalFlag |= 2;
 
-        OwnedConsumable consumable = ZombieServer.instance.GetOwnedConsumable(200004);
+        OwnedConsumable consumable = ZombieServer.instance.GetOwnedConsumable((int)ConsumableKey.Bomb100);
         // Survival always starts with the scenario broadcast, even if consumable 200004 is owned.
         // The item popup is shown only in the other modes, and only when that item is owned.
         if (ZombieServer.instance.gameMode == GameMode.Survival)
@@ -359,7 +359,7 @@ public class Stage : MonoBehaviour
         }
 
         //슬로우 아이템 효과 적용
-        if (ZombieServer.instance.UseConsumable(200003))
+        if (ZombieServer.instance.UseConsumable((int)ConsumableKey.SlowCombo))
         {
             _useComboItem = true;
             _initComboTime += 1.0f;
@@ -714,12 +714,12 @@ public class Stage : MonoBehaviour
     private void UseEMP()
     {
         // A pending random consumable with this id is used first, so the owned EMP is not spent.
-        if (ZombieServer.instance.usedRandomConsumable == 400007)
+        if (ZombieServer.instance.usedRandomConsumable == (int)RandomConsumableKey.EMP)
         {
             ZombieServer.instance.usedRandomConsumable = 0;
             SpawnEMP();
         }
-        else if (ZombieServer.instance.UseConsumable(200005))
+        else if (ZombieServer.instance.UseConsumable((int)ConsumableKey.EMP))
         {
             SpawnEMP();
         }
@@ -754,7 +754,7 @@ public class Stage : MonoBehaviour
         {
             // Revive order: random consumable first, then the once-per-round revive for character
             // 103, then the revival popup if any flag bit is set, and only then the end screens.
-            if (ZombieServer.instance.usedRandomConsumable == 400006)
+            if (ZombieServer.instance.usedRandomConsumable == (int)RandomConsumableKey.Revival)
             {
                 EnableStage(true);
                 _player.SendMessage("Revive");
@@ -852,7 +852,7 @@ public class Stage : MonoBehaviour
     {
         // If the item cannot be used, the round ends with the normal result screen, even in
         // Survival.
-        if (ZombieServer.instance.UseConsumable(200002))
+        if (ZombieServer.instance.UseConsumable((int)ConsumableKey.Revival))
         {
             EnableStage(true);
             _player.SendMessage("Revive");
