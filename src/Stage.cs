@@ -566,7 +566,7 @@ public class Stage : MonoBehaviour
         _stageWave.SendMessage("SkipWave", GameData.skipWaveInfo.waveName, SendMessageOptions.DontRequireReceiver);
 
         if (_dailyMissionData != null &&
-            _dailyMissionData.missionType == 1)
+            _dailyMissionData.missionType == (int)MODE_TYPE.SCORE)
         {
             _missonValue.Set(_score.Get());
             Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());
@@ -628,15 +628,15 @@ public class Stage : MonoBehaviour
         {
             switch (_dailyMissionData.missionType)
             {
-                case 1:
+                case (int)MODE_TYPE.SCORE:
                     _missonValue.Set(_score.Get());
                     Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());   
                     break;
-                case 2:
+                case (int)MODE_TYPE.KILL:
                     _missonValue.Set(_killCount.Get());
                     Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());   
                     break;
-                case 3:
+                case (int)MODE_TYPE.COMBO:
                     _missonValue.Set(_maxComboCount.Get());
                     Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());   
                     break;
@@ -817,7 +817,7 @@ public class Stage : MonoBehaviour
 
         // A score mission is judged against the boosted score, not the raw one.
         if (_dailyMissionData != null &&
-            _dailyMissionData.missionType == 1)
+            _dailyMissionData.missionType == (int)MODE_TYPE.SCORE)
             _missonValue.Set(score);
 
         // 0 means no mission was completed. Otherwise the completed mission's index is passed on.
