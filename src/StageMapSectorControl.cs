@@ -282,11 +282,11 @@ public class StageMapSectorControl : MonoBehaviour {
 		
         // The view is centred midway between the player and the next trigger; for example, player
         // at 0 and trigger at 40 give centre 20 and size 20.
-        float nextCenter = Mathf.Abs(nextSectorTrigger.transform.position.x - player.transform.position.x ) * 0.5f;
-        float adjustCenter = player.transform.position.x + nextCenter;
+        float halfDistance = Mathf.Abs(nextSectorTrigger.transform.position.x - player.transform.position.x ) * 0.5f;
+        float adjustCenter = player.transform.position.x + halfDistance;
 
         // Clamping a value to the range 0 to itself returns the value unchanged.
-        float adjustSize = Mathf.Clamp(nextCenter, 0, nextCenter);
+        float adjustSize = Mathf.Clamp(halfDistance, 0, halfDistance);
 
         Messenger<float, float>.Broadcast("AdjustView", adjustCenter, adjustSize, MessengerMode.DONT_REQUIRE_LISTENER);
         Messenger<float, float, float>.Broadcast("ViewBound", adjustCenter, adjustSize, adjustSize, MessengerMode.DONT_REQUIRE_LISTENER);		
@@ -299,9 +299,9 @@ public class StageMapSectorControl : MonoBehaviour {
     {
         float first =  sectors[currentSector].centerTrigger.gameObject.transform.position.x;
         float next = sectors[currentSector+1].centerTrigger.gameObject.transform.position.x;
-        float ff = Mathf.Abs(first - next);
+        float sectorDistance = Mathf.Abs(first - next);
 
-        Messenger<float, float, float>.Broadcast("ViewBound", first, ff, 0f, MessengerMode.DONT_REQUIRE_LISTENER);
+        Messenger<float, float, float>.Broadcast("ViewBound", first, sectorDistance, 0f, MessengerMode.DONT_REQUIRE_LISTENER);
 
         float minX =  sectors[0].centerTrigger.transform.position.x;
         float maxX = sectors[sectors.Length-1].centerTrigger.transform.position.x;
@@ -336,13 +336,13 @@ public class StageMapSectorControl : MonoBehaviour {
             float size = AdjustViewSize(center, 0f);					
             // On the last sector the previous sector is used to measure the view bound's width.
             int nextIndex = (currentSector+1)<(sectors.Length) ? (currentSector+1) : (currentSector-1);
-            float nextsize = sectors[nextIndex].centerTrigger.transform.position.x;
-            float ff = Mathf.Abs(center - nextsize);
+            float nextCenter = sectors[nextIndex].centerTrigger.transform.position.x;
+            float sectorDistance = Mathf.Abs(center - nextCenter);
             Messenger<float, float>.Broadcast("AdjustView", center, size, MessengerMode.DONT_REQUIRE_LISTENER);
             // REQUIRE_LISTENER makes this broadcast fail if no listener, such as StageModeBoss, is
             // registered.
             Messenger.Broadcast("StartNextRound", MessengerMode.REQUIRE_LISTENER);
-            Messenger<float, float, float>.Broadcast("ViewBound", center, ff, 0f, MessengerMode.DONT_REQUIRE_LISTENER);
+            Messenger<float, float, float>.Broadcast("ViewBound", center, sectorDistance, 0f, MessengerMode.DONT_REQUIRE_LISTENER);
             break;
         }
     }
