@@ -192,8 +192,7 @@ public class StageMapSectorControl : MonoBehaviour {
         port.x = 0;
         Vector3 world = Camera.main.ViewportToWorldPoint(port);
         float halfForPlayer = Camera.main.transform.position.x - world.x;
-        float ff = bound.extents.x - halfForPlayer;
-        return ff;
+        return bound.extents.x - halfForPlayer;
     }
 
 
