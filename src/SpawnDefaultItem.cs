@@ -91,8 +91,8 @@ public class SpawnDefaultItem : MonoBehaviour
                     WaveItemBox item = _root.GetItemBoxInfo(_spawnItems[i].key);
                     if (item != null)
                     {
-                        GameObject gameObject = Resources.Load(item.prefab) as GameObject;
-                        Transform spawnedObject = PoolManager.Pools["ItemBox"].Spawn(gameObject.transform);
+                        GameObject prefab = Resources.Load(item.prefab) as GameObject;
+                        Transform spawnedObject = PoolManager.Pools["ItemBox"].Spawn(prefab.transform);
                         if (spawnedObject != null)
                         {
                             // Spawns within _viewSize + 6 of the wave center; _viewSize stays 0
@@ -104,7 +104,7 @@ public class SpawnDefaultItem : MonoBehaviour
                             guideObject.GetComponent<UIItemGuide>().xPos = xPos;
 
                             spawnedObject.transform.position = new Vector3(xPos, 6.0f, -1.0f);
-                            spawnedObject.transform.rotation = gameObject.transform.rotation;
+                            spawnedObject.transform.rotation = prefab.transform.rotation;
                             spawnedObject.GetComponent<ItemBox>().itemGuide = guideObject.gameObject;
                         }
                     }

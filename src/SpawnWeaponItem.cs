@@ -51,11 +51,11 @@ public class SpawnWeaponItem : MonoBehaviour
         for (int i = 0; i < items.Length; ++i)
         {
             var item = items[i];
-            WaveItemBox root = _root.GetItemBoxInfo(item.key);
-            if (root != null)
+            WaveItemBox itemBox = _root.GetItemBoxInfo(item.key);
+            if (itemBox != null)
             {
                 // Only boxes whose "101" + typeCode code is in weaponList take part in the roll.
-                int resultCode = int.Parse(string.Concat("101", root.typeCode));
+                int resultCode = int.Parse(string.Concat("101", itemBox.typeCode));
                 if (ZombieServer.instance.weaponList.ContainsKey(resultCode))
                 {
                     var ratio = item.ratio;
@@ -133,8 +133,8 @@ public class SpawnWeaponItem : MonoBehaviour
                     WaveItemBox item = _root.GetItemBoxInfo(_spawnItems[i].key);
                     if (item != null)
                     {
-                        GameObject gameObject = Resources.Load(item.prefab) as GameObject;
-                        Transform spawnedObject = PoolManager.Pools["ItemBox"].Spawn(gameObject.transform);
+                        GameObject prefab = Resources.Load(item.prefab) as GameObject;
+                        Transform spawnedObject = PoolManager.Pools["ItemBox"].Spawn(prefab.transform);
                         if (spawnedObject != null)
                         {
                             float xPos = UnityEngine.Random.Range(_root.StageWaveCenter - (_viewSize + 6.0f), _root.StageWaveCenter + (_viewSize + 6.0f));
@@ -144,7 +144,7 @@ public class SpawnWeaponItem : MonoBehaviour
                             guideObject.GetComponent<UIItemGuide>().xPos = xPos;
 
                             spawnedObject.transform.position = new Vector3(xPos, 6.0f, -1.0f);
-                            spawnedObject.transform.rotation = gameObject.transform.rotation;
+                            spawnedObject.transform.rotation = prefab.transform.rotation;
                             spawnedObject.GetComponent<ItemBox>().itemGuide = guideObject.gameObject;
                         }
                     }
