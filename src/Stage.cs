@@ -423,16 +423,16 @@ public class Stage : MonoBehaviour
 
         openedPopup[(int)type] = false;
 
-        // bOpened ends up true only when none of the three popups is still open. Time resumes only
+        // allClosed ends up true only when none of the three popups is still open. Time resumes only
         // in that case.
-        bool bOpened = true;
+        bool allClosed = true;
         for (int i = 0; i < 3; ++i)
         {
             if (openedPopup[i])
-                bOpened = false;
+                allClosed = false;
         }
 
-        if (bOpened)
+        if (allClosed)
             Time.timeScale = 1f;
     }
 
@@ -821,9 +821,9 @@ public class Stage : MonoBehaviour
             _missonValue.Set(score);
 
         // 0 means no mission was completed. Otherwise the completed mission's index is passed on.
-        int dailyMissionInfo = 0;
+        int clearMission = 0;
         if (_dailyMissionInfo != null && _missonValue.Get() >= _dailyMissionData.missionValue)
-            dailyMissionInfo = _dailyMissionInfo.index;
+            clearMission = _dailyMissionInfo.index;
 
         GameObject inst = Instantiate(gmodePrefab[(int)ZombieServer.instance.gameMode].uiResult) as GameObject;
         inst.GetComponent<UIResult>().SetupRecord(score,
@@ -831,7 +831,7 @@ public class Stage : MonoBehaviour
                                                     _maxComboCount.Get(),
                                                     _stageGold.Get(),
                                                     (float)System.Math.Round(playTime, 2),
-                                                    dailyMissionInfo,
+                                                    clearMission,
                                                     isTimeBonus);
 
         // Once the result screen is showing, app pause and Escape no longer open the pause menu.
