@@ -7,19 +7,19 @@ public class UIStageTipBomb : MonoBehaviour
 	
 	void OnEnable()
 	{
-		Messenger<AssistType>.AddListener("UpdateAssistUI", ShowComboPanel);
+		Messenger<AssistType>.AddListener("UpdateAssistUI", UpdateAssistUI);
 	}
 	
 	void OnDisable()
 	{
-		Messenger<AssistType>.RemoveListener("UpdateAssistUI", ShowComboPanel);
+		Messenger<AssistType>.RemoveListener("UpdateAssistUI", UpdateAssistUI);
 	}
 	
 	/// <summary>
 	/// The tip fires once, the first time this level appears, and then this component disables
 	/// itself. Disabling does not remove the listener, because OnDisable does that.
 	/// </summary>
-	void ShowComboPanel(AssistType type)
+	void UpdateAssistUI(AssistType type)
 	{
 		if(type == level)
 		{
