@@ -45,8 +45,8 @@ public class ConsumableShield : MonoBehaviour
     private void Recovery(float ratio)
     {
         // Example: with defaultShield 100 and ratio 0.25, shield rises by 25, capped at 100.
-        float damage = defaultShield * ratio;
-        shield += (int)damage;
+        float amount = defaultShield * ratio;
+        shield += (int)amount;
         shield = (shield > defaultShield) ? defaultShield : shield;
 
         Messenger<float>.Broadcast("UpdateShieldUI", (float)shield / (float)defaultShield, MessengerMode.DONT_REQUIRE_LISTENER);

@@ -23,9 +23,9 @@ public class SentrygunElement : MonoBehaviour {
     {
         this.transform.Rotate(Vector3.up, defaultRotationY);
         SentrygunData sentrygunData = GameData.GetSentrygunData(this.index);
-        int idx = ZombieServer.instance.EquippedSentrygunLevel();
+        int level = ZombieServer.instance.EquippedSentrygunLevel();
         // Level n reads HP at n-1 (levels 0 and 1 both read the first entry), as subclasses read coolTime.
-        hp.initail = sentrygunData.hp[idx > 0 ? idx - 1 : 0];
+        hp.initail = sentrygunData.hp[level > 0 ? level - 1 : 0];
         ui = GetComponentInChildren<SentryGunUI>();
         ui.Hp.sliderValue = hp.ratio;
 
