@@ -17,7 +17,7 @@ public class StageDebugText : MonoBehaviour
         if (target)
         {
             Camera cam = NGUITools.FindCameraForLayer(target.layer);
-            Camera uiLayer = NGUITools.FindCameraForLayer(gameObject.layer);
+            Camera uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
             Vector3 fromPos = target.transform.position;
             
             // Anchors the text to the top-left corner of the target's BoxCollider, which the
@@ -27,7 +27,7 @@ public class StageDebugText : MonoBehaviour
             
             // Maps the world point through the viewport into the UI camera's space. Setting z to 0
             // keeps it on the UI plane.
-            Vector3 toPos = uiLayer.ViewportToWorldPoint(cam.WorldToViewportPoint(fromPos));
+            Vector3 toPos = uiCamera.ViewportToWorldPoint(cam.WorldToViewportPoint(fromPos));
             
             toPos.z = 0.0f;
             

@@ -13,14 +13,14 @@ public class StageGuide : MonoBehaviour {
 	
 	public float offset = 0.7f;
 	
-	Bounds bn;
+	Bounds objBounds;
 	
 	CharacterController ccPlayer;
 	
 	void Awake() {
 		// Measured once. Only the extents are used later, so where the object stands during Awake
 		// does not matter.
-		bn = ObjectMaxBounds(obj);
+		objBounds = ObjectMaxBounds(obj);
 		
 		Hide();
 	}
@@ -63,7 +63,7 @@ public class StageGuide : MonoBehaviour {
 				// The marker's center sits above the head by half its height plus offset. For
 				// example, y 0, height 2, extents.y 0.5 and offset 0.7 give y 3.2.
 				transform.position = new Vector3(ccPlayer.transform.position.x, 
-												ccPlayer.transform.position.y + ccPlayer.height + bn.extents.y + offset, 
+												ccPlayer.transform.position.y + ccPlayer.height + objBounds.extents.y + offset, 
 												ccPlayer.transform.position.z);
 			} else {
 				
