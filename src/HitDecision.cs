@@ -64,15 +64,15 @@ public class HitDecision {
 			}
 		}
 		
-		List<GameObject> temp = new List<GameObject>();
+		List<GameObject> candidates = new List<GameObject>();
 		for (int i = 0; i < tagetLayers.Count; i++) {
 			GameObject[] gos = GameObject.FindGameObjectsWithTag(tagetLayers[i]);
-			temp.InsertRange(temp.Count, gos);
+			candidates.InsertRange(candidates.Count, gos);
 		}
 		
 
 		if (count == -1) {
-			foreach (GameObject go in temp) {
+			foreach (GameObject go in candidates) {
 				float positionX = go.transform.position.x;
 				float radius = 0.0f;
 				Character character = go.GetComponent<Character>();
@@ -91,7 +91,7 @@ public class HitDecision {
 		else if (count == 1) {
 			GameObject hitObject = null;
 			float distance = float.MaxValue;
-			foreach (GameObject go in temp) {
+			foreach (GameObject go in candidates) {
 				float positionX = go.transform.position.x;
 				float radius = 0.0f;
 				Character character = go.GetComponent<Character>();
@@ -115,7 +115,7 @@ public class HitDecision {
 			}
 		}
 		else {
-			foreach (GameObject go in temp) {
+			foreach (GameObject go in candidates) {
 				float radius = 0.0f;
 				Character character = go.GetComponent<Character>();
 				if (character != null) {
