@@ -165,7 +165,7 @@ public class Stage : MonoBehaviour
         ZombieServer.instance.RequestUseRandomConsumable();
 
         //서버로부터 로드한 데이터로 소모품 사용 가능여부 결정
-        OwnedConsumable rivivalConsumable = ZombieServer.instance.GetOwnedConsumable(200002);
+        OwnedConsumable rivivalConsumable = ZombieServer.instance.GetOwnedConsumable((int)ConsumableKey.Revival);
         // Bit 1 of _revivalFlag means a revival consumable is owned. UseRivivalItem clears it
         // after it is spent.
         if (rivivalConsumable != null &&
@@ -177,7 +177,7 @@ public class Stage : MonoBehaviour
         if (ZombieServer.instance.GetOwendCharacterCount() > 1)
             _revivalFlag |= 2;
 
-        OwnedConsumable consumable = ZombieServer.instance.GetOwnedConsumable(200004);
+        OwnedConsumable consumable = ZombieServer.instance.GetOwnedConsumable((int)ConsumableKey.Bomb100);
         // Survival always starts with the scenario broadcast, even if consumable 200004 is owned.
         // The item popup is shown only in the other modes, and only when that item is owned.
         if (ZombieServer.instance.gameMode == GameMode.Survival)
@@ -359,7 +359,7 @@ public class Stage : MonoBehaviour
         }
 
         //슬로우 아이템 효과 적용
-        if (ZombieServer.instance.UseConsumable(200003))
+        if (ZombieServer.instance.UseConsumable((int)ConsumableKey.SlowCombo))
         {
             _useComboItem = true;
             _initComboTime += 1.0f;
@@ -423,16 +423,16 @@ public class Stage : MonoBehaviour
 
         openedPopup[(int)type] = false;
 
-        // bOpened ends up true only when none of the three popups is still open. Time resumes only
+        // allClosed ends up true only when none of the three popups is still open. Time resumes only
         // in that case.
-        bool bOpened = true;
+        bool allClosed = true;
         for (int i = 0; i < 3; ++i)
         {
             if (openedPopup[i])
-                bOpened = false;
+                allClosed = false;
         }
 
-        if (bOpened)
+        if (allClosed)
             Time.timeScale = 1f;
     }
 
@@ -566,7 +566,7 @@ public class Stage : MonoBehaviour
         _stageWave.SendMessage("SkipWave", GameData.skipWaveInfo.waveName, SendMessageOptions.DontRequireReceiver);
 
         if (_dailyMissionData != null &&
-            _dailyMissionData.missionType == 1)
+            _dailyMissionData.missionType == (int)MODE_TYPE.SCORE)
         {
             _missonValue.Set(_score.Get());
             Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());
@@ -628,15 +628,15 @@ public class Stage : MonoBehaviour
         {
             switch (_dailyMissionData.missionType)
             {
-                case 1:
+                case (int)MODE_TYPE.SCORE:
                     _missonValue.Set(_score.Get());
                     Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());   
                     break;
-                case 2:
+                case (int)MODE_TYPE.KILL:
                     _missonValue.Set(_killCount.Get());
                     Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());   
                     break;
-                case 3:
+                case (int)MODE_TYPE.COMBO:
                     _missonValue.Set(_maxComboCount.Get());
                     Messenger<int>.Broadcast("UpdateMission", _missonValue.Get());   
                     break;
@@ -714,12 +714,12 @@ public class Stage : MonoBehaviour
     private void UseEMP()
     {
         // A pending random consumable with this id is used first, so the owned EMP is not spent.
-        if (ZombieServer.instance.usedRandomConsumable == 400007)
+        if (ZombieServer.instance.usedRandomConsumable == (int)RandomConsumableKey.EMP)
         {
             ZombieServer.instance.usedRandomConsumable = 0;
             SpawnEMP();
         }
-        else if (ZombieServer.instance.UseConsumable(200005))
+        else if (ZombieServer.instance.UseConsumable((int)ConsumableKey.EMP))
         {
             SpawnEMP();
         }
@@ -754,7 +754,7 @@ public class Stage : MonoBehaviour
         {
             // Revive order: random consumable first, then the once-per-round revive for character
             // 103, then the revival popup if any flag bit is set, and only then the end screens.
-            if (ZombieServer.instance.usedRandomConsumable == 400006)
+            if (ZombieServer.instance.usedRandomConsumable == (int)RandomConsumableKey.Revival)
             {
                 EnableStage(true);
                 _player.SendMessage("Revive");
@@ -817,13 +817,13 @@ public class Stage : MonoBehaviour
 
         // A score mission is judged against the boosted score, not the raw one.
         if (_dailyMissionData != null &&
-            _dailyMissionData.missionType == 1)
+            _dailyMissionData.missionType == (int)MODE_TYPE.SCORE)
             _missonValue.Set(score);
 
         // 0 means no mission was completed. Otherwise the completed mission's index is passed on.
-        int dailyMissionInfo = 0;
+        int clearMission = 0;
         if (_dailyMissionInfo != null && _missonValue.Get() >= _dailyMissionData.missionValue)
-            dailyMissionInfo = _dailyMissionInfo.index;
+            clearMission = _dailyMissionInfo.index;
 
         GameObject inst = Instantiate(gmodePrefab[(int)ZombieServer.instance.gameMode].uiResult) as GameObject;
         inst.GetComponent<UIResult>().SetupRecord(score,
@@ -831,7 +831,7 @@ public class Stage : MonoBehaviour
                                                     _maxComboCount.Get(),
                                                     _stageGold.Get(),
                                                     (float)System.Math.Round(playTime, 2),
-                                                    dailyMissionInfo,
+                                                    clearMission,
                                                     isTimeBonus);
 
         // Once the result screen is showing, app pause and Escape no longer open the pause menu.
@@ -852,7 +852,7 @@ public class Stage : MonoBehaviour
     {
         // If the item cannot be used, the round ends with the normal result screen, even in
         // Survival.
-        if (ZombieServer.instance.UseConsumable(200002))
+        if (ZombieServer.instance.UseConsumable((int)ConsumableKey.Revival))
         {
             EnableStage(true);
             _player.SendMessage("Revive");
