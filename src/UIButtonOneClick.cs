@@ -28,9 +28,9 @@ public class UIButtonOneClick : MonoBehaviour {
                 // message too.
                 Transform[] transforms = target.GetComponentsInChildren<Transform>();
                 for(int i = 0, imax = transforms.Length; i < imax; ++i) {
-                    Transform t2 = transforms[i];
+                    Transform child = transforms[i];
                     // The clicked object is passed as the argument.
-                    t2.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+                    child.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
                 }
             }
             else {

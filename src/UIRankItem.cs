@@ -128,12 +128,12 @@ public class UIRankItem : MonoBehaviour
             }
             else
             {
-                DateTime time0 = Convert.ToDateTime(_info.recv_time);
-                DateTime time1 = ZombieServer.instance.currentTime;
+                DateTime recvTime = Convert.ToDateTime(_info.recv_time);
+                DateTime currentTime = ZombieServer.instance.currentTime;
 
                 // Cooldown check: with serverDiskTime 3600 and 1000 s since recv_time, the button
                 // stays off and counts down from 2600 s.
-                TimeSpan timespan = time1 - time0;
+                TimeSpan timespan = currentTime - recvTime;
                 int remainTime = ZombieServer.instance.serverDiskTime;
 
                 if(timespan.TotalSeconds >= remainTime)
@@ -223,10 +223,10 @@ public class UIRankItem : MonoBehaviour
           
             if(!string.IsNullOrEmpty(_info.wakeup_time))
             {
-                DateTime time0 = Convert.ToDateTime(_info.wakeup_time);
-                DateTime time1 = ZombieServer.instance.currentTime;
+                DateTime wakeupTime = Convert.ToDateTime(_info.wakeup_time);
+                DateTime currentTime = ZombieServer.instance.currentTime;
 
-                TimeSpan t = time1 - time0;
+                TimeSpan t = currentTime - wakeupTime;
                 int remainTime = ZombieServer.instance.serverWakeupTime;
 
                 // Same cooldown rule as sending, measured from wakeup_time against
