@@ -33,9 +33,7 @@ public class UICharacterItem : MonoBehaviour
 
     void UpdateUI()
     {
-        // Despite the name, this is the selected character, not the owned set.
-        int ownedCharacter = ZombieServer.instance.selectedCharacter;
-        if (ownedCharacter == index)
+        if (ZombieServer.instance.selectedCharacter == index)
         {
             ribbon.spriteName = "ribbon_use";
             spriteButton.spriteName = "button_using";
