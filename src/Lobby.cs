@@ -296,8 +296,8 @@ public class Lobby : MonoBehaviour
 		{
 		// Found by exact object name in the active scene. Find skips inactive objects, so an
 		// already hidden tag yields null.
-		GameObject character = GameObject.Find ("EVent giant king sale");		
-		if( character )	character.SetActive(false);
+		GameObject saleTag = GameObject.Find ("EVent giant king sale");		
+		if( saleTag )	saleTag.SetActive(false);
 		}
 	
 	/// <summary>

@@ -121,7 +121,7 @@ public class UIInfoWeapon : MonoBehaviour
         {
 			// The callback is set before the request so the unlock animation can play when the buy
 			// completes.
-			ZombieServer.instance.onCompleteBuyWeapon = OnCompeteBuyWeapon;
+			ZombieServer.instance.onCompleteBuyWeapon = OnCompleteBuyWeapon;
             _item.OnSubmit();
         }
     }
@@ -138,7 +138,7 @@ public class UIInfoWeapon : MonoBehaviour
         Messenger.Broadcast("ShowPurchaseGoldUI", MessengerMode.DONT_REQUIRE_LISTENER);
     }
 
-    void OnCompeteBuyWeapon()
+    void OnCompleteBuyWeapon()
     {
         itemLockOpen.SetActive(true);
 

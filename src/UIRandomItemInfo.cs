@@ -28,10 +28,10 @@ public class UIRandomItemInfo : MonoBehaviour
 
 	void UpdateUI()
 	{
-		int count = ZombieServer.instance.ownedRandomConsumable;
-		if ( count > 0)
+		int itemIndex = ZombieServer.instance.ownedRandomConsumable;
+		if ( itemIndex > 0)
 		{
-			// The name key takes the owned count as its suffix.
+			// The name key takes the owned item's index as its suffix.
 			itemDesc.text = Localization.instance.Get("Name"+ZombieServer.instance.ownedRandomConsumable);
 			SetColorIn(ownedColor);
 
