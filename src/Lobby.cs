@@ -177,7 +177,7 @@ public class Lobby : MonoBehaviour
 			{
 			// GetKeyDown is true only on the frame the key goes down, so the notice is shown
 			// and onClickYes assigned once per press.
-			if (Input.GetKeyDown (KeyCode.Escape) == true) 
+			if (Input.GetKeyDown (KeyCode.Escape)) 
 				{	
 				UINotice.instance.Show (Localization.instance.Get ("Announcement"), Localization.instance.Get ("ApplicationExit"), UINotice.Mode.YesNo);
 				UINotice.instance.onClickYes = ApplicationQuit;
@@ -286,7 +286,7 @@ public class Lobby : MonoBehaviour
 		PlayTweenGroup (ranking, string.Empty, true);	
 
 		// The sale tag is hidden only once both character keys 102 and 103 are owned.
-		if(ZombieServer.instance.characterList.ContainsKey(102) == true && ZombieServer.instance.characterList.ContainsKey(103) == true)
+		if(ZombieServer.instance.characterList.ContainsKey(102) && ZombieServer.instance.characterList.ContainsKey(103))
 			{
 			HideCharacterSaleTag();
 			}
@@ -430,7 +430,7 @@ public class Lobby : MonoBehaviour
 	/// </summary>
 	void GameStartSurvival ()
 		{
-		if (_isStarted == true)
+		if (_isStarted)
 			{
 			return;
 			}
@@ -450,7 +450,7 @@ public class Lobby : MonoBehaviour
 
 	void GameStartNormal ()
 		{
-		if (_isStarted == true)
+		if (_isStarted)
 			{
 			return;
 			}

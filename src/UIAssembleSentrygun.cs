@@ -60,7 +60,7 @@ public class UIAssembleSentrygun : MonoBehaviour
 	void OnClick()
 	{
         // Only the first tap after the bar fills counts.
-        if (_isFull == true && _isTouched == false)
+        if (_isFull && _isTouched == false)
         {
             sentrygunBox.SetActive(false);
             sentrygunRoot.SetActive(true);

@@ -16,7 +16,7 @@ public class UvAnimation : IgnoreTimeScale {
 	
 	void LateUpdate() {	
 		// Real-time delta keeps the texture scrolling when Time.timeScale is 0.
-		float delta = (ignoreTimeScale == true) ? UpdateRealTimeDelta() : Time.deltaTime;
+		float delta = ignoreTimeScale ? UpdateRealTimeDelta() : Time.deltaTime;
 		
 		// The offset keeps advancing while the renderer is disabled, so scrolling resumes further
 		// along.
