@@ -91,7 +91,7 @@ public class UIInfoCharacter : MonoBehaviour
 		if(level < 20)
 		{
             // Bit 0x100 of saleFlag turns on a 30% discount, rounded; e.g. 1000 becomes 700.
-            if ((ZombieServer.instance.saleFlag & 0x100) > 0)
+            if ((ZombieServer.instance.saleFlag & (int)SaleFlag.SaleCharacterLevelup) > 0)
             {
                 return (int)(_item.upgrade[level] * 0.7f + 0.5f);
             }

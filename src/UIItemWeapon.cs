@@ -104,7 +104,7 @@ public class UIItemWeapon : MonoBehaviour
         {
             // Sale bit 128 gives 30% off, rounded to the nearest unit. For example, 1250 * 0.7 +
             // 0.5 = 875.5, which becomes 875.
-            if ((ZombieServer.instance.saleFlag & 128) > 0)
+            if ((ZombieServer.instance.saleFlag & (int)SaleFlag.SaleWeaponUpgrade) > 0)
             {
                 return (int)(_item.gold * 0.7f + 0.5f);
             }
@@ -114,7 +114,7 @@ public class UIItemWeapon : MonoBehaviour
         {
             if (_owned.upgradeLevel < _data.maxLevel)
             {
-                if ((ZombieServer.instance.saleFlag & 128) > 0)
+                if ((ZombieServer.instance.saleFlag & (int)SaleFlag.SaleWeaponUpgrade) > 0)
                 {
                     // The upgrade price is indexed by the current upgrade level, so the array
                     // needs one entry for each level below maxLevel.

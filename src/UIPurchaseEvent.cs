@@ -29,16 +29,16 @@ public class UIPurchaseEvent : MonoBehaviour
 			switch (idx)
 			{
 			case 0:
-				ZombieServer.instance.saleFlag &= ~8;
-				targetingPopup |= 8;
+				ZombieServer.instance.saleFlag &= ~(int)SaleFlag.TargetingPopup1;
+				targetingPopup |= (int)SaleFlag.TargetingPopup1;
 				break;
 			case 1:
-				ZombieServer.instance.saleFlag &= ~16;
-				targetingPopup |= 16;
+				ZombieServer.instance.saleFlag &= ~(int)SaleFlag.TargetingPopup2;
+				targetingPopup |= (int)SaleFlag.TargetingPopup2;
 				break;
 			case 2:
-				ZombieServer.instance.saleFlag &= ~32;
-				targetingPopup |= 32;
+				ZombieServer.instance.saleFlag &= ~(int)SaleFlag.TargetingPopup3;
+				targetingPopup |= (int)SaleFlag.TargetingPopup3;
 				break;
 			}
 
