@@ -64,11 +64,11 @@ public class MiniCar : MonoBehaviour
     {
         if (collider.gameObject.layer == LayerMask.NameToLayer("Enemy"))
         {
-            GameObject test1 = Resources.Load("Particle/PS_MiniCar") as GameObject;
-            Debug.Log("prefab=" + test1);
+            GameObject particlePrefab = Resources.Load("Particle/PS_MiniCar") as GameObject;
+            Debug.Log("prefab=" + particlePrefab);
             // The hit effect is spawned before the despawn because both use this transform's
             // position.
-            PoolManager.Pools["Particle"].Spawn(test1.transform, cachedTransform.position, cachedTransform.rotation);
+            PoolManager.Pools["Particle"].Spawn(particlePrefab.transform, cachedTransform.position, cachedTransform.rotation);
             PoolManager.Pools["Projectile"].Despawn(cachedTransform);
         }
     }
