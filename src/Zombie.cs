@@ -253,8 +253,8 @@ public class Zombie : Character {
                         default:
                             if (cachedTransform.forward.x > 0)
                             {
-                                Quaternion rotation2 = Quaternion.AngleAxis(Random.Range(45f, 135f), Vector3.up);
-                                cachedTransform.rotation = rotation2;
+                                Quaternion rotation = Quaternion.AngleAxis(Random.Range(45f, 135f), Vector3.up);
+                                cachedTransform.rotation = rotation;
                                 animation.Play("dead_bomb_R");
                             }
                             else
