@@ -41,12 +41,12 @@ public class HitCollision : MonoBehaviour
 	
 	public virtual bool inRange(ref GameObject target)
 	{
-		float sqrMagnitude = Vector3.Distance(transform.position, target.transform.position);
+		float distance = Vector3.Distance(transform.position, target.transform.position);
 		CharacterController controller = target.GetComponent<CharacterController>();
 		// Hits when the centre distance is under the zone radius plus the target's controller
 		// radius. With radius 2 and a controller radius of 0.5, the target must be closer than
 		// 2.5.
-		return sqrMagnitude < radius + controller.radius;
+		return distance < radius + controller.radius;
 	}
 	
 	public virtual void damageTo(GameObject target)

@@ -61,9 +61,9 @@ public class Laser : HitCollision
 	public override bool inRange(ref GameObject target)
 	{
 		// Only horizontal distance counts, so the beam hits at any height.
-		float sqrMagnitude = Mathf.Abs(transform.position.x - target.transform.position.x);
+		float distance = Mathf.Abs(transform.position.x - target.transform.position.x);
 		CharacterController controller = target.GetComponent<CharacterController>();
-		return sqrMagnitude < radius + controller.radius;
+		return distance < radius + controller.radius;
 	}
 	
 	public override void damageTo (GameObject target)
