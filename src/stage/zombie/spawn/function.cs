@@ -8,18 +8,18 @@ namespace stage.zombie.spawn
     /// </summary>
     public class function
     {
-        private delegate Vector3 f(ref StageWaveRoot _root, float _size);
-        private f[] i = new f[7];
+        private delegate Vector3 positionFunction(ref StageWaveRoot _root, float _size);
+        private positionFunction[] table = new positionFunction[7];
 
         public function()
         {
-            i[(int)type.viewMinMax] = f_viewMinMax;
-            i[(int)type.viewMinMaxRight] = f_viewMinMaxRight;
-            i[(int)type.viewMinMaxLeft] = f_viewMinMaxLeft;
-            i[(int)type.cameraSide] = f_cameraSide;
-            i[(int)type.cameraSideRight] = f_cameraSideRight;
-            i[(int)type.cameraSideLeft] = f_cameraSideLeft;
-            i[(int)type.inCamera] = f_inCamera;
+            table[(int)type.viewMinMax] = f_viewMinMax;
+            table[(int)type.viewMinMaxRight] = f_viewMinMaxRight;
+            table[(int)type.viewMinMaxLeft] = f_viewMinMaxLeft;
+            table[(int)type.cameraSide] = f_cameraSide;
+            table[(int)type.cameraSideRight] = f_cameraSideRight;
+            table[(int)type.cameraSideLeft] = f_cameraSideLeft;
+            table[(int)type.inCamera] = f_inCamera;
         }
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace stage.zombie.spawn
         /// </summary>
         public Vector3 call(type _type, ref StageWaveRoot _root, float _size)
         {
-            return i[(int)_type](ref _root, _size);
+            return table[(int)_type](ref _root, _size);
         }
 
         /// <summary>
