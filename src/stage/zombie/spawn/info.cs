@@ -20,11 +20,11 @@ namespace stage.zombie.spawn
         /// A null zombie entry spawns nothing. When the effect prefab carries a ZombieSpawner, the
         /// spawner receives the entry and point power and the direct spawn is skipped.
         /// </summary>
-        public void spawn(WaveZombie i, Vector3 spawnPos, float _wavePoint)
+        public void spawn(WaveZombie zombieInfo, Vector3 spawnPos, float _wavePoint)
         {
-            if (i != null)
+            if (zombieInfo != null)
             {
-                GameObject particle = Resources.Load(i.spawnEffectPath) as GameObject;
+                GameObject particle = Resources.Load(zombieInfo.spawnEffectPath) as GameObject;
                 if (particle != null)
                 {
                     Vector3 particlePos = spawnPos;
@@ -37,7 +37,7 @@ namespace stage.zombie.spawn
                         ZombieSpawner s = instance_particle.gameObject.GetComponent<ZombieSpawner>();
                         if (s != null)
                         {
-                            s.Target = i;
+                            s.Target = zombieInfo;
                             s.wavePointPower = _wavePoint;
                             return;
                         }
@@ -46,22 +46,22 @@ namespace stage.zombie.spawn
 
                 // Without a usable spawn effect, the enemy is spawned at once from the next prefab
                 // in rotation.
-                GameObject prefab = Resources.Load(i.GetPrefab()) as GameObject;
+                GameObject prefab = Resources.Load(zombieInfo.GetPrefab()) as GameObject;
 
                 Transform instance = PoolManager.Pools["Zombie"].Spawn(prefab.transform, spawnPos, Quaternion.identity);
 
                 if (instance != null)
                 {
                     Zombie z = instance.GetComponent<Zombie>();
-                    z.health = i.health;
-                    z.maxHealth = i.health;
-                    z.maxSpeed = i.speed;
+                    z.health = zombieInfo.health;
+                    z.maxHealth = zombieInfo.health;
+                    z.maxSpeed = zombieInfo.speed;
 
                     // Points are scaled and rounded; 15 points with power 1.5 gives 22.5, rounded
                     // to even as 22.
-                    z.point = (int)System.Math.Round(i.point * _wavePoint, 0);
+                    z.point = (int)System.Math.Round(zombieInfo.point * _wavePoint, 0);
 
-                    z.weapon.hitDecision.damage = i.damage;
+                    z.weapon.hitDecision.damage = zombieInfo.damage;
                 }
             }
 
