@@ -16,16 +16,16 @@ public class ZombiePlayer : Zombie
 	{
 		// The prefab is loaded from Resources and instantiated on each call; if it is missing,
 		// nothing is set up and no error is raised.
-		GameObject prefab = Instantiate(Resources.Load("GUI/Infection Text")) as GameObject;
+		GameObject instance = Instantiate(Resources.Load("GUI/Infection Text")) as GameObject;
 		
-		if(prefab != null)
+		if(instance != null)
 		{
 			// Parenting before resetting scale keeps the text at unit scale under the given parent
 			// transform.
-			prefab.transform.parent = parent;
-			prefab.transform.localScale = Vector3.one;
+			instance.transform.parent = parent;
+			instance.transform.localScale = Vector3.one;
 
-			InfectionText infection = prefab.GetComponent<InfectionText>();
+			InfectionText infection = instance.GetComponent<InfectionText>();
 			infection.Setup(nickname, message, url);
 			infection.target = this.transform;
 		}
