@@ -112,8 +112,8 @@ namespace boss.vehicle
 		
 		public void PlayReloadGun()
 		{
-			_upper.tank.ChangeSpeed((float)bounceMinSpeed, 1f, false);		
-			_upper.head.ChangeSpeed((float)rotMinSpeed, 1f, false);
+			_upper.tank.ChangeSpeed(bounceMinSpeed, 1f, false);		
+			_upper.head.ChangeSpeed(rotMinSpeed, 1f, false);
 		}
 		
 		public void PlayFireGun()
@@ -124,8 +124,8 @@ namespace boss.vehicle
 		
 		public void PlayRiseLaserMachine() 
 		{
-			_upper.tank.ChangeSpeed((float)bounceMinSpeed, 1f, false);		
-			_upper.head.ChangeSpeed((float)rotMinSpeed, 1f, false);	
+			_upper.tank.ChangeSpeed(bounceMinSpeed, 1f, false);		
+			_upper.head.ChangeSpeed(rotMinSpeed, 1f, false);	
 		}
 
 		public void Update()
