@@ -49,7 +49,7 @@ public class CannonBullet : MonoBehaviour
 		
 		// Reaching world height zero counts as the impact: the camera shakes, the shell returns to
 		// the pool and a blast is spawned there.
-		if (transform.transform.position.y <= 0.0f)
+		if (transform.position.y <= 0.0f)
 		{
 			Camera.main.SendMessage("PlayShake", 1.0f, SendMessageOptions.DontRequireReceiver);
 		

@@ -48,7 +48,7 @@ public class ZombieSpawner : MonoBehaviour {
 	}
 
 	void Update () {
-		if (particleSystem.isPlaying == true) {
+		if (particleSystem.isPlaying) {
 			
 			if (particleSystem.time >= spawnDelay && Target != null && isSpawned == false) {
 				GameObject go = Resources.Load(Target.GetPrefab()) as GameObject;
