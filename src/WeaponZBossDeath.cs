@@ -145,7 +145,7 @@ public class WeaponZBossDeath : WeaponZBoss {
 
         // The goal is 15 units right of the camera, so the tank keeps driving until it has left
         // the view.
-        return (MoveDirection)((target.transform.position.x + 15f - origin.x) > 0 ? 1 : -1);
+        return (target.transform.position.x + 15f - origin.x) > 0 ? MoveDirection.forward : MoveDirection.back;
     }
     public override float DistanceForTarget(Vector3 origin)
     {

@@ -21,7 +21,7 @@ public class WeaponZBossForward : WeaponZBossCamera {
     }
     public override MoveDirection DirectionForTarget(Vector3 origin)
     {
-        return (MoveDirection)((targetPosition.x - origin.x) > 0 ? 1 : -1);
+        return (targetPosition.x - origin.x) > 0 ? MoveDirection.forward : MoveDirection.back;
     }
     public override float DistanceForTarget(Vector3 origin)
     {

@@ -155,7 +155,7 @@ public class WeaponZBossGun : WeaponZBoss
         moveTargetX = transform.forward.x < 0 ? moveTargetX + 5 : moveTargetX - 5;
         if (Mathf.Abs(moveTargetX - boss.transform.position.x) > 0.1f)
         {
-            boss.MoveMe((MoveDirection)((moveTargetX - boss.transform.position.x) > 0 ? 1 : -1));
+            boss.MoveMe((moveTargetX - boss.transform.position.x) > 0 ? MoveDirection.forward : MoveDirection.back);
 
         }
         else
